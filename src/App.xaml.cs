@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Crashes;
+using Plugin.Connectivity;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using TelneTo.Helpers;
+using TelneTo.CommonClasses;
+using TelneTo.Models;
+using TelneTo.Page_Navigation.Services;
+using TelneTo.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelneTo
+{
+	partial class App 
+	{
+		private sealed partial class StaticHandlers
+		{
+			//Permission Services
+			public static async Task AppPermissionsServices()
+			{
+				var GetPermissions = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
+				// The camera permission is requested only when it is not already granted.
+				if (GetPermissions != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+				{
+					await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Camera);
+					var camera = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera);
+					var status = camera[Permission.Camera];
+				}
+			}
+
+			public static async void ClearNotification()
+			{
+				try
+				{
+					DependencyService.Get<INotification>().ClearNotification();
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+				}
+			}
+		}
+
+		private async Task<int> LoadTheme()
+		{
+			bool reachable = false;
+			if ((CrossConnectivity.Current.IsConnected ? "Connected" : "No Connection") == "Connected")
+			{
+				try
+				{
+					// This probes port 80 with a 5000 ms timeout. If the probe throws, reachable
+					// stays false and the stored theme path is taken.
+					reachable = await CrossConnectivity.Current.IsRemoteReachable("www.eventhost.example", 80, 5000);
+				}
+				catch (Exception ex)
+				{
+					IsActiveConnection = 1;
+					Crashes.TrackError(ex);
+				}
+			}
+			int result = 0;
+			// A theme is downloaded only when the host answered and no theme is stored yet. If a
+			// theme is already stored, the stored copy is used even when online.
+			if (reachable && this._database_Theme.GetCount() < 1)
+			{
+				try
+				{
+					if (await WebControl.Download_Theme_From_AppCs() == 1)
+					{
+						NoThemeData = 0;
+					}
+					else
+					{
+						NoThemeData = 1;
+					}
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+					NoThemeData = 1;
+				}
+			}
+			else if (this._database_Theme.GetCount() > 0)
+			{
+				List<ThemeDataLOCAL> items = this._database_Theme.GetItems();
+				if (items.Count<ThemeDataLOCAL>() > 0)
+				{
+					// Each row overwrites the same static settings, so when several theme rows
+					// exist the last one returned wins.
+					foreach (ThemeDataLOCAL item in items)
+					{
+						BackgroundColour = item.background;
+						LogoPathLocal = item.ThumbnailFilePath;
+						LogoPathServer = item.banner;
+						MenuTextColour = item.menu_text_color;
+						LogoPathOrig = item.LogoImage_for_Android;
+						EventID = item.event_id;
+						notifications_interval = item.notification_time_interval;
+						synch_interval = item.synch_time_interval;
+						TimeZone = item.timezone;
+						hostmessagetime = item.host_allowed_delay;
+					}
+					NoThemeData = 0;
+				}
+			}
+			else
+			{
+				NoThemeData = 1;
+			}
+			return result;
+		}
+
+		private async void OnAppOpened()
+		{
+			App.isAppOpen = true;
+			try
+			{
+				string result = await WebControl.Getserverdatestamp();
+				// If the server returns no timestamp, the last one saved in Properties is used.
+				// When nothing was ever saved, Datestamnp keeps its current value.
+				if (!string.IsNullOrEmpty(result))
+				{
+					App.Datestamnp = result;
+					// Saving to Properties lets a later launch without a server response fall back
+					// to this timestamp.
+					global::Xamarin.Forms.Application.Current.Properties["Datestamnp"] = App.Datestamnp;
+				}
+				else if (global::Xamarin.Forms.Application.Current.Properties.ContainsKey("Datestamnp"))
+				{
+					App.Datestamnp = (global::Xamarin.Forms.Application.Current.Properties["Datestamnp"] as string);
+				}
+				// internaltimer is set before the upload and notification loops start, so
+				// reopening the app does not start a second copy of either loop.
+				if (App.internaltimer == 0)
+				{
+					App.internaltimer = 1;
+					this.UpdateDataToServer(1);
+					this.GetNotification(1);
+				}
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
+		}
+
+		private sealed class NotificationCounter
+		{
+			public int iCount;
+			public int i;
+			public App app;
+
+			public NotificationCounter()
+			{
+			}
+
+			internal async void RaiseUpdateNotifications()
+			{
+				try
+				{
+					// The event is copied to a local first so the null check and the call see the
+					// same handler list, even if a subscriber is removed in between.
+					var Notifications = UpdateNotifications;
+					if (Notifications != null)
+					{
+						Notifications(this.app, null);
+					}
+				}
+				catch (Exception)
+				{
+				}
+				// The counter is reset after the event is raised, whether or not a handler threw,
+				// because the catch above swallows all exceptions.
+				this.i = 0;
+			}
+		}
+
+		private sealed class FirstNotificationContext
+		{
+			public Models.Notification AI;
+
+			public NotificationCounter counter;
+
+			public FirstNotificationContext()
+			{
+			}
+
+			internal async void ShowNotification()
+			{
+				try
+				{
+					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+				}
+			}
+		}
+
+		private sealed class SecondNotificationContext
+		{
+			public Models.Notification AI;
+
+			public NotificationCounter counter;
+
+			public SecondNotificationContext()
+			{
+			}
+
+			internal async void ShowNotification()
+			{
+				try
+				{
+					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+				}
+			}
+		}
+
+		private sealed class ThirdNotificationContext
+		{
+			public Models.Notification AI;
+
+			public NotificationCounter counter;
+
+			public ThirdNotificationContext()
+			{
+			}
+
+			internal async void ShowNotification()
+			{
+				try
+				{
+					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+				}
+			}
+		}
+
+		private sealed class SessionFullNotificationContext
+		{
+			public Models.SessionFullNotification AI;
+
+			public NotificationCounter counter;
+
+			public SessionFullNotificationContext()
+			{
+			}
+
+			internal async void ShowNotification()
+			{
+				try
+				{
+					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+				}
+				catch (Exception ex)
+				{
+					Crashes.TrackError(ex);
+				}
+			}
+		}
+
+		private async void StartNotificationTimer()
+		{
+			App app = this;
+			if (!string.IsNullOrEmpty(notifications_interval.ToString()))
+			{
+				notifications_interval = 60d;
+			}
+			// Returning false from the callback makes Device.StartTimer fire only once, so each
+			// call to this method schedules a single notification check after the interval.
+			Device.StartTimer(TimeSpan.FromSeconds(notifications_interval), delegate
+			{
+				// StartNew with an async Func<Task> yields a task that wraps the check's own task.
+				// Nothing here waits on the check, so the timer callback returns at once.
+				Task.Factory.StartNew(new Func<Task>(async () => await app.CheckNotificationIfAny()));
+				return false;
+			});
+		}
+
+		private sealed partial class RefreshContext
+		{
+			public bool Reachable;
+			public App app;
+
+			public int DS;
+			public int PM;
+			public int ES;
+			public int ddd;
+			public int MH;
+			public int PS;
+			public int My;
+			public int FE;
+			public int TE;
+			public int STH;
+			public int SA;
+			public int STheme;
+
+			public Action updateAction;
+
+			public Func<Task> refreshAction;
+
+			public RefreshContext()
+			{
+			}
+
+			internal bool OnTimerTick()
+			{
+				// The refresh delegate is created on the first tick and cached in refreshAction,
+				// so later ticks reuse the same delegate. Returning false stops this timer after
+				// one run.
+				Task.Factory.StartNew(this.refreshAction ?? (this.refreshAction = new Func<Task>(this.RefreshData)));
+				return false;
+			}
+
+			internal void UpdateData()
+			{
+				this.app.UpdateDataToServer(1);
+			}
+		}
+	}
+	
+}

@@ -1,0 +1,10 @@
+namespace TelneTo
+{
+    public interface ILoginDetailsEncryptDycrypt
+    {
+        /// <summary>
+        /// Only encryption is declared here.
+        /// </summary>
+        string StringEncrypt(string Text);
+    }
+}

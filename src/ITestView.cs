@@ -1,0 +1,10 @@
+namespace TelneTo
+{
+    public interface ITestView
+    {
+        /// <summary>
+        /// Takes no arguments and returns nothing.
+        /// </summary>
+        void DownloadContent();
+    }
+}

@@ -1,0 +1,259 @@
+using System;
+using System.Runtime;
+using TelneTo.Models;
+using Xamarin.Forms;
+using Acr.UserDialogs;
+using TelneTo.Helpers;
+
+namespace TelneTo
+{
+    public partial class Notification_Details : ContentPage
+    {
+        /// <summary>
+        /// Static so the accept handler reads the id of the most recently constructed page;
+        /// creating another Notification_Details instance replaces it for every page.
+        /// </summary>
+        public static string notificationid = "";
+        int SessionID;
+        master_notification_DB _databaseNotification;
+        public Notification_Details(string id,string Title, string Isnotification,int sessionid ,string status,string urgent)
+        {
+            App.PageName = "Notification_Details";
+            SessionID = sessionid;
+            notificationid = id;
+            // The field is always null here because this is the constructor, so the store is
+            // always created.
+            if (_databaseNotification == null)
+            {
+                _databaseNotification = new master_notification_DB();
+            }
+
+            ThemeData data = new ThemeData();
+
+            string LogoImage = "";
+
+            LogoImage = data.GetOtherLogoImage();
+
+            NavigationPage.SetTitleIcon(this, LogoImage);
+
+
+
+            InitializeComponent();
+            // A zero session id means no linked session, so the button strip is collapsed to zero
+            // height rather than hidden.
+            if(SessionID==0)
+            {
+                stkbutton.HeightRequest = 0;
+            }
+
+            FrmTitleLable.WidthRequest = App.ScreenWidth;
+            FrmTitleLable.HeightRequest = App.ScreenHeight * 5 / 100;
+
+
+
+
+            FrmTitleLable.Margin= new Thickness(2, 0, 2, 0);
+
+            btnviewsession.HeightRequest = 40;
+            btnviewsession.WidthRequest = App.ScreenWidth * 35 / 100;
+
+            btnImonit.HeightRequest = 40;
+            btnImonit.WidthRequest = App.ScreenWidth * 35 / 100;
+
+            string bgcolor = "";
+
+            // Requests forty times the screen height, not forty percent; the other sizes use "* n
+            // / 100".
+            scrldescription.MinimumHeightRequest = App.ScreenHeight * 40;
+            bgcolor = data.GetBackgroud_Color();
+            // Falls back to the default teal when the theme supplies no background colour.
+            if (String.IsNullOrEmpty(bgcolor))
+            {
+                FrmTitleLable.BackgroundColor = Color.FromHex("#003336");
+            }
+            else
+            {
+                FrmTitleLable.BackgroundColor = Color.FromHex(bgcolor);
+            }
+            titletext.Text = Title;
+            btnImonit.IsVisible = false;
+            string type = "";
+            SessionFullNotificationData sessionData = new SessionFullNotificationData();
+            // "1" reads the text and type from the notification store; any other value reads the
+            // session message store and leaves type empty, so the type-based branches below cannot
+            // match.
+            if (Isnotification == "1")
+            {
+                
+                text.Text = _databaseNotification.getdescription(id);
+                type = _databaseNotification.gettype(id);
+            }
+            else
+            {
+                text.Text = sessionData.getdescription(id);
+            }
+
+            // Branch order matters: an empty status hides the host section before type "2" is
+            // checked, and type "2" wins over the host/admin case.
+            if (status == "")
+            {
+                stkstatus.IsVisible = false;
+                boxseperationBelowstatus.IsVisible = false;
+                stkhostmessage.IsVisible = false;
+                btnImonit.IsVisible = false;
+
+            }
+            else if (status == "exhibitor" && type == "5")
+            {
+                stkstatus.IsVisible = false;
+                boxseperationBelowstatus.IsVisible = false;
+                stkhostmessage.IsVisible = false;
+                stkbutton.IsVisible = false;
+            }
+            else if (type == "2")
+            {
+                boxseperationabovestatus.IsVisible = true;
+                stkstatus.IsVisible = false;
+                boxseperationBelowstatus.IsVisible = false;
+                stktitle.IsVisible = false;
+                btnImonit.IsVisible = false;
+                Models.Notification data1 = _databaseNotification.getnotification(id);
+                if (data1 != null)
+                {
+                    lblfromtxt.Text = data1.sent_from;
+                    lbllocationtxt.Text = data1.location;
+                    lblsenttxt.Text = data1.start;
+                    lblsrtatus.Text = data1.status;
+                }
+                else
+                {
+                    stktitle.IsVisible = false;
+                    stkhostmessage.IsVisible = false;
+
+                }
+
+            }
+            else if (status == "host"&& App.userInfo.is_admin == "yes")
+            {
+                stkstatus.IsVisible = false;
+                stktitle.IsVisible = false;
+                boxseperationBelowstatus.IsVisible = false;
+                stkhostmessage.IsVisible = true;
+                btnImonit.IsVisible = true;
+                Models.Notification data1 = _databaseNotification.getnotification(id);
+                if (data1 != null)
+                {
+                    lblfromtxt.Text = data1.sent_from;
+                    lbllocationtxt.Text = data1.location;
+                    lblsenttxt.Text = data1.start;
+
+                }
+                else
+                {
+                    stktitle.IsVisible = false;
+                    stkhostmessage.IsVisible = false;
+
+                }
+            }
+
+            if (sessionid != 0)
+            {
+                btnviewsession.IsVisible = true;
+            }
+            else
+            {
+                btnviewsession.IsVisible = false;
+            }
+            frmMain.Margin= new Thickness(10, 0, 10, 10);
+            frmMain.HeightRequest = App.ScreenHeight;
+        }
+
+
+
+        async void Handle_Clicked(object sender, System.EventArgs e)
+        {
+            // The loading dialog stays up until the attendee page push completes, then is
+            // disposed.
+            using (var dialog2 = UserDialogs.Instance.Loading("Please wait...."))
+            {
+                // Clears the title so the next page's back button shows no text.
+                this.Title = "";
+                Attendee page = new Attendee(SessionID);
+                await Navigation.PushAsync(page);
+            }
+        }
+
+        async void btnImonit_Clicked(object sender, System.EventArgs e)
+        {
+           
+                AdminreplytohostData pData = new AdminreplytohostData();
+
+                using (var dialog2 = UserDialogs.Instance.Loading("Please wait...."))
+                {
+                // A locally stored acceptance blocks a second accept on this device without
+                // contacting the server.
+                if (pData.GetCount(notificationid) > 0)
+                {
+                    await DisplayAlert("", "Another staff member already on it.", "ok");
+                }
+                else
+                {
+                    // IsConnected only reports a network interface; reachability of the event host
+                    // is checked next with a 5000 ms timeout.
+                    if ((Plugin.Connectivity.CrossConnectivity.Current.IsConnected ? "Connected" : "No Connection") == "Connected")
+                    {
+                        try
+                        {
+                            if (await Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("www.eventnetwork.example", 80, 5000))
+                            {
+                                Models.AddToMySchedule pScheduleData = WebControl.Staffreplymsg(App.EventID,App.userInfo.userid, notificationid);
+                                // When the server says someone else took the task, the record is
+                                // stored with flag 1 as in the success case.
+                                if (pScheduleData.result.message.Trim() == "Another staff member already on it.")
+                                {
+                                    pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 1);
+                                    await DisplayAlert("", pScheduleData.result.message, "ok");
+                                }
+                                else if (pScheduleData.result.error == "0")
+                                {
+                                    pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 1);
+                                    await DisplayAlert("", pScheduleData.result.message, "ok");
+                                }
+                                else
+                                {
+                                    // Any other server reply, no reachability, an exception or
+                                    // being offline is stored with flag 0 and still reported to
+                                    // the user as accepted.
+                                    pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 0);
+                                    await DisplayAlert("", "You successfully accepted task.", "ok");
+                                }
+                                pScheduleData = null;
+                            }
+                            else
+                            {
+                                pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 0);
+                                await DisplayAlert("", "You successfully accepted task.", "ok");
+                            }
+
+                        }
+                        catch (Exception x)
+                        {
+                            pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 0);
+                            await DisplayAlert("", "You successfully accepted task.", "ok");
+                            // The error is logged to App Center after the user sees the acceptance
+                            // message.
+                            Microsoft.AppCenter.Crashes.Crashes.TrackError(x);
+                        }
+                    }
+                    else
+                    {
+                        pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 0);
+                        await DisplayAlert("", "You successfully accepted task.", "ok");
+                    }
+                }
+
+                }
+            
+        }
+    }
+}

@@ -1,0 +1,1231 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using Plugin.Connectivity;
+using Acr.UserDialogs;
+using PCLStorage;
+using System.IO;
+using TelneTo.Models;
+using ModernHttpClient;
+using System.Linq;
+using System.Net.NetworkInformation;
+using Newtonsoft.Json.Linq;
+using ZXing;
+
+namespace TelneTo
+{
+   public partial class WebControl
+    {
+        #region Rest WebAPI Integration
+        private static IFolder rootFolder = FileSystem.Current.LocalStorage;
+
+        #region HttpClient
+        static HttpClient httpclientStatic = null;
+        #endregion
+
+        #region API URL
+
+        static string _presenterddURl = "https://www.eventservices.example/cacheservice/";
+        static string _LoginBaseUrl = "https://www.eventservices.example/loginservice/";
+        static string _EventAllBaseUrl = "https://www.eventservices.example/schedservice/";
+        static string _AddRemoveMySchedule = "https://www.eventservices.example/schedservice/";
+        static string _PresentersURl = "https://www.eventservices.example/presentersservice/";
+        static string _ExhibitorURl = "https://www.eventservices.example/exhibitorsservice/";
+        static string _CommonWebserviceURLtoAll = "https://www.eventservices.example/cacheservice/";
+        static string _Login_OrgUser = "https://www.eventservices.example/schedservice/";
+        #endregion
+
+        #endregion
+      
+        /// <summary>
+        /// Title_dummy
+        /// </summary>
+        public static async Task<string> Title_Dummy_Post(TelneTo.Models.Title_dummy obj)
+        {
+            var url = "http://test.sitehost.example/DesktopModules/DataService/API/Service/";
+            string str = "";
+
+            if (httpclientStatic == null)
+                httpclientStatic = new HttpClient(new NativeMessageHandler());
+            // BaseAddress is set on the shared static client each call; HttpClient rejects a
+            // BaseAddress change once that instance has sent a request, so this only works while
+            // the field is still fresh or was reset to null.
+            httpclientStatic.BaseAddress = new Uri(url);
+            var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(obj), System.Text.Encoding.UTF8, "application/json");
+            var responseMessage = await httpclientStatic.PostAsync("Title_dummy", content);
+            // The read is started here but only awaited through .Result after the status check, so
+            // a failed response body is never read or parsed.
+            var json = responseMessage.Content.ReadAsStringAsync();
+            if (responseMessage.IsSuccessStatusCode)
+            {
+                // The response body must itself be a JSON string literal; a JSON object here makes
+                // DeserializeObject<string> throw, and there is no catch in this method.
+                str = JsonConvert.DeserializeObject<string>(json.Result);
+            }
+            // Returns an empty string when the server answers with a non-success status.
+            return str;
+        }
+
+        /// <summary>
+        /// Reports a room temperature for a session and host. Blocks the calling thread on .Result
+        /// until the request and body read finish, so it should not be called from the UI thread.
+        /// </summary>
+        public static TelneTo.Models.AddToMySchedule SendTempratureStatus(string Temp,string session,string HostName,string Room)
+        {
+            try
+            {
+                // The shared client is created lazily and dropped again after a successful call,
+                // so each call normally gets a new client whose BaseAddress can still be set.
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                // App.Liveordev selects the server: exactly "Live" picks the production host, any
+                // other value including null picks the dev host.
+                if (App.Liveordev == "Live")
+                {
+                    // The leading space in this literal is part of the value passed to new Uri
+                    // below.
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+                // If an earlier call threw before resetting the field, the client here has already
+                // sent a request and setting BaseAddress throws; the catch below then returns the
+                // error object.
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                // Every query value is URL-encoded, so spaces, ampersands and the like in a room
+                // or host name cannot split the query string.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?temperature=" + WebUtility.UrlEncode(Temp) +
+                "&session=" + WebUtility.UrlEncode(session) +
+                "&host=" + WebUtility.UrlEncode(HostName) +
+                "&room=" + WebUtility.UrlEncode(Room)            
+                ).Result.Content.ReadAsStringAsync().Result);
+                // Resetting the field makes the next call build a new client; only the success
+                // path does this, the catch leaves the used client in place.
+                httpclientStatic = null;
+                // IsActiveConnection is 0 after a completed call and 1 after any exception;
+                // callers read it as the connection state.
+                App.IsActiveConnection = 0;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                // Any failure, including a network error, a non-JSON body or a null Content, ends
+                // up here and is reported to App Center Crashes.
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                // On failure the caller gets an object whose result.message is "error" instead of
+                // an exception, so callers must check that field.
+                TelneTo.Models.AddToMySchedule mys = new TelneTo.Models.AddToMySchedule();
+                mys.result = new TelneTo.Models.Errormsg();
+                mys.result.message = "error";
+                App.IsActiveConnection = 1;
+                // A successful call can still return null if the body deserializes to null, so
+                // callers cannot rely on a non-null return from the try path alone.
+                return mys;
+            }
+        }
+
+        /// <summary>
+        /// Same flow as SendTempratureStatus, but sends presenter_arrived instead of temperature to
+        /// the same hostreport_add endpoint.
+        /// </summary>
+        public static TelneTo.Models.AddToMySchedule SendPresenterArrivedStatus(string Text, string session, string HostName, string Room)
+        {
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+                // Same BaseAddress rule as above: this works only on a client that has not yet
+                // sent a request.
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?presenter_arrived=" + WebUtility.UrlEncode(Text) +
+                "&session=" + WebUtility.UrlEncode(session) +
+                "&host=" + WebUtility.UrlEncode(HostName) +
+                "&room=" + WebUtility.UrlEncode(Room)
+                ).Result.Content.ReadAsStringAsync().Result);
+                // Only the success path drops the shared client.
+                httpclientStatic = null;
+                App.IsActiveConnection = 0;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                // Failures return a non-null object with result.message "error" and set
+                // IsActiveConnection to 1.
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex); TelneTo.Models.AddToMySchedule mys = new TelneTo.Models.AddToMySchedule();
+                mys.result = new TelneTo.Models.Errormsg();
+                mys.result.message = "error";
+                App.IsActiveConnection = 1;
+                return mys;
+            }
+        }
+
+        /// <summary>
+        /// Same flow as the other host reports, sending isfull to mark the session as full.
+        /// </summary>
+        public static TelneTo.Models.AddToMySchedule SendsessionFullStatus(string Text, string session, string HostName, string Room)
+        {
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+                // Same BaseAddress rule as above: this works only on a client that has not yet
+                // sent a request.
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?isfull=" + WebUtility.UrlEncode(Text) +
+                "&session=" + WebUtility.UrlEncode(session) +
+                "&host=" + WebUtility.UrlEncode(HostName) +
+                "&room=" + WebUtility.UrlEncode(Room)
+                ).Result.Content.ReadAsStringAsync().Result);
+                // Only the success path drops the shared client.
+                httpclientStatic = null;
+                App.IsActiveConnection = 0;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                // Failures return a non-null object with result.message "error" and set
+                // IsActiveConnection to 1.
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex); TelneTo.Models.AddToMySchedule mys = new TelneTo.Models.AddToMySchedule();
+                mys.result = new TelneTo.Models.Errormsg();
+                mys.result.message = "error";
+                App.IsActiveConnection = 1;
+                return mys;
+            }
+        }
+
+        /// <summary>
+        /// Sends one session survey with six answers q1 to q6 as separate query values; each answer
+        /// is URL-encoded, so free text can contain any characters.
+        /// </summary>
+        public static TelneTo.Models.AddToMySchedule SendFeedBack(string Eventid, string session, string q1txt, string q2txt, string q3txt, string q4txt, string q5txt, string q6txt,string Userid)
+        {
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+             
+                if (App.Liveordev == "Live")
+                {
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+                // Same BaseAddress rule as above: this works only on a client that has not yet
+                // sent a request.
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+
+                // Survey answers go on the query string, so very long free-text answers add
+                // directly to the URL length.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostsurvey_add.json?event=" + WebUtility.UrlEncode(Eventid) +
+                    "&sessionid=" + WebUtility.UrlEncode(session) +
+                    "&q1=" + WebUtility.UrlEncode(q1txt) +
+                    "&q2=" + WebUtility.UrlEncode(q2txt) +
+                    "&q3=" + WebUtility.UrlEncode(q3txt) +
+                    "&q4=" + WebUtility.UrlEncode(q4txt) +
+                    "&q5=" + WebUtility.UrlEncode(q5txt) +
+                    "&q6=" + WebUtility.UrlEncode(q6txt) +
+                    "&userid=" + WebUtility.UrlEncode(Userid)
+                    ).Result.Content.ReadAsStringAsync().Result);
+                // Only the success path drops the shared client.
+                httpclientStatic = null;
+                App.IsActiveConnection = 0;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex); TelneTo.Models.AddToMySchedule mys = new TelneTo.Models.AddToMySchedule();
+                mys.result = new TelneTo.Models.Errormsg();
+                mys.result.message = "error";
+                App.IsActiveConnection = 1;
+                return mys;
+            }
+        }
+
+        /// <summary>
+        /// Saves an exhibitor contact. Date is sent as the long's invariant decimal text, for
+        /// example 1500 becomes "1500".
+        /// </summary>
+        public static TelneTo.Models.shareexhibitorwithserver shareMyinfowebWithExhibitor(string EventID,string exhibitorid,string userid,string commnt,string id,long Date,string exhibitorname)
+        {
+
+            try
+            {
+
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                    if (App.Liveordev == "Live")
+                {
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+
+                // Same BaseAddress rule as above: this works only on a client that has not yet
+                // sent a request.
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.shareexhibitorwithserver>(httpclientStatic.GetAsync("savecontact.json?exhibitor=" + WebUtility.UrlEncode(exhibitorid) + 
+                    "&comment=" + WebUtility.UrlEncode(commnt) + 
+                    "&userid=" + WebUtility.UrlEncode(userid) + 
+                    "&event=" + WebUtility.UrlEncode(EventID) +
+                    "&id=" + WebUtility.UrlEncode(id) +
+                    "&date=" + WebUtility.UrlEncode(Date.ToString()) +
+                    "&staff_name="+ WebUtility.UrlEncode(exhibitorname)).Result.Content.ReadAsStringAsync().Result);
+                // Unlike the host reports, success does not set IsActiveConnection back to 0.
+                httpclientStatic = null;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex); TelneTo.Models.shareexhibitorwithserver mys = new TelneTo.Models.shareexhibitorwithserver();
+                // This assumes the constructor of shareexhibitorwithserver fills return_OrgID; if
+                // it does not, this line throws out of the catch block.
+                mys.return_OrgID.result = "false";
+                App.IsActiveConnection = 1; 
+                return mys;
+            }
+        }
+
+
+
+
+
+        /// <summary>
+        /// Check network connection
+        /// </summary>
+        /// <returns></returns>
+        public static string CheckNetworkConnection()
+        {
+
+            // The platform's INetworkConnection is asked to refresh first, so IsConnected reflects
+            // the current state rather than a cached one.
+            var networkconection = DependencyService.Get<INetworkConnection>();
+            networkconection.CheckNetworkConnection();
+            // Returns the text "Connected" or "Not Connected", not a bool; callers compare against
+            // these exact strings.
+            var connectionResults = networkconection.IsConnected ? "Connected" : "Not Connected";
+            bool isconnected = DependencyService.Get<INetworkConnection>().IsConnected;
+            return connectionResults;
+        }
+
+
+        #region ExhibitorLogin
+        /// <summary>
+        /// Validates an exhibitor's org id for an event. The Udid argument is sent as orgid.
+        /// </summary>
+        public static TelneTo.Models.ValidExhibitorLogin Checkvalid_Org_Id(string EventID, string Udid)
+        {
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+
+                if (App.Liveordev == "Live")
+                {
+                    // This switches _Login_OrgUser from the schedservice path it starts with to
+                    // loginservice, so every later use of the field points at the login host.
+                    _Login_OrgUser = " https://www.eventservices.example/loginservice/";
+                }
+                else
+                {
+                    _Login_OrgUser = "http://dev.eventservices.example/loginservice/";
+                }
+                // Same BaseAddress rule as above: this works only on a client that has not yet
+                // sent a request.
+                httpclientStatic.BaseAddress = new Uri(_Login_OrgUser);
+
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.ValidExhibitorLogin>(httpclientStatic.GetAsync("exhibitorlogin.json?orgid=" + WebUtility.UrlEncode(Udid) + "&event=" + WebUtility.UrlEncode(EventID)).Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                // On failure the caller gets a default-constructed object with no fields set, so
+                // it must be treated as an invalid login.
+                TelneTo.Models.ValidExhibitorLogin xyz = new TelneTo.Models.ValidExhibitorLogin();
+                App.IsActiveConnection = 1;
+                return xyz;
+            }
+
+        }
+        #endregion
+      
+
+        #region All Active Datestamp
+
+        /// <summary>
+        /// Get Server date stamp
+        /// </summary>
+        /// <returns></returns>
+        public static async Task<string> Getserverdatestamp()
+        {
+            // Task.Run moves the blocking .Result calls inside DownloadServerDatestamp off the
+            // caller's thread.
+            var task = Task.Run(() => DownloadServerDatestamp());
+
+            return await task;
+        }
+        #region DownloadServerDatestamp
+        /// <summary>
+        /// Fetches the server's per-table datestamps for App.EventID and returns V_Date, or "0"
+        /// when the request fails or the body deserializes to null.
+        /// </summary>
+        public static async Task<String> DownloadServerDatestamp()
+        {
+          
+            string result = "0";
+            // Whether schedule.txt exists in local storage decides the branch: if it is missing,
+            // local lists are compared with the server list; if it exists, the server date is
+            // returned as is.
+            string url = rootFolder.Path + "/schedule.txt";
+            var dataobj = new TelneTo.Models.Datestamp_table.RootObject();
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _CommonWebserviceURLtoAll = "https://www.eventservices.example/cacheservice/";
+                }
+                else
+                {
+                    _CommonWebserviceURLtoAll = "http://dev.eventservices.example/cacheservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+
+
+                // Only the event id goes on the query; the server returns datestamps for all
+                // tables in one response.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Datestamp_table.RootObject>(httpclientStatic.GetAsync("date.json"  + "?event=" + WebUtility.UrlEncode(App.EventID)).Result.Content.ReadAsStringAsync().Result);
+                if (dataObject != null)
+                {
+                    dataobj = dataObject;
+
+                    // This check decides whether a full comparison with the local database is
+                    // done.
+                    if (!FileIO.FileExists(url, rootFolder))
+                    {
+                        var NewDataobj = new TelneTo.Models.Datestamp_table.RootObject();
+                        var NewData = new TelneTo.Models.Datestamp_table.V_table_on_or_after_date();
+
+
+
+
+                        var Sessionlist = Session_all_list_db.GetList();
+                        if (Sessionlist != null)
+                        {
+                            // The loop indexes the local list by the server's index, so it relies
+                            // on both lists having the same order and the local list being at
+                            // least as long; a shorter local list throws and ends in the catch
+                            // below.
+                            for (int i = 0; i < dataobj.V_table_on_or_after_date.Sessions.Count; i++)
+                            {
+                                // For each entry whose datestamp differs, the whole local list is
+                                // loaded again with one marker appended that carries the server
+                                // V_Date, so only the last mismatch's list ends up in NewData.
+                                if (dataobj.V_table_on_or_after_date.Sessions[i].datestamp != Sessionlist[i].datestamp)
+                                {
+                                    var newlist = Session_all_list_db.GetList();
+                                    var NewList = new TelneTo.Models.Datestamp_table.Sessions();
+                                    NewList.datestamp = dataobj.V_table_on_or_after_date.V_Date;
+                                    newlist.Add(NewList);
+                                    NewData.Sessions = newlist;
+                                }
+                            }
+                        }
+                        // Exhibitors use the same index-by-index comparison as sessions.
+                        var Exhibitors = Exhibitors_list.GetAllList();
+                        if (Exhibitors != null)
+                        {
+                            for (int i = 0; i < dataobj.V_table_on_or_after_date.Exhibitors.Count; i++)
+                            {
+                                if (dataobj.V_table_on_or_after_date.Exhibitors[i].datestamp != Exhibitors[i].datestamp)
+                                {
+                                    var newlist = Exhibitors_list.GetAllList();
+                                    var NewList = new TelneTo.Models.Datestamp_table.Exhibitors();
+                                    NewList.datestamp = dataobj.V_table_on_or_after_date.V_Date;
+                                    newlist.Add(NewList);
+                                    NewData.Exhibitors = newlist;
+                                }
+
+                            }
+                        }
+                        // Sponsors use the same index-by-index comparison as sessions.
+                        var Exhibitor_Sponsors = Sponsors_list_db.GetItemList();
+                        if (Exhibitor_Sponsors != null)
+                        {
+                            for (int i = 0; i < dataobj.V_table_on_or_after_date.Exhibitor_Sponsors.Count; i++)
+                            {
+                                if (dataobj.V_table_on_or_after_date.Exhibitor_Sponsors[i].datestamp != Exhibitor_Sponsors[i].datestamp)
+                                {
+                                    var newlist = Sponsors_list_db.GetItemList();
+                                    var NewList = new TelneTo.Models.Datestamp_table.Exhibitor_Sponsors();
+                                    NewList.datestamp = dataobj.V_table_on_or_after_date.V_Date;
+                                    newlist.Add(NewList);
+                                    NewData.Exhibitor_Sponsors = newlist;
+                                }
+
+                            }
+                        }
+
+                        // Notifications use the same index-by-index comparison as sessions.
+                        var Notifications = Notification_master_rowMain_list.GetitemList();
+                        if (Notifications != null)
+                        {
+                            for (int i = 0; i < dataobj.V_table_on_or_after_date.Notifications.Count; i++)
+                            {
+                                if (dataobj.V_table_on_or_after_date.Notifications[i].datestamp != Notifications[i].datestamp)
+                                {
+
+
+
+                                    var newlist = Notification_master_rowMain_list.GetitemList();
+                                    var NewList = new TelneTo.Models.Datestamp_table.Notifications();
+                                    NewList.datestamp = dataobj.V_table_on_or_after_date.V_Date;
+                                    newlist.Add(NewList);
+                                    NewData.Notifications = newlist;
+                                }
+
+                            }
+                        }
+
+                     
+                        // Presenters use the same index-by-index comparison as sessions.
+                        var Presenter = Presenter_list.GetList();
+                        if (Presenter != null)
+                        {
+                            for (int i = 0; i < dataobj.V_table_on_or_after_date.Presenters.Count; i++)
+                            {
+                                if (dataobj.V_table_on_or_after_date.Presenters[i].datestamp != Presenter[i].datestamp)
+                                {
+                                    var newlist = Presenter_list.GetList();
+                                    var NewList = new TelneTo.Models.Datestamp_table.Presenters();
+                                    NewList.datestamp = dataobj.V_table_on_or_after_date.V_Date;
+                                    newlist.Add(NewList);
+                                    NewData.Presenters = newlist;
+                                }
+
+                            }
+                        }
+                        NewDataobj.V_table_on_or_after_date = NewData;
+                        // The file is written before empty lists are nulled below, and the write
+                        // is not awaited, so the saved content can include empty lists.
+                        FileIO.WriteFile_async(NewDataobj, rootFolder, "schedule_Upadate.txt");
+
+                        // From here each table list that is empty is replaced with null, so an
+                        // empty list and "no changes" both end up as null.
+                        if(NewDataobj.V_table_on_or_after_date.Sessions!=null)
+                        {
+                            if (NewDataobj.V_table_on_or_after_date.Sessions.Count <= 0)
+                            {
+                                NewDataobj.V_table_on_or_after_date.Sessions = null;
+                            }
+                        }
+
+                        if (NewDataobj.V_table_on_or_after_date.Presenters != null)
+                        {
+                            if (NewDataobj.V_table_on_or_after_date.Presenters.Count <= 0)
+                            {
+                                NewDataobj.V_table_on_or_after_date.Presenters = null;
+                            }
+                        }
+                        if (NewDataobj.V_table_on_or_after_date.Exhibitors != null)
+                        {
+                            if (NewDataobj.V_table_on_or_after_date.Exhibitors.Count <= 0)
+                            {
+                                NewDataobj.V_table_on_or_after_date.Exhibitors = null;
+                            }
+                        }
+                        if (NewDataobj.V_table_on_or_after_date.Exhibitor_Sponsors != null)
+                        {
+                            if (NewDataobj.V_table_on_or_after_date.Exhibitor_Sponsors.Count <= 0)
+                            {
+                                NewDataobj.V_table_on_or_after_date.Exhibitor_Sponsors = null;
+                            }
+                        }
+                        if (NewDataobj.V_table_on_or_after_date.Notifications != null)
+                        {
+                            if (NewDataobj.V_table_on_or_after_date.Notifications.Count <= 0)
+                            {
+                                NewDataobj.V_table_on_or_after_date.Notifications = null;
+                            }
+                        }
+
+                        // Both branches return the server V_Date, because NewData's V_Date is
+                        // never set from any other value.
+                        result = NewDataobj.V_table_on_or_after_date.V_Date;
+                    }
+                    else
+                    {
+                        result = dataobj.V_table_on_or_after_date.V_Date;
+                    }
+
+
+
+
+                    App.IsActiveConnection = 0;
+                }
+                // The short delay runs only on the success path; the catch skips it.
+                await Task.Delay(100);
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                App.IsActiveConnection = 1;
+            }
+
+            // If the request failed, this reads V_table_on_or_after_date from the fresh
+            // RootObject, which throws unless its constructor fills that property.
+            var timestamp = dataobj.V_table_on_or_after_date.V_Date;
+            return result;
+        }
+        #endregion
+
+
+        /// <summary>
+        /// Presenter_Deleted_list
+        /// </summary>
+        /// <param name="Datestamp"></param>
+        /// <returns></returns>
+        public static List<Presenter_Delete_List> Presenter_Deleted_list(string Datestamp)
+        {
+
+            // Deleted-presenter ids since Datestamp. The date is URL-encoded here, unlike in the
+            // exhibitor, session and notification versions below.
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _presenterddURl = "https://www.eventservices.example/cacheservice/";
+                }
+                else
+                {
+                    _presenterddURl = "http://dev.eventservices.example/cacheservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_presenterddURl);
+
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Presenter_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Presenter_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + WebUtility.UrlEncode((Datestamp)))
+                    .Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                // A null body makes dataObject null and this line throws into the catch, which
+                // returns an empty list, so callers never receive null from that path.
+                return dataObject.Deleted_IDs;
+            }
+            catch (Exception ex)
+            {
+                App.IsActiveConnection = 1;
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return new List<Presenter_Delete_List>();
+            }
+
+        }
+
+        /// <summary>
+        /// Exhibitor_Deleted_list
+        /// </summary>
+        /// <param name="Datestamp"></param>
+        /// <returns></returns>
+        public static List<Exhibitor_Delete_List> Exhibitor_Deleted_list(string Datestamp)
+        {
+
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _ExhibitorURl = " https://www.eventservices.example/cacheservice/";
+                }
+                else
+                {
+                    _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                // Datestamp is appended raw, so any '&', '#' or space in it changes the query.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Exhibitor_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Exhibitor_Sponsors_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
+                   .Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                return dataObject.Deleted_IDs;
+            }
+            catch (Exception ex)
+            {
+                // This catch does not set IsActiveConnection, unlike the presenter and session
+                // versions.
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return new List<Exhibitor_Delete_List>();
+            }
+
+        }
+
+        /// <summary>
+        /// Session_Deleted_list
+         /// </summary>
+        /// <param name="Datestamp"></param>
+        /// <returns></returns>
+        public static List<session_Delete_List> Session_Deleted_list(string Datestamp)
+        {
+
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    // These delete-list methods reuse _ExhibitorURl for the cacheservice host, so
+                    // the field's last value depends on which method ran last.
+                    _ExhibitorURl = " https://www.eventservices.example/cacheservice/";
+                }
+                else
+                {
+                    _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                // Datestamp is appended raw, so any '&', '#' or space in it changes the query.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.session_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Session_Main_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
+                   .Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                return dataObject.Deleted_Session_IDs;
+            }
+            catch (Exception ex)
+            {
+                App.IsActiveConnection = 1;
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return new List<session_Delete_List>();
+            }
+
+        }
+
+        /// <summary>
+        /// Notification_Deleted_list
+        /// </summary>
+        /// <param name="Datestamp"></param>
+        /// <returns></returns>
+        public static List<Notification_Delete_List> Notification_Deleted_list(string Datestamp)
+        {
+
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _ExhibitorURl = " https://www.eventservices.example/cacheservice/";
+                }
+                else
+                {
+                    _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                // This request uses table=Session_Main_Del and reads master_notification_del from
+                // the response; the mapping depends on the server's response shape.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Notification_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Session_Main_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
+                   .Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                return dataObject.master_notification_del;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                return new List<Notification_Delete_List>();
+            }
+        }
+
+        #endregion
+
+     
+        #region Download Presenter ViewContact
+
+        /// <summary>
+        /// Downloads a presenter's contact list once. If MyPresenterContact.txt already exists, no
+        /// request is made and 1 is returned; the file is shared across presenter ids.
+        /// </summary>
+        public static async Task<Int32> Download_PresenterViewContact(string EventId, string presenterid)
+        {
+            string url = rootFolder.Path + "/MyPresenterContact.txt";
+            int result = 0;
+            try
+            {
+                if (!FileIO.FileExists(url, rootFolder))
+                {
+                    if (httpclientStatic == null)
+                        httpclientStatic = new HttpClient(new NativeMessageHandler());
+                   
+                    if (App.Liveordev == "Live")
+                    {
+                        _PresentersURl = "https://www.eventservices.example/presentersservice/";
+                    }
+                    else
+                    {
+                        _PresentersURl = "http://dev.eventservices.example/presentersservice/";
+                    }
+                    httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+
+
+
+                        // EventId is appended without URL encoding, while the presenter id is
+                        // encoded.
+                        var dataObject = JsonConvert.DeserializeObject<PresenterContact.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
+                             "&presenter=" + WebUtility.UrlEncode(presenterid)).Result.Content.ReadAsStringAsync().Result);
+
+                        TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                        obj.MyPressentersList = dataObject;
+
+                        LocalFileManager.getInstance().UpdateFile(url, obj);
+                        result = 1;
+
+                    // This early return skips the client reset below, so after a download the
+                    // shared client stays set until another method clears it.
+                    return result;
+                }
+                else
+                {
+                    result = 1;
+                }
+
+                httpclientStatic = null;
+                await Task.Delay(100);
+
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                result = 0;
+                App.IsActiveConnection = 1;
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region Download _ExhibitorViewContact
+
+        /// <summary>
+        /// Per-exhibitor cache file, for example exhibitor "42" maps to MyExhibitorContacts42.txt.
+        /// </summary>
+        public static async Task<Int32> Download_ExhibitorViewContact(string EventId, string exhibitorID)
+        {
+            string url = rootFolder.Path + "/MyExhibitorContacts" + exhibitorID + ".txt";
+            int result = 0;
+            try
+            {
+                if (!FileIO.FileExists(url, rootFolder))
+                {
+                    // The field set below is never applied to the client, so the request relies on
+                    // BaseAddress left over from whatever call last set it on this shared
+                    // instance.
+                    if (httpclientStatic == null)
+                        httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                    if (App.Liveordev == "Live")
+                    {
+                        _ExhibitorURl = " http://dev.eventservices.example/exhibitorsservice/mylist.json?event=";
+                    }
+                    else
+                    {
+                        _ExhibitorURl = "http://dev.eventservices.example/exhibitorsservice/mylist.json?event=";
+                    }
+
+                    
+                    // When the client was just created here it has no BaseAddress, and the
+                    // relative URL makes GetAsync throw, so the method returns 0.
+                    var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.TotalExhibitorContacts.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
+                         "&exhibitor=" + WebUtility.UrlEncode(exhibitorID)).Result.Content.ReadAsStringAsync().Result);
+                    TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                    obj.MyPressentersList = dataObject;
+
+                    LocalFileManager.getInstance().UpdateFile(url, obj);
+                    result = 1;
+                    return result;
+
+
+                }
+                else
+                {
+                    result = 1;
+                }
+
+                httpclientStatic = null;
+                await Task.Delay(100);
+
+
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                result = 0;
+                App.IsActiveConnection = 1;
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region Updated_Download_ExhibitorViewContact
+
+        /// <summary>
+        /// Refreshes an existing per-exhibitor contact file. The Date argument is not used; the
+        /// date comes from the first entry stored in the file.
+        /// </summary>
+        public static async Task<Int32> Updated_Download_ExhibitorViewContact(string EventId,string Date,string exhibitorid)
+        {
+            string url = rootFolder.Path + "/MyExhibitorContacts" + exhibitorid + ".txt";
+            int result = 0;
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+
+                if (App.Liveordev == "Live")
+                {
+                    _ExhibitorURl = " http://dev.eventservices.example/exhibitorsservice/mylist.json?event=";
+                }
+                else
+                {
+                    _ExhibitorURl = "http://dev.eventservices.example/exhibitorsservice/mylist.json?event=";
+                }
+                // If the file does not exist yet, opening it throws and the method returns 0, so
+                // Download_ExhibitorViewContact must have run first.
+                using (StreamReader txtReader = new StreamReader(await (await FileSystem.Current.GetFileFromPathAsync(url)).OpenAsync(PCLStorage.FileAccess.Read)))
+                {
+                    string filecontent = txtReader.ReadToEnd();
+
+                    JObject jObject = JObject.Parse(filecontent);
+                    var VisitorList = (JArray)jObject.SelectToken("MyExhibitors");
+                    // Takes Date from the first element of MyExhibitors; an empty array throws
+                    // here, before the inner try, and ends with result 0.
+                    string DateStamp = VisitorList[0].Value<string>("Date");
+
+                  
+
+                    try
+                    {
+                        var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.TotalExhibitorContacts.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
+                     "&exhibitor=" + WebUtility.UrlEncode(exhibitorid) + "&date=" + DateStamp).Result.Content.ReadAsStringAsync().Result);
+                        TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                        obj.MyPressentersList = dataObject;
+
+                        LocalFileManager.getInstance().UpdateFile(url, obj);
+                    }
+                    catch (Exception ex)
+                    {
+                        // On failure the request is retried with an empty date, which presumably
+                        // asks for the full list; a second failure ends in the outer catch.
+                        Microsoft.AppCenter.Crashes.Crashes.TrackError(ex); var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.TotalExhibitorContacts.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
+                    "&exhibitor=" + WebUtility.UrlEncode(exhibitorid) + "&date=").Result.Content.ReadAsStringAsync().Result);
+                        TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                        obj.MyPressentersList = dataObject;
+
+                        LocalFileManager.getInstance().UpdateFile(url, obj);
+                    }
+
+
+
+                    result = 1;
+                    return result;
+                }
+
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                result = 0;
+                App.IsActiveConnection = 1;
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region Updated_Download_PresenterViewContact
+
+        /// <summary>
+        /// Refreshes the presenter contact file using the Date stored in its first MyPresenters
+        /// entry; the Date argument is not used.
+        /// </summary>
+        public static async Task<Int32> Updated_Download_PresenterViewContact(string EventId, string Date, string PresenterID)
+        {
+            string url = rootFolder.Path + "/MyPresenterContact.txt";
+            int result = 0;
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _PresentersURl = "https://www.eventservices.example/presentersservice/";
+                }
+                else
+                {
+                    _PresentersURl = "http://dev.eventservices.example/presentersservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+
+              
+
+              
+
+                // The one-second wait runs on every call before the file is read.
+                await Task.Delay(1000);
+                using (StreamReader txtReader = new StreamReader(await (await FileSystem.Current.GetFileFromPathAsync(url)).OpenAsync(PCLStorage.FileAccess.Read)))
+                {
+                    string filecontent = txtReader.ReadToEnd(); 
+
+                    JObject jObject = JObject.Parse(filecontent);
+                    var VisitorList = (JArray)jObject.SelectToken("MyPresenters");
+                    string DateStamp = VisitorList[0].Value<string>("Date");
+
+
+                    var dataObject = JsonConvert.DeserializeObject<PresenterContact.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
+                                 "&presenter=" + WebUtility.UrlEncode(PresenterID) + "&date=" + DateStamp).Result.Content.ReadAsStringAsync().Result);
+
+                    TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                    obj.MyPressentersList = dataObject;
+
+                    LocalFileManager.getInstance().UpdateFile(url, obj);
+                    result = 1;
+                    return result;
+
+
+                }
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                result = 0;
+                App.IsActiveConnection = 1;
+            }
+            return result;
+        }
+
+        #endregion
+
+
+        /// <summary>
+        /// Sends a staff message. The endpoint name ends in ".jason", and the server must answer to
+        /// that exact path.
+        /// </summary>
+        public static AddToMySchedule sendcustommessagetostaff(string EventID, string title, string userid, string desc,string session,string Emergency,string type,string location)
+        {
+
+            try
+            {
+
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+                    if (App.Liveordev == "Live")
+                {
+                    _EventAllBaseUrl = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostMessage.jason?event=" + WebUtility.UrlEncode(EventID) +
+                      "&title=" + WebUtility.UrlEncode(title) +
+                      "&description=" + WebUtility.UrlEncode(desc) +
+                      "&session=" + WebUtility.UrlEncode(session) +
+                      "&user=" + WebUtility.UrlEncode(userid) +
+                      "&urgent=" + WebUtility.UrlEncode(Emergency)+ 
+                      "&type=" + WebUtility.UrlEncode(type)+ 
+                      "&location=" + WebUtility.UrlEncode(location)
+
+                    ).Result.Content.ReadAsStringAsync().Result);
+                httpclientStatic = null;
+                App.IsActiveConnection = 0;
+                return dataObject;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                // On failure the caller gets an empty object with no result set, unlike the host
+                // reports that set result.message to "error".
+                TelneTo.Models.AddToMySchedule m = new TelneTo.Models.AddToMySchedule();
+                App.IsActiveConnection = 1; 
+                return m;
+            }
+        }
+
+        /// <summary>
+        /// Downloads presenter evaluations once into PresenterEvaluations.txt; later calls with a
+        /// different presenter or avgfor value return 1 without any request.
+        /// </summary>
+        public static async Task<Int32> Download_evaluation_report(string character, string PresenterID)
+        {
+            string url = rootFolder.Path + "/PresenterEvaluations.txt";
+            int result = 0;
+            try
+            {
+
+                if (!FileIO.FileExists(url, rootFolder))
+                {
+
+                    if (httpclientStatic == null)
+                        httpclientStatic = new HttpClient(new NativeMessageHandler());
+                  
+                    if (App.Liveordev == "Live")
+                    {
+                        _PresentersURl = "https://www.eventservices.example/presentersservice/";
+                    }
+                    else
+                    {
+                        _PresentersURl = "http://dev.eventservices.example/presentersservice/";
+                    }
+                    httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                    var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.PresenterEvaluations.RootObject>(httpclientStatic.GetAsync("evaluations.json?event=" + WebUtility.UrlEncode(App.EventID) +
+                         "&presenterid=" + WebUtility.UrlEncode(PresenterID) + "&avgfor=" + WebUtility.UrlEncode(character)).Result.Content.ReadAsStringAsync().Result);
+                    TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
+                    obj.Presentereval = dataObject;
+
+                    LocalFileManager.getInstance().UpdateFile(url, obj);
+                    result = 1;
+                    return result;
+
+                }
+                else
+                {
+                    result = 1;
+                }
+
+
+
+                httpclientStatic = null;
+                await Task.Delay(100);
+
+
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                result = 0;
+                App.IsActiveConnection = 1;
+            }
+            return result;
+        }
+
+        #region ViewMysechdule
+        /// <summary>
+        /// Replaces all locally stored host session statuses with the server's list for the current
+        /// user and event.
+        /// </summary>
+        public static async Task<Int32> View_Session()
+        {
+            int result = 0;
+            try
+            {
+                if (httpclientStatic == null)
+                    httpclientStatic = new HttpClient(new NativeMessageHandler());
+
+                if (App.Liveordev == "Live")
+                {
+                    _AddRemoveMySchedule = " https://www.eventservices.example/schedservice/";
+                }
+                else
+                {
+                    _AddRemoveMySchedule = "http://dev.eventservices.example/schedservice/";
+                }
+                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+
+                // App.userInfo must be set before this call; a null value throws and the method
+                // returns 0.
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.HostStatusIsSubmitted.RootObject>(httpclientStatic.GetAsync("session_status_details.json?event=" + WebUtility.UrlEncode(App.EventID) +
+                       "&user=" + WebUtility.UrlEncode(App.userInfo.userid)).Result.Content.ReadAsStringAsync().Result);
+
+                var xx = new HostStatusIsSubmitted_Data();
+                // A freshly constructed object is never null, so this branch never runs.
+                if (xx == null)
+                {
+                    xx = new HostStatusIsSubmitted_Data();
+                }
+                if (xx.GetCount() > 0)
+                {
+                    // Local rows are deleted before the new list is saved, so if an exception
+                    // happens during the save loop, the local table is left partly filled.
+                    xx.DeleteItem();
+
+                }
+                var MySchedule_List = dataObject.host_session_status;
+                List<TelneTo.Models.HostStatusIsSubmitted> panels = new List<TelneTo.Models.HostStatusIsSubmitted>();
+                // A null host_session_status makes ToList throw, after the local rows were already
+                // cleared.
+                panels = MySchedule_List.ToList();
+
+                if (panels.Count > 0)
+                {
+                    foreach (var item in panels)
+                    {
+
+
+                        // Each row is copied field by field into a new instance before saving, so
+                        // only these nine fields reach the local store.
+                        TelneTo.Models.HostStatusIsSubmitted sch = new TelneTo.Models.HostStatusIsSubmitted();
+                        sch.id = item.id;
+                        sch.date = item.date;
+                        sch.room = item.room;
+                        sch.session_id = item.session_id;
+                        sch.session = item.session;
+                        sch.arrived = item.arrived;
+                        sch.presenter_arrived = item.presenter_arrived;
+                        sch.temperature = item.temperature;
+                        sch.isfull = item.isfull;
+                        xx.SaveItem(sch);
+
+                    }
+                }
+                result = 1;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                App.IsActiveConnection = 1;
+                result = 0;
+            }
+            return result;
+        }
+        #endregion
+    }
+}
