@@ -10,17 +10,6 @@ namespace TelneTo
     public partial class App : Application
     {
         /// <summary>
-        /// Static events hold on to their subscribers, so a page that never removes its handler
-        /// stays alive.
-        /// </summary>
-        public static event EventHandler Updatesessions;
-        public static event EventHandler UpdatePresenter;
-        public static event EventHandler UpdateExhibitor;
-        public static event EventHandler UpdateAllSessionEvaluationReport;
-        public static event EventHandler Updatepresenterviewcontact;
-        public static event EventHandler UpdateExhibitorviewcontact;
-        public static event EventHandler UpdateMyExhibitor;
-        /// <summary>
         /// Starts a timer that never stops. Each call adds another timer, so every event then fires
         /// once per timer on each interval.
         /// </summary>
@@ -29,9 +18,9 @@ namespace TelneTo
             int FE = 0, TE = 0, STH = 0, SA = 0, ddd = 0, STheme = 0, PS = 0, DS = 0, ES = 0, PM = 0, MH = 0, My = 0;
             bool Reachable = false;
             IsActiveConnection = 0;
-            // Falls back to 300 seconds (five minutes) when the interval converts to a null or
-            // empty string.
-            if (string.IsNullOrEmpty(synch_interval.ToString()) == true)
+            // Falls back to 300 seconds (five minutes) while no interval is set: synch_interval
+            // stays 0 until a stored theme is loaded, and a 0 s timer would fire without pause.
+            if (synch_interval <= 0)
             {
                 synch_interval = 300;
             }

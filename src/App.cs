@@ -13,6 +13,8 @@ using TelneTo.Behaviors;
 using Plugin.Permissions;
 using PCLStorage;
 using Plugin.Permissions.Abstractions;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
 namespace TelneTo
@@ -41,6 +43,15 @@ namespace TelneTo
 		public static float density = 0;
 		private static CheckValidLoginData _dbCheckValidLogin = null;
 		public static int Completed_swaipe = 0;
+		/// <summary>
+		/// Lets GetNotification post the queued messages to staff while no event is set. Nothing
+		/// sets it, so that branch stays off.
+		/// </summary>
+		public static bool RunForever = false;
+		/// <summary>
+		/// The server's "evaluation is open" answer ("yes"/"no"), stored by WebControl.Download_FilterData.
+		/// </summary>
+		public static string EvaluationIsOpen = "";
 		public static int MyExhibitorVeriable = 0;
 		public static int MyscheduleVeriable = 0;
 		public static int AdminreplyVariable = 0;
@@ -79,6 +90,10 @@ namespace TelneTo
 		/// </summary>
 		public static bool isAppOpen = true;
 		public static event EventHandler UpdateNotifications;
+		/// <summary>
+		/// Static events hold on to their subscribers, so a page that never removes its handler
+		/// stays alive.
+		/// </summary>
 		public static event EventHandler Updatesessions;
 		public static event EventHandler UpdatePresenter;
 		public static event EventHandler UpdateExhibitor;
@@ -182,12 +197,35 @@ namespace TelneTo
 		}
 
 		/// <summary>
+		/// Store of the rows that WebControl's incremental schedule_master.json downloads send.
+		/// One table keeps them by id for every master kind; nothing reads it back.
+		/// </summary>
+		public static App Database => (App)Current;
+
+		public void SaveSession_master_Item(List<Session_master_Data> rows)
+		{
+			GetConnection().CreateTable<Session_master_Data>(CreateFlags.ImplicitPK);
+			foreach (var row in rows)
+				GetConnection().InsertOrReplace(row);
+		}
+
+		public void Save_Session_topics_master_Item(List<Session_master_Data> rows) => SaveSession_master_Item(rows);
+
+		public void DeleteSession_master_Item(string id)
+		{
+			GetConnection().CreateTable<Session_master_Data>(CreateFlags.ImplicitPK);
+			GetConnection().Delete<Session_master_Data>(id);
+		}
+
+		/// <summary>
 		/// The constructor's order matters. CheckForCurrentSession must fill userInfo and Liveordev
 		/// before GetMainPage reads them.
 		/// </summary>
 		public App()
         {
 			InitializeComponent();
+			AppCenter.LogLevel = LogLevel.Verbose;
+			Analytics.TrackEvent("App constructor");
 			_listAllPresenterData = new List<presenter_main_Local>();
 			_listAllExhibitorData = new List<exhibitors_sponsors_manster_Local>();
 			_listAllSponsorsData = new List<exhibitors_sponsors_manster_Local>();
@@ -325,6 +363,16 @@ namespace TelneTo
 				WebControl.DownloadDisplaymessage(EventID);
 			}
 			MainPage = GetMainPage();
+			// Manage starts the start-up sync and the offline-upload queue. A failure there is
+			// reported to App Center and does not stop the app from starting.
+			try
+			{
+				Manage();
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
 		}
 
 		/// <summary>
@@ -512,7 +560,7 @@ namespace TelneTo
         {
             try
             {
-                await Download_Themedata();
+                await LoadTheme();
                 return 0;
 
             }
@@ -534,10 +582,14 @@ namespace TelneTo
 			{
 				if (isAppOpen)
 				{
-					// This return also skips the reschedule at the end, so the loop ends here
-					// until it is started again.
-					if (App.Completed_swaipe == 0)
-						return;
+					// A pass is skipped while a notification row on Home is swiped open, and the
+					// loop tries again 10 s later.
+					if (App.Completed_swaipe == 1)
+					{ if (startagain == 1) { await Task.Delay(10000); UpdateDataToServer(1); } return; }
+					// As in each Manage pass, a pass starts with the network marked usable. The first
+					// failed request sets IsActiveConnection to 1 and the later steps skip their
+					// requests until the next pass.
+					IsActiveConnection = 0;
 					MyExhibitorDataVariable = 1;
 					await Download_MyExhibitorData();
 					MyScheduleDataVariable = 1;
@@ -552,7 +604,7 @@ namespace TelneTo
 					await Download_session_mainData();
 					presenter_session_relativVariable = 1;
 					await Download_presenter_session_relativData();
-					await Download_Themedata();
+					await LoadTheme();
 					FilterdataVariable = 1;
 					await Download_FilterData();
 					await Download_session_topics();
@@ -576,7 +628,7 @@ namespace TelneTo
 					ShareMyInfoModelVariable = 1;
 					await Download_ShareMyInfo();
 					exhibitors_sponsors_mansterVariable = 1;
-					await Download_Exhibitor_sponsors();
+					await Download_Exhibitor_SponsersMaster();
                     EventSurveyVariable = 1;
                     await Download_EventSurvey();
                     ExhibitorSurveyVariable = 1;
@@ -671,6 +723,48 @@ namespace TelneTo
         }
 
 		/// <summary>
+		/// Starts the background parts: the camera permission request, and through OnAppOpened the
+		/// download loop, the notification poll, the device-notification timer and the periodic
+		/// page-refresh events.
+		/// </summary>
+		protected override void OnStart()
+		{
+			StaticHandlers.AppPermissionsServices();
+			OnAppOpened();
+		}
+
+		/// <summary>
+		/// Idle-timeout logout: clears the stored login, as the menu's logout does, and shows the
+		/// login page.
+		/// </summary>
+		private void LogoutUser()
+		{
+			try
+			{
+				_dbCheckValidLogin.DeleteItem();
+				new GetAccountInfo().DeleteAccInfo();
+				if (database.GetCountUser() > 0)
+					database.DeleteAccInfo();
+				userInfo = new AccountInfo { userid = "" };
+				isORG_User = "";
+				Device.BeginInvokeOnMainThread(() => MainPage = new NavigationPage(new Pages.Login_Before()));
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
+		}
+
+		/// <summary>
+		/// iOS start-up: records in Analytics when the previous session ended in a crash.
+		/// </summary>
+		private async Task HandleCrashReportsAsync()
+		{
+			if (await Crashes.HasCrashedInLastSessionAsync())
+				Analytics.TrackEvent("Crashed in last session");
+		}
+
+		/// <summary>
 		/// Clearing isAppOpen makes both polling loops skip their work until the app resumes.
 		/// </summary>
 		protected override void OnSleep()
@@ -679,12 +773,13 @@ namespace TelneTo
 		}
 
 		/// <summary>
-		/// Resuming sets the flag back and may replace the current page. The page only changes when
-		/// display messages are stored.
+		/// Resuming sets the flag back, runs OnAppOpened to refresh the server time, and may replace
+		/// the current page. The page only changes when display messages are stored.
 		/// </summary>
 		protected override void OnResume()
         {
 			isAppOpen = true;//for the timeout
+			OnAppOpened();
             try
 			{
 				// The location permission request runs on every platform except Android.

@@ -47,6 +47,13 @@ namespace TelneTo
 			}
 		}
 
+		private async Task OnRequestLocationStatusPermission()
+		{
+			// The location permission is requested only when it is not already granted.
+			if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Location) != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+				await CrossPermissions.Current.RequestPermissionsAsync(Permission.Location);
+		}
+
 		private async Task<int> LoadTheme()
 		{
 			bool reachable = false;
@@ -135,13 +142,15 @@ namespace TelneTo
 				{
 					App.Datestamnp = (global::Xamarin.Forms.Application.Current.Properties["Datestamnp"] as string);
 				}
-				// internaltimer is set before the upload and notification loops start, so
-				// reopening the app does not start a second copy of either loop.
+				// internaltimer is set before the upload and notification loops and the two timers
+				// start, so reopening the app does not start a second copy of any of them.
 				if (App.internaltimer == 0)
 				{
 					App.internaltimer = 1;
 					this.UpdateDataToServer(1);
 					this.GetNotification(1);
+					this.StartNotificationTimer();
+					this.Start_Periodic_Sync();
 				}
 			}
 			catch (Exception ex)
@@ -289,6 +298,59 @@ namespace TelneTo
 				Task.Factory.StartNew(new Func<Task>(async () => await app.CheckNotificationIfAny()));
 				return false;
 			});
+		}
+
+		/// <summary>
+		/// Shows a device notification for each stored notification and session-full alert not
+		/// yet shown, marks them shown, tells Home to rebuild its list, and schedules the next
+		/// check.
+		/// </summary>
+		private async Task CheckNotificationIfAny()
+		{
+			try
+			{
+				string user = isORG_User == "1" ? "exhibitor" : userInfo?.userid;
+				if (isAppOpen && !string.IsNullOrEmpty(EventID) && !string.IsNullOrEmpty(user))
+				{
+					NotificationCounter counter = new NotificationCounter { app = this };
+					foreach (Models.Notification item in _Database_Notification.GetItemsForHome(Datestamnp, user).Where(n => n.IsfiredNotification == 0))
+					{
+						_Database_Notification.DeleteRecordByID(item.id);
+						item.IsfiredNotification = 1;
+						_Database_Notification.SaveItem(item);
+						counter.iCount++;
+						counter.i = 1;
+						Device.BeginInvokeOnMainThread(new FirstNotificationContext { AI = item, counter = counter }.ShowNotification);
+					}
+					// Session-full alerts arrive from fullsessions.json for user accounts only.
+					SessionFullNotificationData sessionFull = new SessionFullNotificationData();
+					if (isORG_User != "1")
+						await new WebControl().CallStreamSessionList(user, EventID, Datestamnp);
+					List<Models.SessionFullNotification> alerts = sessionFull.getAllItem();
+					if (alerts.Any(n => n.IsfiredNotification == 0))
+					{
+						sessionFull.DeleteItem();
+						foreach (Models.SessionFullNotification item in alerts)
+						{
+							if (item.IsfiredNotification == 0)
+							{
+								counter.iCount++;
+								counter.i = 1;
+								Device.BeginInvokeOnMainThread(new SessionFullNotificationContext { AI = item, counter = counter }.ShowNotification);
+							}
+							item.IsfiredNotification = 1;
+							sessionFull.SaveItem(item);
+						}
+					}
+					if (counter.i == 1)
+						Device.BeginInvokeOnMainThread(counter.RaiseUpdateNotifications);
+				}
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
+			this.StartNotificationTimer();
 		}
 
 		private sealed partial class RefreshContext

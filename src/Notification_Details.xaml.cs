@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Acr.UserDialogs;
 using TelneTo.Helpers;
 
-namespace TelneTo
+namespace TelneTo.Pages
 {
     public partial class Notification_Details : ContentPage
     {

@@ -602,8 +602,8 @@ namespace TelneTo
                 {
                     httpclientStatic = new HttpClient(new NativeMessageHandler());
                 }
-                // Depends on _EventAllBaseUrl already being set by one of the schedule calls.
-                // There is no Live/dev branch here.
+                // Uses the host _EventAllBaseUrl last held: its initial value, or the one the last
+                // schedule call set. There is no Live/dev branch here.
                 httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
 
                 string apiResponse = httpclientStatic.GetAsync("selectfilter.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result;
@@ -846,7 +846,7 @@ namespace TelneTo
 
                 // This path has no .json suffix, unlike the other endpoints. The session id is
                 // appended without encoding.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<AvailableCount>(httpclientStatic.GetAsync("availableseats?sessionid=" + sessionid).Result.Content.ReadAsStringAsync().Result);
+                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<TelneTo.AvailableCount>(httpclientStatic.GetAsync("availableseats?sessionid=" + sessionid).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 // The available count is passed on exactly as the service sends it, as a string.
                 AvailableCount = _AddRemoveMyScheduleData.available;

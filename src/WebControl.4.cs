@@ -466,11 +466,6 @@ namespace TelneTo
             }
 
         }
-        //Webcontrol Intitialization
-        public static HttpClient httpclientStatic;
-        public static string _AddRemoveMySchedule;
-
-        public static string _EventAllBaseUrl;
         /// <summary>
         /// Fetches the theme table, which does not depend on an event id, and applies it to App
         /// settings before storing it. Returns 0 on a non-OK status or on an exception. This method

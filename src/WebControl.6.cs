@@ -140,6 +140,19 @@ namespace TelneTo
 
         }
         /// <summary>
+        /// Notification poll of App.GetNotification: merges the current user's notifications,
+        /// custom messages to staff included, into the local table through Syncnotification. Org
+        /// users are polled as "exhibitor" from "0", other users from the stamp the refresh uses.
+        /// The argument is App.Liveordev, which Syncnotification reads for itself.
+        /// </summary>
+        public static async Task<int> DownloadCustommessages(string Liveordev)
+        {
+            if (App.isORG_User == "1")
+                return await new WebControl().Syncnotification(App.EventID, "0", "exhibitor");
+            return await new WebControl().Syncnotification(App.EventID, "1542133626", App.userInfo?.userid);
+        }
+
+        /// <summary>
         /// Replaces every stored exhibitor and sponsor with the rows the service returns for this
         /// event and date. Returns 1 on success and 0 on any failure.
         /// </summary>

@@ -844,7 +844,7 @@ namespace TelneTo.Pages
             
 		    if (App.Completed_swaipe == 1)
 			{
-				SwipeItemView item = (sender as Button).CommandParameter as SwipeItemView;
+				TelneTo.SwipeList.SwipeItemView item = (sender as Button).CommandParameter as TelneTo.SwipeList.SwipeItemView;
 				swipeListView.PreventXamarinBug();
 				ItemClass itemcls = (ItemClass)item.BoundItem;
 
@@ -873,7 +873,7 @@ namespace TelneTo.Pages
 			} 
 			else{
 
-                SwipeItemView item = (sender as Button).CommandParameter as SwipeItemView;
+                TelneTo.SwipeList.SwipeItemView item = (sender as Button).CommandParameter as TelneTo.SwipeList.SwipeItemView;
                 swipeListView.PreventXamarinBug();
                 ItemClass itemcls = (ItemClass)item.BoundItem;
 
@@ -982,7 +982,7 @@ namespace TelneTo.Pages
         /// </summary>
         void Cancel_Clicked(object sender, System.EventArgs e)
         {
-            SwipeItemView item = (sender as Button).CommandParameter as SwipeItemView;
+            TelneTo.SwipeList.SwipeItemView item = (sender as Button).CommandParameter as TelneTo.SwipeList.SwipeItemView;
             item.PristineItem();
         }
 
@@ -1022,7 +1022,7 @@ namespace TelneTo.Pages
 			try
 			{
 				Notification datatobearchived = new Notification();
-				datatobearchived = (sender as MenuItem).CommandParameter as Notification;
+				datatobearchived = (sender as Xamarin.Forms.MenuItem).CommandParameter as Notification;
 				if(datatobearchived.IsFromNotification == 1){
 					_DatabaseNotification.uprecordisarchived(datatobearchived.id);
 				}

@@ -1589,7 +1589,7 @@ namespace TelneTo.Pages
                                             foreach (ExhibitorSurvey_model _dataforsync in lstExhibitorsurveyApp)
                                             {
 
-                                                CheckSERVERSID check = WebControl.CheckExhibitorSurveyCount(_dataforsync.Event_ID, _dataforsync.User_ID);
+                                                CheckEventSurveyCount check = WebControl.CheckExhibitorSurveyCount(_dataforsync.Event_ID, _dataforsync.User_ID);
                                                 // The server is asked first whether it already holds
                                                 // this user's survey. Status "0" means it does not,
                                                 // so the survey is submitted. Any other status marks
@@ -1643,7 +1643,7 @@ namespace TelneTo.Pages
 
                                                 // Event surveys use the same check-then-submit rule
                                                 // as exhibitor surveys.
-                                                CheckSERVERSID check = WebControl.CheckEventSurveyCount(_dataforsync.Event_ID, _dataforsync.User_ID);
+                                                CheckEventSurveyCount check = WebControl.CheckEventSurveyCount(_dataforsync.Event_ID, _dataforsync.User_ID);
                                                 if (check.result.status == "0")//result return from web service
                                                 {
                                                     try

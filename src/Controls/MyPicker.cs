@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace TelneTo.Controls
+{
+    /// <summary>
+    /// Adds nothing to Picker.
+    /// </summary>
+    public class MyPicker : Picker
+    {
+    }
+}

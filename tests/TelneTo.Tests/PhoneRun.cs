@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace TelneTo.Tests
+{
+    /// <summary>
+    /// Starts the app as a user would: the console head (TelneTo.Console.dll, next to the tests or at
+    /// $TELNETO_CONSOLE_DLL) run by dotnet on a fresh data folder, with a script of screen commands on its
+    /// standard input. Output is everything the screen printed; DataFolder holds the app's files (its SQLite
+    /// database among them) for a test to look into afterwards.
+    /// </summary>
+    public sealed class PhoneRun
+    {
+        public string Output { get; private set; }
+        public string Errors { get; private set; }
+        public string DataFolder { get; private set; }
+
+        public string DatabasePath => Path.Combine(DataFolder, "TelneTo.db3");
+
+        /// <summary>The last screen drawn (after the last command).</summary>
+        public string LastScreen => Output.Split("\n> ").Last();
+
+        public static PhoneRun Start(string script, string arguments = "", string dataFolder = null, int timeoutSeconds = 120)
+        {
+            string dll = Environment.GetEnvironmentVariable("TELNETO_CONSOLE_DLL");
+            if (string.IsNullOrEmpty(dll))
+                dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
+            var run = new PhoneRun { DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("telneto-").FullName };
+            var start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["TELNETO_DATA"] = run.DataFolder;
+            string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+            if (!string.IsNullOrEmpty(certificates))
+                start.Environment["SSL_CERT_FILE"] = certificates;
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+                process.StandardInput.Close();
+                bool exited = process.WaitForExit(timeoutSeconds * 1000);
+                if (!exited)
+                    process.Kill(true);
+                process.WaitForExit();
+                run.Output = output.Result;
+                run.Errors = errors.Result;
+                if (!exited)
+                    throw new TimeoutException("the app did not finish the script in " + timeoutSeconds + " s; screen so far:\n" + run.Output + "\nerrors:\n" + run.Errors);
+            }
+            return run;
+        }
+    }
+}
