@@ -28,8 +28,7 @@ namespace TelneTo
                 {
                     // Each call makes a fresh client here. The field is set back to null after a
                     // successful request. BaseAddress can only be assigned before a client sends
-                    // its first request, and the shared field means two of these calls must not
-                    // run at the same time.
+                    // its first request.
                     httpclientStatic = new HttpClient(new NativeMessageHandler());
                 }
                 if (App.Liveordev == "Live")
@@ -40,7 +39,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 // Blocks on .Result until the response body is read, so the caller's thread waits
                 // for the whole round trip. A body that is not valid JSON throws and falls into
@@ -82,7 +81,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 // Query keys are lower-case forms of the parameter names, for example Q3B becomes
                 // q3b. Every value is URL-encoded, so answers may hold spaces or ampersands.
@@ -127,7 +126,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 // Parameter names and query keys follow different schemes: Q1A..Q1K map to
                 // qa1..qa11, Q2A..Q2G to qb1..qb7, Q3A..Q3C to qc1..qc3, Q4A..Q4C to qd1..qd3, and
@@ -172,7 +171,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 // The query starts with "?&", which gives an empty first pair before q1a. The
                 // session id and user are sent alongside the event id.
@@ -220,7 +219,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<AddToMySchedule>(httpclientStatic.GetAsync("SaveSynchFunction.json?user=" + WebUtility.UrlEncode(User)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
@@ -265,7 +264,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
 
@@ -314,7 +313,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
 
@@ -365,7 +364,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
 
@@ -416,7 +415,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 // The result is the schedule list from the wrapper object. If the JSON has no
                 // schedule member, this returns null rather than an empty list; only the catch
                 // yields an empty list.
@@ -451,7 +450,7 @@ namespace TelneTo
                 {
                     _PresentersURl = "http://dev.conference-host.example/presentersservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
                 var read = JsonConvert.DeserializeObject<All_Presenter_Data.RootObject>(httpclientStatic.GetAsync("presenters.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 // Returns the presenters list from the wrapper object. If that member is missing,
@@ -487,7 +486,7 @@ namespace TelneTo
                 {
                     _PresentersURl = "http://dev.conference-host.example/presentersservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
                 var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<PresenterDetails_Data>(httpclientStatic.GetAsync("presenter.json?event=" + WebUtility.UrlEncode(EventID) + "&id=" + WebUtility.UrlEncode(ID)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 return _AddRemoveMyScheduleData;
@@ -518,7 +517,7 @@ namespace TelneTo
                 {
                     _ExhibitorURl = "http://dev.conference-host.example/exhibitorsservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                 var read = JsonConvert.DeserializeObject<Exhibitorsdata.RootObject>(httpclientStatic.GetAsync("exhibitor.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 return read.exhibitors;
@@ -543,7 +542,7 @@ namespace TelneTo
                 // The URL branch is not repeated here. BaseAddress uses whatever _ExhibitorURl was
                 // last set to by GetExhibitorData. If that has not run yet, new Uri(null) throws
                 // and the catch returns an empty list.
-                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                 // Reads the same exhibitor.json as GetExhibitorData and keeps only its sponsors
                 // section, so one response feeds both lists.
                 var read = JsonConvert.DeserializeObject<SponsorsData.RootObject>(httpclientStatic.GetAsync("exhibitor.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result);
@@ -578,7 +577,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
                 var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<PresenterData>(httpclientStatic.GetAsync("myschedule_detail.json?event=" + WebUtility.UrlEncode(EventID) + "&sessionid=" + sessionID).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 return _AddRemoveMyScheduleData;
@@ -604,7 +603,7 @@ namespace TelneTo
                 }
                 // Uses the host _EventAllBaseUrl last held: its initial value, or the one the last
                 // schedule call set. There is no Live/dev branch here.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 string apiResponse = httpclientStatic.GetAsync("selectfilter.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result;
                 var read = JsonConvert.DeserializeObject<Session_Filter_Data.RootObject>(apiResponse);
@@ -642,7 +641,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Fetches the master changes made since the given timestamp. The response carries
                 // rows to upsert and ids to delete.
@@ -698,7 +697,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Calls the same schedule_master.json endpoint as the session-types download, with
                 // identical handling, so both write through the same database methods.
@@ -750,7 +749,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 string apiResponse = httpclientStatic.GetAsync("schedule_master.json?event=" + WebUtility.UrlEncode(EventId) + "&timestamp=" + WebUtility.UrlEncode(Date)).Result.Content.ReadAsStringAsync().Result;
                 httpclientStatic = null;
@@ -791,7 +790,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 string apiResponse = httpclientStatic.GetAsync("schedule_master.json?event=" + WebUtility.UrlEncode(EventId) + "&timestamp=" + WebUtility.UrlEncode(Date)).Result.Content.ReadAsStringAsync().Result;
                 httpclientStatic = null;
@@ -840,7 +839,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
 
@@ -883,7 +882,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 // The free-text comment is URL-encoded, so it may contain any characters.
                 var read = JsonConvert.DeserializeObject<ResultData>(httpclientStatic.GetAsync("savecontactpresenter.json?presenter=" + WebUtility.UrlEncode(presenterID) + "&session=" + WebUtility.UrlEncode(sessionID) + "&event=" + WebUtility.UrlEncode(EventID) + "&userid=" + WebUtility.UrlEncode(userid) + "&comment=" + WebUtility.UrlEncode(commnt)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
@@ -916,7 +915,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.conference-host.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Unlike the other calls, no event or user id is sent. The host report is keyed by
                 // session, host name, room and arrival stamp.

@@ -24,7 +24,9 @@ namespace TelneTo
         private static IFolder rootFolder = FileSystem.Current.LocalStorage;
 
         #region HttpClient
-        static HttpClient httpclientStatic = null;
+        // One client per thread: the pages, the start-up sync and the background loops call at the same time,
+        // and a client's BaseAddress can't change once it has sent a request.
+        [ThreadStatic] static HttpClient httpclientStatic = null;
         #endregion
 
         #region API URL
@@ -54,7 +56,7 @@ namespace TelneTo
             // BaseAddress is set on the shared static client each call; HttpClient rejects a
             // BaseAddress change once that instance has sent a request, so this only works while
             // the field is still fresh or was reset to null.
-            httpclientStatic.BaseAddress = new Uri(url);
+            httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(url) };
             var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(obj), System.Text.Encoding.UTF8, "application/json");
             var responseMessage = await httpclientStatic.PostAsync("Title_dummy", content);
             // The read is started here but only awaited through .Result after the status check, so
@@ -98,7 +100,7 @@ namespace TelneTo
                 // If an earlier call threw before resetting the field, the client here has already
                 // sent a request and setting BaseAddress throws; the catch below then returns the
                 // error object.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 // Every query value is URL-encoded, so spaces, ampersands and the like in a room
                 // or host name cannot split the query string.
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?temperature=" + WebUtility.UrlEncode(Temp) +
@@ -152,7 +154,7 @@ namespace TelneTo
                 }
                 // Same BaseAddress rule as above: this works only on a client that has not yet
                 // sent a request.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?presenter_arrived=" + WebUtility.UrlEncode(Text) +
                 "&session=" + WebUtility.UrlEncode(session) +
                 "&host=" + WebUtility.UrlEncode(HostName) +
@@ -195,7 +197,7 @@ namespace TelneTo
                 }
                 // Same BaseAddress rule as above: this works only on a client that has not yet
                 // sent a request.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?isfull=" + WebUtility.UrlEncode(Text) +
                 "&session=" + WebUtility.UrlEncode(session) +
                 "&host=" + WebUtility.UrlEncode(HostName) +
@@ -239,7 +241,7 @@ namespace TelneTo
                 }
                 // Same BaseAddress rule as above: this works only on a client that has not yet
                 // sent a request.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Survey answers go on the query string, so very long free-text answers add
                 // directly to the URL length.
@@ -292,7 +294,7 @@ namespace TelneTo
 
                 // Same BaseAddress rule as above: this works only on a client that has not yet
                 // sent a request.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.shareexhibitorwithserver>(httpclientStatic.GetAsync("savecontact.json?exhibitor=" + WebUtility.UrlEncode(exhibitorid) + 
                     "&comment=" + WebUtility.UrlEncode(commnt) + 
@@ -363,7 +365,7 @@ namespace TelneTo
                 }
                 // Same BaseAddress rule as above: this works only on a client that has not yet
                 // sent a request.
-                httpclientStatic.BaseAddress = new Uri(_Login_OrgUser);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_Login_OrgUser) };
 
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.ValidExhibitorLogin>(httpclientStatic.GetAsync("exhibitorlogin.json?orgid=" + WebUtility.UrlEncode(Udid) + "&event=" + WebUtility.UrlEncode(EventID)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
@@ -422,7 +424,7 @@ namespace TelneTo
                 {
                     _presenterddURl = "http://dev.eventservices.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_presenterddURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_presenterddURl) };
 
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Presenter_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Presenter_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + WebUtility.UrlEncode((Datestamp)))
                     .Result.Content.ReadAsStringAsync().Result);
@@ -462,7 +464,7 @@ namespace TelneTo
                 {
                     _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                 // Datestamp is appended raw, so any '&', '#' or space in it changes the query.
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Exhibitor_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Exhibitor_Sponsors_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
                    .Result.Content.ReadAsStringAsync().Result);
@@ -503,7 +505,7 @@ namespace TelneTo
                 {
                     _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                 // Datestamp is appended raw, so any '&', '#' or space in it changes the query.
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.session_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Session_Main_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
                    .Result.Content.ReadAsStringAsync().Result);
@@ -541,7 +543,7 @@ namespace TelneTo
                 {
                     _ExhibitorURl = "http://dev.eventservices.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_ExhibitorURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                 // This request uses table=Session_Main_Del and reads master_notification_del from
                 // the response; the mapping depends on the server's response shape.
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Notification_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Session_Main_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + Datestamp)
@@ -584,7 +586,7 @@ namespace TelneTo
                     {
                         _PresentersURl = "http://dev.eventservices.example/presentersservice/";
                     }
-                    httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
 
 
 
@@ -786,7 +788,7 @@ namespace TelneTo
                 {
                     _PresentersURl = "http://dev.eventservices.example/presentersservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
 
               
 
@@ -848,7 +850,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostMessage.jason?event=" + WebUtility.UrlEncode(EventID) +
                       "&title=" + WebUtility.UrlEncode(title) +
                       "&description=" + WebUtility.UrlEncode(desc) +
@@ -899,7 +901,7 @@ namespace TelneTo
                     {
                         _PresentersURl = "http://dev.eventservices.example/presentersservice/";
                     }
-                    httpclientStatic.BaseAddress = new Uri(_PresentersURl);
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
                     var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.PresenterEvaluations.RootObject>(httpclientStatic.GetAsync("evaluations.json?event=" + WebUtility.UrlEncode(App.EventID) +
                          "&presenterid=" + WebUtility.UrlEncode(PresenterID) + "&avgfor=" + WebUtility.UrlEncode(character)).Result.Content.ReadAsStringAsync().Result);
                     TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
@@ -952,7 +954,7 @@ namespace TelneTo
                 {
                     _AddRemoveMySchedule = "http://dev.eventservices.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 // App.userInfo must be set before this call; a null value throws and the method
                 // returns 0.

@@ -197,7 +197,7 @@ namespace TelneTo
                     _EventAllBaseUrl = "http://dev.events-portal.example/schedservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 string u = WebUtility.UrlEncode(UserID);
                 string e = WebUtility.UrlEncode(EventID);
                 string d = WebUtility.UrlEncode(date);

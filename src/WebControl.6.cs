@@ -44,7 +44,7 @@ namespace TelneTo
                 // sent, nothing is written, and 0 is returned, the same value as a failure.
                 if (!string.IsNullOrEmpty(EventId) && !string.IsNullOrEmpty(Datestamp) && !string.IsNullOrEmpty(userid))
                 {
-                    httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                     // Each query value is URL-encoded, so spaces, ampersands or slashes in the ids
                     // or the date cannot split the query string.

@@ -110,7 +110,7 @@ namespace TelneTo
                     _EventAllBaseUrl = "http://dev.conference-service.example/schedservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 presenterItems = JsonConvert.DeserializeObject<Dummy_MyExhibitorData.RootObject>(await httpclientStatic.GetAsync("userexhibitorlist.json?event=" + WebUtility.UrlEncode(EventID) + "&user=" + WebUtility.UrlEncode(userGuid)).Result.Content.ReadAsStringAsync());
                 // Nulled so the next download can set a different BaseAddress on a new client.
@@ -169,7 +169,7 @@ namespace TelneTo
                     _EventAllBaseUrl = "http://dev.conference-service.example/schedservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Unlike the other methods, this one never nulls the shared client. The next
                 // method that sets BaseAddress on it may therefore throw once it has been used.
@@ -244,7 +244,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.conference-service.example/cacheservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 // The date is appended without URL encoding, unlike the event id, so it must
                 // already be safe to put in a query string. The shared client is not nulled
@@ -308,7 +308,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.conference-service.example/cacheservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 presenterItems = JsonConvert.DeserializeObject<Dummy_session_audience_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionAudienceMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
                 if (collectDateTime == null)
@@ -365,7 +365,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.conference-service.example/cacheservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 presenterItems = JsonConvert.DeserializeObject<Dummy_session_theme_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionThemeMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
 
@@ -424,7 +424,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.conference-service.example/cacheservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 presenterItems = JsonConvert.DeserializeObject<Dummy_session_topics_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionTopicsMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
                 if (collectDateTime == null)
@@ -519,7 +519,7 @@ namespace TelneTo
                 // BaseAddress cannot be changed once the client has sent a request. Because the
                 // shared client is set to null after each successful call, every call here gets a
                 // fresh client whose base address can still be set.
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
                 // This uses .Result instead of await, so the calling thread blocks until the
                 // response and body arrive.
                 dynamicData = JsonConvert.DeserializeObject<DateStamp>(httpclientStatic.GetAsync("servertime.json").Result.Content.ReadAsStringAsync().Result);

@@ -42,7 +42,7 @@ namespace TelneTo
                     _LoginBaseUrl = "http://dev.conference-portal.example/loginservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_LoginBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_LoginBaseUrl) };
                 var content = httpclientStatic.GetAsync("loginENCRYPT.json?param=" + WebUtility.UrlEncode(output)).Result.Content.ReadAsStringAsync().Result;
                 var response = JsonConvert.DeserializeObject<AccountInfo.RootObject>(content);
                 httpclientStatic = null;
@@ -537,7 +537,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.conference-portal.example/cacheservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var content1 = httpclientStatic.GetAsync("cache.json?table=theme").Result.Content.ReadAsStringAsync().Result;
 
@@ -1682,7 +1682,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
                 var content = httpclientStatic.GetAsync("userdetails.json?userid=" + WebUtility.UrlEncode(User)).Result.Content.ReadAsStringAsync().Result;
@@ -1722,7 +1722,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
                 var content = httpclientStatic.GetAsync("isusersharedcontactsession.jason?session=" + WebUtility.UrlEncode(sessionID) + "&user=" + WebUtility.UrlEncode(user)).Result.Content.ReadAsStringAsync().Result;
@@ -1763,7 +1763,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
 
                 var content = httpclientStatic.GetAsync("isusersharedcontact.jason?exhibitor=" + WebUtility.UrlEncode(exhibitor) + "&user=" + WebUtility.UrlEncode(user)).Result.Content.ReadAsStringAsync().Result;
@@ -1802,7 +1802,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var content = httpclientStatic.GetAsync("staffreply.jason?event=" + WebUtility.UrlEncode(EventId) + "&user=" + WebUtility.UrlEncode(User) + "&notificationid=" + notificationID).Result.Content.ReadAsStringAsync().Result;
                 var response = JsonConvert.DeserializeObject<AddToMySchedule>(content);
@@ -1851,7 +1851,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var content = httpclientStatic.GetAsync("myschedule_remove.json?event=" + WebUtility.UrlEncode(EventId) + "&user=" + WebUtility.UrlEncode(User) + "&sessionid=" + sessionID).Result.Content.ReadAsStringAsync().Result;
                 var response = JsonConvert.DeserializeObject<AddToMySchedule>(content);
@@ -1890,7 +1890,7 @@ namespace TelneTo
 
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var content = httpclientStatic.GetAsync("myexhibitor_remove.json?user=" + WebUtility.UrlEncode(User) + "&event=" + WebUtility.UrlEncode(EventId) + "&exhibitorid=" + exhibitorid).Result.Content.ReadAsStringAsync().Result;
                 var response = JsonConvert.DeserializeObject<AddToMySchedule>(content);
@@ -1930,7 +1930,7 @@ namespace TelneTo
 
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var content = httpclientStatic.GetAsync("sessionsurvey_check.json?event=" + WebUtility.UrlEncode(EventID) + "&sessionid=" + WebUtility.UrlEncode(sessionid) + "&userid=" + WebUtility.UrlEncode(userid)).Result.Content.ReadAsStringAsync().Result;
 
@@ -1971,7 +1971,7 @@ namespace TelneTo
 
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
                 var content = httpclientStatic.GetAsync("schedulesurvey_check.json?event=" + WebUtility.UrlEncode(EventID) + "&userid=" + WebUtility.UrlEncode(userid)).Result.Content.ReadAsStringAsync().Result;
 
