@@ -1143,9 +1143,8 @@ namespace TelneTo
                 #endregion
                 ThemeData _database_themeData = new ThemeData();
 
-                // The shared client is set to null at the end of each run. That means each call
-                // builds a fresh client, because `BaseAddress` cannot be changed once a client has
-                // sent a request.
+                // Each download takes a fresh client, because `BaseAddress` cannot be changed once a
+                // client has sent a request, and the other logo download may be using the shared one.
                 if (httpclientStatic == null)
                 {
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -1155,7 +1154,7 @@ namespace TelneTo
                 Boolean downloadfile = true;
                 byte[] buffer;
                 Double screenwidth = ((float)App.ScreenWidth + 250);
-                httpclientStatic.BaseAddress = uri;
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)
                 {
@@ -1217,7 +1216,7 @@ namespace TelneTo
                 Boolean downloadfile = true;
                 byte[] buffer;
                 Double screenwidth = ((float)App.ScreenWidth - 50);
-                httpclientStatic.BaseAddress = uri;
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)
                 {

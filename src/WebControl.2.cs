@@ -589,10 +589,6 @@ namespace TelneTo
             }
         }
 
-        /// <summary>
-        /// Marked async but never awaits, so the work runs synchronously and the task is already
-        /// complete when returned.
-        /// </summary>
         public static async Task<int> Download_FilterData(string character)
         {
             try
@@ -607,9 +603,9 @@ namespace TelneTo
 
                 string apiResponse = httpclientStatic.GetAsync("selectfilter.json?event=" + WebUtility.UrlEncode(character) ?? "").Result.Content.ReadAsStringAsync().Result;
                 var read = JsonConvert.DeserializeObject<Session_Filter_Data.RootObject>(apiResponse);
-                int index = 0;
-                // The only effect of this call is to store the evaluation flag globally. The
-                // filter data itself is not saved, and the returned index is always 0.
+                // Stages the filter options for the caller to move into the filter table (1 when
+                // staged) and stores the evaluation flag globally.
+                int index = await new WebControl().DownloadAndPopulatefilterWithstatic(character);
                 App.EvaluationIsOpen = read.evaluation.isopen;
                 httpclientStatic = null;
                 return index;
@@ -617,8 +613,6 @@ namespace TelneTo
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                // Failures return 0, the same value as success, so callers cannot tell the two
-                // apart from the result.
                 return 0;
             }
         }

@@ -53,9 +53,8 @@ namespace TelneTo
 
             if (httpclientStatic == null)
                 httpclientStatic = new HttpClient(new NativeMessageHandler());
-            // BaseAddress is set on the shared static client each call; HttpClient rejects a
-            // BaseAddress change once that instance has sent a request, so this only works while
-            // the field is still fresh or was reset to null.
+            // Each call sets BaseAddress on a new client, since HttpClient rejects a BaseAddress
+            // change once an instance has sent a request.
             httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(url) };
             var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(obj), System.Text.Encoding.UTF8, "application/json");
             var responseMessage = await httpclientStatic.PostAsync("Title_dummy", content);
@@ -97,9 +96,8 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
-                // If an earlier call threw before resetting the field, the client here has already
-                // sent a request and setting BaseAddress throws; the catch below then returns the
-                // error object.
+                // A new client takes the base address, since a client that has already sent a
+                // request refuses a new one.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 // Every query value is URL-encoded, so spaces, ampersands and the like in a room
                 // or host name cannot split the query string.
@@ -152,8 +150,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
-                // Same BaseAddress rule as above: this works only on a client that has not yet
-                // sent a request.
+                // Same BaseAddress rule as above: a new client takes the base address.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?presenter_arrived=" + WebUtility.UrlEncode(Text) +
                 "&session=" + WebUtility.UrlEncode(session) +
@@ -195,8 +192,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
-                // Same BaseAddress rule as above: this works only on a client that has not yet
-                // sent a request.
+                // Same BaseAddress rule as above: a new client takes the base address.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?isfull=" + WebUtility.UrlEncode(Text) +
                 "&session=" + WebUtility.UrlEncode(session) +
@@ -239,8 +235,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
-                // Same BaseAddress rule as above: this works only on a client that has not yet
-                // sent a request.
+                // Same BaseAddress rule as above: a new client takes the base address.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // Survey answers go on the query string, so very long free-text answers add
@@ -292,8 +287,7 @@ namespace TelneTo
                     _EventAllBaseUrl = "http://dev.eventservices.example/schedservice/";
                 }
 
-                // Same BaseAddress rule as above: this works only on a client that has not yet
-                // sent a request.
+                // Same BaseAddress rule as above: a new client takes the base address.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.shareexhibitorwithserver>(httpclientStatic.GetAsync("savecontact.json?exhibitor=" + WebUtility.UrlEncode(exhibitorid) + 
@@ -363,8 +357,7 @@ namespace TelneTo
                 {
                     _Login_OrgUser = "http://dev.eventservices.example/loginservice/";
                 }
-                // Same BaseAddress rule as above: this works only on a client that has not yet
-                // sent a request.
+                // Same BaseAddress rule as above: a new client takes the base address.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_Login_OrgUser) };
 
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.ValidExhibitorLogin>(httpclientStatic.GetAsync("exhibitorlogin.json?orgid=" + WebUtility.UrlEncode(Udid) + "&event=" + WebUtility.UrlEncode(EventID)).Result.Content.ReadAsStringAsync().Result);
@@ -564,8 +557,8 @@ namespace TelneTo
         #region Download Presenter ViewContact
 
         /// <summary>
-        /// Downloads a presenter's contact list once. If MyPresenterContact.txt already exists, no
-        /// request is made and 1 is returned; the file is shared across presenter ids.
+        /// Downloads a presenter's whole contact list, which the callers put in place of the
+        /// stored one; MyPresenterContact.txt keeps it for Updated_Download_PresenterViewContact.
         /// </summary>
         public static async Task<Int32> Download_PresenterViewContact(string EventId, string presenterid)
         {
@@ -573,7 +566,6 @@ namespace TelneTo
             int result = 0;
             try
             {
-                if (!FileIO.FileExists(url, rootFolder))
                 {
                     if (httpclientStatic == null)
                         httpclientStatic = new HttpClient(new NativeMessageHandler());
@@ -605,10 +597,6 @@ namespace TelneTo
                     // shared client stays set until another method clears it.
                     return result;
                 }
-                else
-                {
-                    result = 1;
-                }
 
                 httpclientStatic = null;
                 await Task.Delay(100);
@@ -628,7 +616,9 @@ namespace TelneTo
         #region Download _ExhibitorViewContact
 
         /// <summary>
-        /// Per-exhibitor cache file, for example exhibitor "42" maps to MyExhibitorContacts42.txt.
+        /// Downloads an exhibitor's whole contact list, which the callers put in place of the
+        /// stored one. Per-exhibitor cache file, for example exhibitor "42" maps to
+        /// MyExhibitorContacts42.txt.
         /// </summary>
         public static async Task<Int32> Download_ExhibitorViewContact(string EventId, string exhibitorID)
         {
@@ -636,11 +626,7 @@ namespace TelneTo
             int result = 0;
             try
             {
-                if (!FileIO.FileExists(url, rootFolder))
                 {
-                    // The field set below is never applied to the client, so the request relies on
-                    // BaseAddress left over from whatever call last set it on this shared
-                    // instance.
                     if (httpclientStatic == null)
                         httpclientStatic = new HttpClient(new NativeMessageHandler());
 
@@ -653,9 +639,7 @@ namespace TelneTo
                         _ExhibitorURl = "http://dev.eventservices.example/exhibitorsservice/mylist.json?event=";
                     }
 
-                    
-                    // When the client was just created here it has no BaseAddress, and the
-                    // relative URL makes GetAsync throw, so the method returns 0.
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
                     var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.TotalExhibitorContacts.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
                          "&exhibitor=" + WebUtility.UrlEncode(exhibitorID)).Result.Content.ReadAsStringAsync().Result);
                     TelneTo.Models.Return_Sharelist_folder obj = new TelneTo.Models.Return_Sharelist_folder();
@@ -666,10 +650,6 @@ namespace TelneTo
                     return result;
 
 
-                }
-                else
-                {
-                    result = 1;
                 }
 
                 httpclientStatic = null;
@@ -724,7 +704,8 @@ namespace TelneTo
                     // here, before the inner try, and ends with result 0.
                     string DateStamp = VisitorList[0].Value<string>("Date");
 
-                  
+                    // The client is made after the awaits above, on the thread that sends the request.
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
 
                     try
                     {
@@ -788,7 +769,6 @@ namespace TelneTo
                 {
                     _PresentersURl = "http://dev.eventservices.example/presentersservice/";
                 }
-                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
 
               
 
@@ -805,6 +785,8 @@ namespace TelneTo
                     string DateStamp = VisitorList[0].Value<string>("Date");
 
 
+                    // The client is made after the awaits above, on the thread that sends the request.
+                    httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
                     var dataObject = JsonConvert.DeserializeObject<PresenterContact.RootObject>(httpclientStatic.GetAsync("mylist.json?event=" + EventId +
                                  "&presenter=" + WebUtility.UrlEncode(PresenterID) + "&date=" + DateStamp).Result.Content.ReadAsStringAsync().Result);
 
@@ -877,8 +859,8 @@ namespace TelneTo
         }
 
         /// <summary>
-        /// Downloads presenter evaluations once into PresenterEvaluations.txt; later calls with a
-        /// different presenter or avgfor value return 1 without any request.
+        /// Downloads the presenter's evaluations into PresenterEvaluations.txt and the presenter's
+        /// evaluation report.
         /// </summary>
         public static async Task<Int32> Download_evaluation_report(string character, string PresenterID)
         {
@@ -887,7 +869,6 @@ namespace TelneTo
             try
             {
 
-                if (!FileIO.FileExists(url, rootFolder))
                 {
 
                     if (httpclientStatic == null)
@@ -911,10 +892,6 @@ namespace TelneTo
                     result = 1;
                     return result;
 
-                }
-                else
-                {
-                    result = 1;
                 }
 
 

@@ -516,9 +516,8 @@ namespace TelneTo
                 else{
                     _AddRemoveMySchedule = "http://dev.conference-service.example/schedservice/";
                 }
-                // BaseAddress cannot be changed once the client has sent a request. Because the
-                // shared client is set to null after each successful call, every call here gets a
-                // fresh client whose base address can still be set.
+                // BaseAddress cannot be changed once a client has sent a request, so each call here
+                // makes a new client for it.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
                 // This uses .Result instead of await, so the calling thread blocks until the
                 // response and body arrive.

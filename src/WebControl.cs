@@ -1267,6 +1267,11 @@ namespace TelneTo
 
             //DownloadHighlits
 
+            // The await above may resume on another thread, whose client is not made yet.
+            if (httpclientStatic == null)
+            {
+                httpclientStatic = new HttpClient(new NativeMessageHandler());
+            }
             request_thememaster = await httpclientStatic.GetAsync(_SessionHighligthURl);
 
             datafeed_thememaster = request_thememaster.Content.ReadAsStringAsync();

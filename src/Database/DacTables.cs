@@ -11,8 +11,8 @@ namespace TelneTo.Models.Dummytablesmodel
     // empty the whole staging table.
 
     /// <summary>
-    /// Sessions: the staging table Dummy_session_main, the complete session list
-    /// (Dummy_sessionFullList_main) and the session-full alerts (SessionFullNotification).
+    /// Sessions: the staging table Dummy_session_main, the list of full sessions
+    /// (Session_Full_List) and the session-full alerts (SessionFullNotification).
     /// </summary>
     public static class DacSessionFullList
     {
@@ -37,9 +37,12 @@ namespace TelneTo.Models.Dummytablesmodel
             return InsertsessionSessionFullListData_synch(item);
         }
 
-        public static void DeleteSessionFullListTableData() => FullList().DeleteAll<Dummy_sessionFullList_main>();
+        public static void DeleteSessionFullListTableData() => FullList().DeleteAll<Session_Full_List>();
 
-        public static void InsertFullsessionListData(Dummy_sessionFullList_main item) => FullList().Insert(item);
+        /// <summary>
+        /// Stores a session of the full list as full (Session_Full_List, read by the session pages).
+        /// </summary>
+        public static void InsertFullsessionListData(Dummy_sessionFullList_main item) => FullList().Insert(new Session_Full_List { sessionid = item.sessionid });
 
         public static Task DeleteSessionFullNotificationData()
         {
@@ -61,7 +64,7 @@ namespace TelneTo.Models.Dummytablesmodel
 
         private static SQLiteConnection FullList()
         {
-            App.GetConnection().CreateTable<Dummy_sessionFullList_main>();
+            App.GetConnection().CreateTable<Session_Full_List>();
             return App.GetConnection();
         }
 

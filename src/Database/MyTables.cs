@@ -98,7 +98,11 @@ namespace TelneTo
 
         public void UpdateRecordAddedSynched(string exhibitor_id, string Eventid, string userid) => database.Execute("update Myexhibitordata set isSynced = 1 where exhibitor_id = ? and Eventid = ? and userid = ?", exhibitor_id, Eventid, userid);
 
-        public void DeleteItem() => database.DeleteAll<Myexhibitordata>();
+        /// <summary>
+        /// Clears the rows the server knows before its list is written back; changes not yet sent
+        /// stay for the upload (the start-up sync downloads this list before it uploads).
+        /// </summary>
+        public void DeleteItem() => database.Execute("delete from Myexhibitordata where isSynced = 1");
 
         /// <summary>
         /// The exhibitors on the user's list, in the exhibitor list's order.

@@ -380,7 +380,8 @@ namespace TelneTo
 
         public void DeleteItem() => database.DeleteAll<Dummy_Presenterconatcts>();
 
-        public void SaveItem(Dummy_Presenterconatcts item) => database.Insert(item);
+        // The row may be a reply row of mylist.json, a subclass, so the staged type is named.
+        public void SaveItem(Dummy_Presenterconatcts item) => database.Insert(item, typeof(Dummy_Presenterconatcts));
 
         public List<Dummy_Presenterconatcts> GetData(string presenterid) => database.Table<Dummy_Presenterconatcts>().Where(x => x.presenterid == presenterid).ToList();
 
@@ -409,7 +410,8 @@ namespace TelneTo
 
         public void DeleteItem() => database.DeleteAll<Dummy_ExhibitorsContact>();
 
-        public void SaveItem(Dummy_ExhibitorsContact item) => database.Insert(item);
+        // The row may be a reply row of mylist.json, a subclass, so the staged type is named.
+        public void SaveItem(Dummy_ExhibitorsContact item) => database.Insert(item, typeof(Dummy_ExhibitorsContact));
 
         public List<Dummy_ExhibitorsContact> GetItems() => database.Table<Dummy_ExhibitorsContact>().ToList();
     }

@@ -136,33 +136,4 @@ namespace TelneTo
 
         public void DeleteAccInfo() => database.Execute("delete from tbl_Org_user");
     }
-
-    // The local side of the server datestamp check (WebControl.DownloadServerDatestamp): the
-    // datestamps stored in SyncTableForDownload for the tables the server reports on, compared
-    // index by index with the server's lists.
-
-    public static class Session_all_list_db
-    {
-        public static List<Datestamp_table.Sessions> GetList() => App.GetConnection().Query<Datestamp_table.Sessions>("select Datestamp as datestamp from SyncTableForDownload where TableName = 'sessionMain_Dummy'");
-    }
-
-    public static class Exhibitors_list
-    {
-        public static List<Datestamp_table.Exhibitors> GetAllList() => App.GetConnection().Query<Datestamp_table.Exhibitors>("select Datestamp as datestamp from SyncTableForDownload where TableName = 'Exhibitor_sponsors_Dummy'");
-    }
-
-    public static class Sponsors_list_db
-    {
-        public static List<Datestamp_table.Exhibitor_Sponsors> GetItemList() => App.GetConnection().Query<Datestamp_table.Exhibitor_Sponsors>("select Datestamp as datestamp from SyncTableForDownload where TableName = 'Exhibitor_sponsors_Dummy'");
-    }
-
-    public static class Notification_master_rowMain_list
-    {
-        public static List<Datestamp_table.Notifications> GetitemList() => App.GetConnection().Query<Datestamp_table.Notifications>("select Datestamp as datestamp from SyncTableForDownload where TableName = 'Master_Notification_Dummy'");
-    }
-
-    public static class Presenter_list
-    {
-        public static List<Datestamp_table.Presenters> GetList() => App.GetConnection().Query<Datestamp_table.Presenters>("select Datestamp as datestamp from SyncTableForDownload where TableName = 'PresenterMain_Dummy'");
-    }
 }

@@ -1,34 +1,14 @@
 using System.IO;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
-using PCLStorage;
 using TelneTo.Models;
 
 namespace TelneTo
 {
     /// <summary>
-    /// JSON files in the app's local storage.
-    /// </summary>
-    public static class FileIO
-    {
-        public static bool FileExists(string path, IFolder folder)
-        {
-            return File.Exists(Path.Combine(folder.Path, path));
-        }
-
-        public static async Task WriteFile_async(object data, IFolder folder, string fileName)
-        {
-            IFile file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
-            using (var writer = new StreamWriter(await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)))
-            {
-                await writer.WriteAsync(JsonConvert.SerializeObject(data));
-            }
-        }
-    }
-
-    /// <summary>
     /// Writes the downloaded contact lists and evaluations to their cache files. The file holds
     /// the reply itself, so its root keys (MyPresenters, MyExhibitors) are read back directly.
+    /// The callers then take the download from where the pages read it: the contacts from their
+    /// staging tables, the evaluations from the signed-in presenter's evaluation report.
     /// </summary>
     public class LocalFileManager
     {
@@ -41,7 +21,28 @@ namespace TelneTo
 
         public void UpdateFile(string path, Return_Sharelist_folder content)
         {
-            File.WriteAllText(path, JsonConvert.SerializeObject(content.MyPressentersList ?? content.Presentereval));
+            string reply = JsonConvert.SerializeObject(content.MyPressentersList ?? content.Presentereval);
+            File.WriteAllText(path, reply);
+            if (content.MyPressentersList is PresenterContact.RootObject presenters && presenters.MyPresenters != null)
+            {
+                presenters.MyPresenters.ForEach(new Dummy_Presenterconatcts_Data().SaveItem);
+            }
+            else if (content.MyPressentersList is TotalExhibitorContacts.RootObject exhibitors && exhibitors.MyExhibitors != null)
+            {
+                Dummy_ExhibitorsContactData staged = new Dummy_ExhibitorsContactData();
+                foreach (TotalExhibitorContacts contact in exhibitors.MyExhibitors)
+                {
+                    // A downloaded contact is the server's copy.
+                    contact.issynched = 1;
+                    staged.SaveItem(contact);
+                }
+            }
+            else if (content.Presentereval != null)
+            {
+                Sesion_Evaluation_Report_data report = new Sesion_Evaluation_Report_data();
+                report.Delete_Item(App.userInfo.presenter_id);
+                report.Insert_Item(App.userInfo.presenter_id, reply);
+            }
         }
     }
 }

@@ -338,13 +338,13 @@ namespace TelneTo.Models
 
     /// <summary>
     /// The stored contact; local_id identifies a row that has no server id yet, and booths is the
-    /// scanned code the comment page is opened with.
+    /// scanned badge id (user_id) the comment page is opened with.
     /// </summary>
     public class ExhibitorsContact : Dummy_ExhibitorsContact
     {
         [PrimaryKey, AutoIncrement]
         public int local_id { get; set; }
-        public string booths { get; set; }
+        public string booths => user_id;
     }
 
     /// <summary>

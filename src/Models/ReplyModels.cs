@@ -80,6 +80,7 @@ namespace TelneTo.Models
     /// </summary>
     public class SessionEval
     {
+        public string title { get; set; }
         public List<Response> Responses { get; set; }
 
         public class Response
@@ -193,55 +194,10 @@ namespace TelneTo.Models
     }
 
     /// <summary>
-    /// date.json: the server's per-table datestamps and its current date V_Date.
-    /// </summary>
-    public class Datestamp_table
-    {
-        public class Sessions
-        {
-            public string datestamp { get; set; }
-        }
-
-        public class Exhibitors
-        {
-            public string datestamp { get; set; }
-        }
-
-        public class Exhibitor_Sponsors
-        {
-            public string datestamp { get; set; }
-        }
-
-        public class Notifications
-        {
-            public string datestamp { get; set; }
-        }
-
-        public class Presenters
-        {
-            public string datestamp { get; set; }
-        }
-
-        public class V_table_on_or_after_date
-        {
-            public string V_Date { get; set; }
-            public List<Sessions> Sessions { get; set; }
-            public List<Exhibitors> Exhibitors { get; set; }
-            public List<Exhibitor_Sponsors> Exhibitor_Sponsors { get; set; }
-            public List<Notifications> Notifications { get; set; }
-            public List<Presenters> Presenters { get; set; }
-        }
-
-        public class RootObject
-        {
-            public V_table_on_or_after_date V_table_on_or_after_date { get; set; }
-        }
-    }
-
-    /// <summary>
     /// presentersservice mylist.json; Date of the first entry is the stamp of the next request.
+    /// The rows are the staged presenter contacts.
     /// </summary>
-    public class PresenterContact
+    public class PresenterContact : Dummy_Presenterconatcts
     {
         public string Date { get; set; }
 
@@ -253,11 +209,10 @@ namespace TelneTo.Models
 
     /// <summary>
     /// exhibitorsservice mylist.json; Date of the first entry is the stamp of the next request.
+    /// The rows are the staged exhibitor contacts.
     /// </summary>
-    public class TotalExhibitorContacts
+    public class TotalExhibitorContacts : Dummy_ExhibitorsContact
     {
-        public string Date { get; set; }
-
         public class RootObject
         {
             public List<TotalExhibitorContacts> MyExhibitors { get; set; }
@@ -265,11 +220,11 @@ namespace TelneTo.Models
     }
 
     /// <summary>
-    /// evaluations.json, kept as a file and not read back.
+    /// evaluations.json: the session evaluations of the presenter's sessions.
     /// </summary>
     public class PresenterEvaluations
     {
-        public class RootObject
+        public class RootObject : SessionEval.RootObject
         {
         }
     }

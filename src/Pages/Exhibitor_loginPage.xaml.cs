@@ -78,8 +78,8 @@ namespace TelneTo.Pages
         }
 
         /// <summary>
-        /// Both logo methods share this client. Each one sets it to null when it finishes, so the
-        /// next call builds a fresh client with its own BaseAddress.
+        /// Both logo methods share this field. Each download sets a fresh client with its own
+        /// BaseAddress, and sets the field to null when it finishes.
         /// </summary>
         static HttpClient httpclientStatic = null;
         /// <summary>
@@ -683,7 +683,7 @@ namespace TelneTo.Pages
                 var uri = new System.Uri(database.GetServerLOGOPAth());
                 bool proceed = true;
                 byte[] data = null;
-                httpclientStatic.BaseAddress = uri;
+                httpclientStatic = new HttpClient(new NativeMessageHandler()) { BaseAddress = uri };
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {
@@ -740,7 +740,7 @@ namespace TelneTo.Pages
                 var uri = new System.Uri(url);
                 bool proceed = true;
                 byte[] data = null;
-                httpclientStatic.BaseAddress = uri;
+                httpclientStatic = new HttpClient(new NativeMessageHandler()) { BaseAddress = uri };
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {

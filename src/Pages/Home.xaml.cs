@@ -770,6 +770,11 @@ namespace TelneTo.Pages
         {
 			try
 			{
+				// The notifications the downloads staged join the stored ones, which the lists show.
+				Dummymaster_notification staged = new Dummymaster_notification();
+				staged.Move_Notification_Data();
+				staged.DeleteItem();
+
 				string latestdatestampfromserver = await Getserverdatestamp();
 
 				if (!string.IsNullOrEmpty(latestdatestampfromserver))

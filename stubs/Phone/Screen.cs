@@ -1,7 +1,7 @@
 // Stand-in for the phone and Forms' renderer, which are not rebuilt: a headless Xamarin.Forms platform with a
 // text screen. After each typed command it draws the page on top as text, every visible element numbered, with
 // the side menu when open, the open alert or action sheet, loading dialogs, toasts, device notifications and
-// opened files. Commands: tap N, type N TEXT, pick N INDEX, menu, back, answer TEXT, scan TEXT, wait SECONDS,
+// opened files. Commands: tap N, type N TEXT, pick N INDEX, swipe N, menu, back, answer TEXT, scan TEXT, wait SECONDS,
 // sleep, resume, quit.
 using System;
 using System.Collections;
@@ -38,6 +38,7 @@ namespace TelneTo.Phone
         static readonly List<string> notices = new List<string>();
         static readonly SortedDictionary<int, string> notifications = new SortedDictionary<int, string>();
         static List<Page> shown = new List<Page>();
+        static readonly HashSet<NavigationPage> navigations = new HashSet<NavigationPage>();
 
         // The app's data folder: $TELNETO_DATA, else <LocalApplicationData>/TelneTo (decided by PCLStorage).
         public static string DataFolder => PCLStorage.FileSystem.Current.LocalStorage.Path;
@@ -164,6 +165,16 @@ namespace TelneTo.Phone
                             ((FlyoutPage)host).IsPresented = !((FlyoutPage)host).IsPresented;
                         break;
                     }
+                case "swipe":
+                    {
+                        // A finger drawn from right to left across the screen over N, through its pan gesture.
+                        var view = Swipeable(Find(rest).Element) ?? throw new CommandException("nothing to swipe there");
+                        var pan = view.GestureRecognizers.OfType<PanGestureRecognizer>().First();
+                        pan.SendPanStarted(view, 1);
+                        pan.SendPan(view, -Device.Info.ScaledScreenSize.Width, 0, 1);
+                        pan.SendPanCompleted(view, 1);
+                        break;
+                    }
                 case "back":
                     Back(app);
                     break;
@@ -192,8 +203,17 @@ namespace TelneTo.Phone
                     quit = true;
                     break;
                 default:
-                    throw new CommandException("commands: tap N, type N TEXT, pick N INDEX, menu, back, answer TEXT, scan TEXT, wait SECONDS, sleep, resume, quit");
+                    throw new CommandException("commands: tap N, type N TEXT, pick N INDEX, swipe N, menu, back, answer TEXT, scan TEXT, wait SECONDS, sleep, resume, quit");
             }
+        }
+
+        // The view with a pan gesture at N or around it (a list row's view, or the row holding a button).
+        static View Swipeable(Element e)
+        {
+            for (e = (e as ViewCell)?.View ?? e; e != null && !(e is Page); e = e.Parent)
+                if (e is View view && view.GestureRecognizers.OfType<PanGestureRecognizer>().Any())
+                    return view;
+            return null;
         }
 
         static Item Find(string number)
@@ -278,6 +298,9 @@ namespace TelneTo.Phone
         static bool Appear()
         {
             var chain = Chain();
+            // A renderer's push ends later on the main loop, not inside the tap or selection that asked for it.
+            foreach (var navigation in chain.OfType<NavigationPage>().Where(navigations.Add))
+                ((INavigationPageController)navigation).PushRequested += (sender, e) => e.Task = Later();
             var stacks = chain.OfType<NavigationPage>().SelectMany(n => n.Navigation.NavigationStack)
                 .Concat(Application.Current?.MainPage?.Navigation.ModalStack ?? new Page[0]);
             foreach (var page in chain.Concat(stacks))
@@ -296,6 +319,12 @@ namespace TelneTo.Phone
                 page.SendDisappearing();
             foreach (var page in chain.Where(p => !old.Contains(p)))
                 page.SendAppearing();
+            return true;
+        }
+
+        static async Task<bool> Later()
+        {
+            await Task.Yield();
             return true;
         }
 
@@ -384,7 +413,7 @@ namespace TelneTo.Phone
         // the row's texts are already on the row's line.
         static void Walk(Element e, string indent, bool inRow)
         {
-            if (e == null || (e is VisualElement visual && !visual.IsVisible))
+            if (e == null || Hidden(e))
                 return;
             switch (e)
             {
@@ -451,6 +480,9 @@ namespace TelneTo.Phone
                 Walk(child, indent, inRow);
         }
 
+        // Hidden, or collapsed to height 0 as the app hides views.
+        static bool Hidden(Element e) => e is VisualElement v && (!v.IsVisible || v.HeightRequest == 0);
+
         static void List(ListView list, string indent)
         {
             var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
@@ -494,7 +526,7 @@ namespace TelneTo.Phone
         // The texts a cell or view shows, in order.
         static IEnumerable<string> Texts(Element e)
         {
-            if (e == null || (e is VisualElement v && !v.IsVisible))
+            if (e == null || Hidden(e))
                 yield break;
             string own = null;
             switch (e)

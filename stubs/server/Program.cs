@@ -159,7 +159,7 @@ object Reply(string name, Query q)
                 ["_to"] = "admin", ["id"] = "h" + number, ["sessionID"] = int.TryParse(q["session"], out var sid) ? sid : 0, ["title"] = q["title"],
                 ["description"] = q["description"], ["status"] = "host", ["start"] = Store.Stamp(now), ["end"] = "", ["start_utc"] = Store.Stamp(now), ["end_utc"] = "",
                 ["urgent"] = q["urgent"], ["sent_from"] = from == null ? q["user"] : Table.Str(from, "first_name") + " " + Table.Str(from, "last_name"),
-                ["location"] = q["location"], ["type"] = q["type"], ["color"] = "", ["userid"] = q["user"],
+                ["location"] = q["location"], ["type"] = q["type"], ["color"] = "",
             });
             return Result("0", "Message sent successfully.");
         case "staffreply.jason":
@@ -177,6 +177,11 @@ object Reply(string name, Query q)
         case "forcedatarefresh.json":
             var refresh = (long?)store.Seed["force_refresh_time"] ?? 0;
             return new { result = new { force_refresh = refresh > (Store.Since(q["date"]) ?? 0) ? "true" : "false" } };
+        case "taxomany.json":
+            // The filter options: each label of the four session masters once, under the type the filter page names.
+            var kinds = new[] { ("topics", "Topics"), ("themes", "Themes"), ("audience", "Audiences"), ("types", "Types") };
+            return new { schedule = kinds.SelectMany(k => store[k.Item1].Live.Select(r => Table.Str(r, "session_theme")).Where(l => l != "").Distinct().Select(l => (Type: k.Item2, Label: l)))
+                .Select((f, i) => new { ID = i + 1, EventID = int.TryParse(q["event"], out var e) ? e : 0, f.Type, f.Label, Colour = "", SortOrder = (i + 1).ToString() }) };
         case "selectfilter.json": return new { evaluation = new { isopen = store.Seed["evaluation_open"]?.ToString() ?? "no" } };
         case "schedule_master.json":
             var masters = new[] { "topics", "types", "audience", "themes" }.Select(t => store[t]).ToList();

@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -6,17 +9,40 @@ namespace TelneTo.Tests
 {
     public class StartTests
     {
-        // Job 1: a fresh install shows the login page with its two ways in, or, when the theme can't be
-        // downloaded because the server is out of reach, the notice that the first login needs the Internet.
+        // Job 1: a fresh install, with the server in reach, shows the login page with its two ways in.
         [Fact]
-        public void FirstStartShowsTheLoginPageOrTheOfflineNotice()
+        public void FirstStartShowsTheLoginPage()
         {
             var run = PhoneRun.Start("");
 
             string first = run.Output.Split("\n\n")[0];
-            bool login = first.Contains("button: Login") && first.Contains("button: QR Login");
-            bool offline = first.Contains("In order to login you will need to have Internet access.");
-            Assert.True(login || offline, run.Output + run.Errors);
+            Assert.StartsWith("==== Login_Before", first);
+            Assert.Contains("button: Login", first);
+            Assert.Contains("button: QR Login", first);
+        }
+
+        // Job 1: a fresh install on a phone without a network (the head runs in a network namespace of its
+        // own, where no interface is up) can't download the theme and shows the notice that the first login
+        // needs the Internet.
+        [Fact]
+        public void FirstStartWithoutNetworkShowsTheOfflineNotice()
+        {
+            string dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
+            var start = new ProcessStartInfo("unshare", "-n dotnet \"" + dll + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["TELNETO_DATA"] = Directory.CreateTempSubdirectory("telneto-").FullName;
+            using (var process = Process.Start(start))
+            {
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Close();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Contains("In order to login you will need to have Internet access.", output.Split("\n\n")[0] + errors.Result);
+            }
         }
     }
 }
