@@ -573,8 +573,9 @@ namespace TelneTo
 
 
 		/// <summary>
-		/// Background download loop. Each flag is set to 1 just before its matching download, and
-		/// the calls run one at a time in this order.
+		/// Background download loop. As in the start-up pass, a step whose flag is 1 is running
+		/// there and is skipped; otherwise its flag is set to 1 and the step runs. The calls run one
+		/// at a time in this order.
 		/// </summary>
 		private async void UpdateDataToServer(int startagain)
 		{
@@ -590,55 +591,33 @@ namespace TelneTo
 					// failed request sets IsActiveConnection to 1 and the later steps skip their
 					// requests until the next pass.
 					IsActiveConnection = 0;
-					MyExhibitorDataVariable = 1;
-					await Download_MyExhibitorData();
-					MyScheduleDataVariable = 1;
-					await Download_MyScheduleData();
-					exhibitors_sponsors_mansterVariable = 1;
-					await Download_Exhibitor_SponsersMaster();
-					presenter_mainVariable = 1;
-					await Download_PresenterMain();
-					materials_handouts_masterVariable = 1;
-					await Download_materials_handouts_masterData();
-					session_mainVariable = 1;
-					await Download_session_mainData();
-					presenter_session_relativVariable = 1;
-					await Download_presenter_session_relativData();
+					if (MyExhibitorDataVariable == 0) { MyExhibitorDataVariable = 1; await Download_MyExhibitorData(); }
+					if (MyScheduleDataVariable == 0) { MyScheduleDataVariable = 1; await Download_MyScheduleData(); }
+					if (exhibitors_sponsors_mansterVariable == 0) { exhibitors_sponsors_mansterVariable = 1; await Download_Exhibitor_SponsersMaster(); }
+					if (presenter_mainVariable == 0) { presenter_mainVariable = 1; await Download_PresenterMain(); }
+					if (materials_handouts_masterVariable == 0) { materials_handouts_masterVariable = 1; await Download_materials_handouts_masterData(); }
+					if (session_mainVariable == 0) { session_mainVariable = 1; await Download_session_mainData(); }
+					if (presenter_session_relativVariable == 0) { presenter_session_relativVariable = 1; await Download_presenter_session_relativData(); }
 					await LoadTheme();
-					FilterdataVariable = 1;
-					await Download_FilterData();
-					await Download_session_topics();
-					await Download_session_types();
-					await Download_session_audience();
-					await Download_theme();
-					FeedBackFormVeriable = 1;
-					await Download_FeedBackData();
-					AdminreplyVariable = 1;
-					await Download_AdminReply();
-					SessionStatusSessionFullVariable = 1;
-					await Download_SessionIsSessionFullStatus();
-					SessionStatusTempratureVariable = 1;
-					await Download_SessionTempratureStatus();
-					SessionStatusPresenterArrivedVariable = 1;
-					await Download_SessionPresenterarrivedStatus();
-					SessionStatusHostArrivedVariable = 1;
-					await Download_SessionHostarrivedStatus();
-					SessionSurveyVariable = 1;
-					await Download_SessionSurvey();
-					ShareMyInfoModelVariable = 1;
-					await Download_ShareMyInfo();
-					exhibitors_sponsors_mansterVariable = 1;
-					await Download_Exhibitor_SponsersMaster();
-                    EventSurveyVariable = 1;
-                    await Download_EventSurvey();
-                    ExhibitorSurveyVariable = 1;
-                    await Download_ExhibitorSurvey();
-                    Download_HostDataVariable = 1;
-                    await Download_HostData();
-                    Download_sessionFullListVariable = 1;
-                    await Download_sessionFullList();
-                    SendCustomMessageVariable = 1;
-                    await SendCustomEmail(1);
+					if (FilterdataVariable == 0) { FilterdataVariable = 1; await Download_FilterData(); }
+					if (Session_topics_master_LocalVariable == 0) { Session_topics_master_LocalVariable = 1; await Download_session_topics(); }
+					if (Session_types_master_LocalVariable == 0) { Session_types_master_LocalVariable = 1; await Download_session_types(); }
+					if (Session_audience_master_LocalVariable == 0) { Session_audience_master_LocalVariable = 1; await Download_session_audience(); }
+					if (Session_theme_master_LocalVariable == 0) { Session_theme_master_LocalVariable = 1; await Download_theme(); }
+					if (FeedBackFormVeriable == 0) { FeedBackFormVeriable = 1; await Download_FeedBackData(); }
+					if (AdminreplyVariable == 0) { AdminreplyVariable = 1; await Download_AdminReply(); }
+					if (SessionStatusSessionFullVariable == 0) { SessionStatusSessionFullVariable = 1; await Download_SessionIsSessionFullStatus(); }
+					if (SessionStatusTempratureVariable == 0) { SessionStatusTempratureVariable = 1; await Download_SessionTempratureStatus(); }
+					if (SessionStatusPresenterArrivedVariable == 0) { SessionStatusPresenterArrivedVariable = 1; await Download_SessionPresenterarrivedStatus(); }
+					if (SessionStatusHostArrivedVariable == 0) { SessionStatusHostArrivedVariable = 1; await Download_SessionHostarrivedStatus(); }
+					if (SessionSurveyVariable == 0) { SessionSurveyVariable = 1; await Download_SessionSurvey(); }
+					if (ShareMyInfoModelVariable == 0) { ShareMyInfoModelVariable = 1; await Download_ShareMyInfo(); }
+					if (exhibitors_sponsors_mansterVariable == 0) { exhibitors_sponsors_mansterVariable = 1; await Download_Exhibitor_SponsersMaster(); }
+                    if (EventSurveyVariable == 0) { EventSurveyVariable = 1; await Download_EventSurvey(); }
+                    if (ExhibitorSurveyVariable == 0) { ExhibitorSurveyVariable = 1; await Download_ExhibitorSurvey(); }
+                    if (Download_HostDataVariable == 0) { Download_HostDataVariable = 1; await Download_HostData(); }
+                    if (Download_sessionFullListVariable == 0) { Download_sessionFullListVariable = 1; await Download_sessionFullList(); }
+                    if (SendCustomMessageVariable == 0) { SendCustomMessageVariable = 1; await SendCustomEmail(1); }
 				}
 				// The recursive call comes after an await, so the stack does not grow. Each call
 				// is a new async void chain, and exceptions in it are only seen by its own catch.

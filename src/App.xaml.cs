@@ -285,7 +285,9 @@ namespace TelneTo
 		private async void StartNotificationTimer()
 		{
 			App app = this;
-			if (!string.IsNullOrEmpty(notifications_interval.ToString()))
+			// Falls back to 60 seconds while no interval is set: notifications_interval stays 0
+			// until a theme is loaded.
+			if (notifications_interval <= 0)
 			{
 				notifications_interval = 60d;
 			}

@@ -142,13 +142,14 @@ namespace TelneTo
                     // Becomes 1 if any presenter of the session already has a share, whether local
                     // or on the server; this only changes which success message is shown.
                     int issaveddata = 0;
+                    // Set once this tap has shared with a presenter: the local and server checks are
+                    // per user and session, so that share must not count as an earlier one for the next.
+                    bool sharedNow = false;
                     if (sessionwisepresenter != null && sessionwisepresenter.Count > 0)
                     {
                         foreach (var ss in sessionwisepresenter)
                         {
-                            // The local check uses the user and session but not the presenter, so
-                            // a local row for one presenter of the session counts for all of them.
-                            var ch = _databaseShareMyInfo.GetCountBysessionAndUserid(App.userInfo.userid, ss.sessionid.ToString());
+                            var ch = sharedNow ? 0 : _databaseShareMyInfo.GetCountBysessionAndUserid(App.userInfo.userid, ss.sessionid.ToString());
                             if (ch > 0)
                             {
                                 issaveddata = 1;
@@ -171,7 +172,7 @@ namespace TelneTo
                                             // The server's existing count is checked first so a
                                             // share already on the server is not sent again or
                                             // stored locally.
-                                            if (WebControl.CheckCountpresentercontactshare(ss.sessionid.ToString(), App.userInfo.userid).count > 0)
+                                            if (!sharedNow && WebControl.CheckCountpresentercontactshare(ss.sessionid.ToString(), App.userInfo.userid).count > 0)
                                             {
                                                 // this user's remarks and contact are already shared on the server.
                                                 issaveddata = 1;
@@ -211,6 +212,7 @@ namespace TelneTo
                                     _databaseShareMyInfo.insertintosharemyinfo(App.EventID, "", App.userInfo.userid, ss.presenterid.ToString(), ss.sessionid.ToString(), "", 0, txtComment.Text);
                                 }
                             }
+                            sharedNow = issaveddata == 0;
                         }
 
                         // A success message is shown even when every row was stored with sync

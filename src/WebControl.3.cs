@@ -700,9 +700,9 @@ namespace TelneTo
 
                     JObject jObject = JObject.Parse(filecontent);
                     var VisitorList = (JArray)jObject.SelectToken("MyExhibitors");
-                    // Takes Date from the first element of MyExhibitors; an empty array throws
-                    // here, before the inner try, and ends with result 0.
-                    string DateStamp = VisitorList[0].Value<string>("Date");
+                    // Takes Date from the first element of MyExhibitors; with none stored the
+                    // date is empty, which asks for the full list.
+                    string DateStamp = VisitorList.Count > 0 ? VisitorList[0].Value<string>("Date") : "";
 
                     // The client is made after the awaits above, on the thread that sends the request.
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_ExhibitorURl) };
@@ -782,7 +782,7 @@ namespace TelneTo
 
                     JObject jObject = JObject.Parse(filecontent);
                     var VisitorList = (JArray)jObject.SelectToken("MyPresenters");
-                    string DateStamp = VisitorList[0].Value<string>("Date");
+                    string DateStamp = VisitorList.Count > 0 ? VisitorList[0].Value<string>("Date") : "";
 
 
                     // The client is made after the awaits above, on the thread that sends the request.

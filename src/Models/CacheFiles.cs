@@ -39,9 +39,11 @@ namespace TelneTo
             }
             else if (content.Presentereval != null)
             {
+                // With no evaluations the report is gone and the page says so.
                 Sesion_Evaluation_Report_data report = new Sesion_Evaluation_Report_data();
                 report.Delete_Item(App.userInfo.presenter_id);
-                report.Insert_Item(App.userInfo.presenter_id, reply);
+                if (content.Presentereval.session_eval?.Count > 0)
+                    report.Insert_Item(App.userInfo.presenter_id, reply);
             }
         }
     }

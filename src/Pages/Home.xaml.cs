@@ -676,8 +676,8 @@ namespace TelneTo.Pages
             
 
 			// Singleclick is static, so one pending tap blocks taps on every Home instance. It
-			// returns to 0 only after navigation or when an exception is caught. AcquireTapLock is
-			// a second guard on top of it.
+			// returns to 0 after navigation, after a swipe-list tap, or when an exception is caught.
+			// AcquireTapLock is a second guard on top of it.
 			tapGestureForimgmenuicon.Tapped += async (object sender, EventArgs e) =>
 			{
 				if (Singleclick == 0)
@@ -980,6 +980,8 @@ namespace TelneTo.Pages
 					Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
 				}
             }
+            // Taps are free again also when this one opened nothing.
+            Singleclick = 0;
         }
 
         /// <summary>

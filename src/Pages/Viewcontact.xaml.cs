@@ -117,12 +117,12 @@ namespace TelneTo.Pages
         /// </summary>
         public Viewcontact(int Ispreenter)
         {
-            // Subscribes to app-wide static events so other pages can ask this one to reload. The
-            // handlers touch this page's controls, so each instance stays subscribed while the App
-            // events hold it.
-            App.Updatepresenterviewcontact += updatingpresentercontact;
-            App.UpdateExhibitorviewcontact += updatingExhibitoprcontact;
-            App.UpdateMyExhibitor += updatingMyExhibitor;
+            // Subscribes to the app-wide static event of this page's mode, so other pages can ask
+            // this one to reload its own list. The handlers touch this page's controls, so each
+            // instance stays subscribed while the App events hold it.
+            if (Ispreenter == 1) App.Updatepresenterviewcontact += updatingpresentercontact;
+            else if (Ispreenter == 2) App.UpdateMyExhibitor += updatingMyExhibitor;
+            else App.UpdateExhibitorviewcontact += updatingExhibitoprcontact;
 
             this.value = Ispreenter;
             ThemeData themeObj = new ThemeData();

@@ -90,7 +90,7 @@ object Reply(string name, Query q)
         case "myexhibitors_user_session-iframe-app.php": return new { MyExhibitor = Out(store["myexhibitors"].Live.Where(r => Table.Str(r, "userid") == q["id_user"])) };
 
         // 3. Cache service
-        case "cache.json": return Cache(q["table"], Store.Since(q["date"]));
+        case "cache.json": return Cache(q["table"], Store.Since(q["date"]), q["user"]);
         case "date.json":
             JsonArray Stamps(IEnumerable<JsonObject> rows) => new(rows.Select(r => (JsonNode)new JsonObject { ["datestamp"] = Table.Time(r).ToString() }).ToArray());
             var ex = store["exhibitors"].Live;
@@ -194,6 +194,13 @@ object Reply(string name, Query q)
             var user = store.User(q["userid"]);
             return new { UserDetails = new { name = user == null ? "" : Table.Str(user, "first_name") + " " + Table.Str(user, "last_name") } };
         case "servertime.json": return new { time = Store.Now().ToString() };
+        case "fullsessions.json":
+            // Session-full alerts: the sessions with no seat left, not over at date, that the user holds no seat in.
+            var at = Store.Since(q["date"]) ?? Store.Now();
+            return new { session_Full_Notification = store["sessions"].Live.Where(s => Full(s) && (Store.Since(Table.Str(s, "end_utc")) ?? 0) > at
+                    && !store["schedule"].Live.Any(r => Table.Str(r, "userid") == q["user"] && Table.Str(r, "sessionid") == Table.Str(s, "sessionid")))
+                .Select(s => new { id = Table.Str(s, "sessionid"), sessionID = int.Parse(Table.Str(s, "sessionid")), title = Table.Str(s, "title"),
+                    description = "This session is full.", status = "full", start = Table.Str(s, "start_full"), end = "", start_utc = Table.Str(s, "start_utc"), end_utc = Table.Str(s, "end_utc") }) };
 
         // 5. Presenters and exhibitors services (mylist.json answers under any prefix, see endpoints F2)
         case "mylist.json":
@@ -231,9 +238,10 @@ List<JsonObject> Login(string param)
     return new() { account };
 }
 
-object Cache(string table, double? date) => table switch
+object Cache(string table, double? date, string user) => table switch
 {
     "theme" => new { Theme = new[] { store.Seed["theme"] } },
+    "MasterNotificationSych" => new { master_notification = Notifications(user, date) },
     "Session_Main_Del" => new
     {
         Deleted_Session_IDs = store["sessions"].DeletedSince(date).Select(r => new { sessionid = Table.Str(r, "sessionid") }),

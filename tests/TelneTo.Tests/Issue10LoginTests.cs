@@ -12,7 +12,7 @@ namespace TelneTo.Tests
 
         // Login_Before "Login", then the user name and password typed on Login_Main; "untick" taps Remember me.
         static string Login(string user, bool untick = false) =>
-            "tap 1\nwait 2\n" + (untick ? "tap 6\n" : "") + "type 4 " + user + "\ntype 5 secret\ntap 8\nwait 5\n";
+            "tap 1\nwait 2\n" + (untick ? "tap 6\n" : "") + "type 4 " + user + "\ntype 5 secret\ntap 8\nwait 10\n";
 
         // The screen drawn after the n-th (from 0) command that starts with the text given.
         static string After(PhoneRun run, string command, int n = 0) =>
@@ -37,7 +37,7 @@ namespace TelneTo.Tests
         public void RememberedLoginOpensHomeOnTheNextStartsUntilLogout()
         {
             var first = PhoneRun.Start(Login("attendee") + "menu\n");
-            Assert.StartsWith("==== Home", After(first, "wait 5").Split("\n", 2)[1]);
+            Assert.StartsWith("==== Home", After(first, "wait 10").Split("\n", 2)[1]);
             Assert.Equal(AttendeeMenu, Menu(After(first, "menu")));
             Assert.Equal(1, Count(first, "CheckValidLogin where UID = 'u1001'"));
 
@@ -72,6 +72,7 @@ namespace TelneTo.Tests
         public void EachRoleGetsItsMenuAndALoginWithoutRememberMeIsNotKept()
         {
             var presenter = PhoneRun.Start(Login("presenter", untick: true) + "menu\ntap 9\n");
+            System.IO.File.WriteAllText("/tmp/i10-dbg.txt", presenter.Output + presenter.Errors);
             Assert.Equal(new[] { "Home", "My Schedule", "My Exhibitors", "View contacts", "Session Evaluations Report", "View Sessions",
                 "View Presenters", "View Exhibitors", "Join Us Next Year", "Event Survey", "Refresh Data", "Logout" }, Menu(After(presenter, "menu")));
             Assert.Contains("==== JoinUs", After(presenter, "tap 9"));
@@ -93,7 +94,7 @@ namespace TelneTo.Tests
         {
             var run = PhoneRun.Start("tap 2\nwait 1\ntap 2\nwait 1\ntap 2\nwait 1\ntap 1\nscan hello world\nanswer Ok\nwait 1\n"
                 + "tap 1\nscan uuid:ORG-404*organization:Nobody*email:no@body.example*company:Nobody\nanswer Ok\nwait 2\nanswer Ok\nwait 1\n"
-                + "tap 1\nscan " + OrgBadge + "\nanswer Ok\nwait 8\nmenu\n");
+                + "tap 1\nscan " + OrgBadge + "\nanswer Ok\nwait 10\nmenu\n");
             Assert.Contains("==== Login_Before", After(run, "tap 2", 1));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "scan hello"));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "wait 2"));

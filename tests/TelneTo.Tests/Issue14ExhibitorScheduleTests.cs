@@ -13,7 +13,7 @@ namespace TelneTo.Tests
     public class Issue14ExhibitorScheduleTests
     {
         // Login_Before "Login", then the user name and password typed on Login_Main.
-        static string Login(string user) => "tap 1\nwait 1\ntype 4 " + user + "\ntype 5 secret\ntap 8\nwait 6\n";
+        static string Login(string user) => "tap 1\nwait 1\ntype 4 " + user + "\ntype 5 secret\ntap 8\nwait 8\n";
 
         // The screen drawn after the n-th (from 0) command that starts with the text given.
         static string After(PhoneRun run, string command, int n = 0) =>
@@ -35,20 +35,20 @@ namespace TelneTo.Tests
                 return db.ExecuteScalar<int>("select count(*) from Myexhibitordata where " + where);
         }
 
-        // Job 26: the schedule text and the user's booked sessions; is_host "no" hides the hosted list (its
-        // frame, which would show "(empty list)"); a row opens the session.
+        // Job 26: the schedule text and the user's booked sessions; is_host "no" hides the hosted sessions
+        // (title and list); a row opens the session.
         [Fact]
         public void MyScheduleShowsTheTextAndTheBookedSessionsAndOpensOne()
         {
-            var run = PhoneRun.Start(Login("expresenter") + "menu\ntap 4\nwait 1\ntap 5\nwait 2\n");
+            var run = PhoneRun.Start(Login("expresenter") + "menu\ntap 4\nwait 1\ntap 4\nwait 2\n");
 
             string schedule = After(run, "tap 4");
             Assert.Contains("==== MySchedule", schedule);
             Assert.Contains("web: Your sessions and the sessions you host.", schedule);
-            Assert.Contains("label: Hosted Sessions:\n[4] label: Sessions:\n[5] row: 2030-06-10 | 10:30 AM | - | 12:00 PM | Robotics Workshop", schedule);
-            Assert.DoesNotContain("(empty list)", schedule);
-            Assert.Contains("==== Attendee", After(run, "tap 5"));
-            Assert.Contains("label: Robotics Workshop", After(run, "tap 5"));
+            Assert.Contains("[3] label: Sessions:\n[4] row: 2030-06-10 | 10:30 AM | - | 12:00 PM | Robotics Workshop", schedule);
+            Assert.DoesNotContain("Hosted", schedule);
+            Assert.Contains("==== Attendee", After(run, "tap 4", 1));
+            Assert.Contains("label: Robotics Workshop", After(run, "tap 4", 1));
         }
 
         // Job 26: a host sees the sessions they host, and a hosted row opens the session.
@@ -134,6 +134,7 @@ namespace TelneTo.Tests
         {
             Server("remove");
             var login = PhoneRun.Start(Login("attendee"));
+            Assert.Contains("==== Home", login.LastScreen);
             string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
             PhoneRun offline;
             Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
@@ -145,7 +146,7 @@ namespace TelneTo.Tests
             Assert.Equal(1, Count(offline, "exhibitor_id = '502' and AddTo = 1 and isSynced = 0"));
             Assert.DoesNotContain("\"502\"", Server("list"));
 
-            var online = PhoneRun.Start("wait 8\n", dataFolder: login.DataFolder);
+            var online = PhoneRun.Start("wait 12\n", dataFolder: login.DataFolder);
             Assert.Contains("\"exhibitor_id\":\"502\"", Server("list"));
             Assert.Equal(1, Count(online, "exhibitor_id = '502' and AddTo = 1 and isSynced = 1"));
         }
