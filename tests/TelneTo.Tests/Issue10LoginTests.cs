@@ -95,6 +95,7 @@ namespace TelneTo.Tests
             var run = PhoneRun.Start("tap 2\nwait 1\ntap 2\nwait 1\ntap 2\nwait 1\ntap 1\nscan hello world\nanswer Ok\nwait 1\n"
                 + "tap 1\nscan uuid:ORG-404*organization:Nobody*email:no@body.example*company:Nobody\nanswer Ok\nwait 2\nanswer Ok\nwait 1\n"
                 + "tap 1\nscan " + OrgBadge + "\nanswer Ok\nwait 10\nmenu\n");
+            System.IO.File.WriteAllText("/tmp/i10-dbg2.txt", run.Output + run.Errors);
             Assert.Contains("==== Login_Before", After(run, "tap 2", 1));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "scan hello"));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "wait 2"));

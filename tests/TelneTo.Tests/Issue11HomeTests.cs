@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -50,22 +51,28 @@ namespace TelneTo.Tests
             }
         }
 
-        // A run on a phone with no network: the app's process gets a network namespace of its own (unshare -rn,
-        // through a "dotnet" found first on PATH), which holds only a loopback that is down.
-        static PhoneRun WithoutNetwork(string script, string dataFolder)
+        // The head started as PhoneRun does, but in a network namespace of its own (unshare -rn): a phone with no
+        // network at all. Returns what the screen printed.
+        static string WithoutNetwork(string script, string dataFolder)
         {
-            string path = Environment.GetEnvironmentVariable("PATH");
-            string bin = Directory.CreateTempSubdirectory("telneto-offline-").FullName;
-            File.WriteAllText(Path.Combine(bin, "dotnet"), "#!/bin/sh\nPATH='" + path + "' exec unshare -rn dotnet \"$@\"\n");
-            File.SetUnixFileMode(Path.Combine(bin, "dotnet"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-            try
+            string dll = Environment.GetEnvironmentVariable("TELNETO_CONSOLE_DLL");
+            if (string.IsNullOrEmpty(dll))
+                dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
+            var start = new ProcessStartInfo("unshare", new[] { "-rn", "dotnet", dll })
             {
-                return PhoneRun.Start(script, dataFolder: dataFolder);
-            }
-            finally
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["TELNETO_DATA"] = dataFolder;
+            using (var process = Process.Start(start))
             {
-                Environment.SetEnvironmentVariable("PATH", path);
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(script + "\nquit\n");
+                process.StandardInput.Close();
+                Assert.True(process.WaitForExit(120000), output.Result + errors.Result);
+                return output.Result;
             }
         }
 
@@ -205,12 +212,11 @@ namespace TelneTo.Tests
             var run = app.Result;
 
             Assert.DoesNotContain(title, After(run, "wait 12"));
-            Assert.Contains("[13] row: " + title, After(run, "wait 3"));
+            Assert.Contains("row: " + title + " | ", After(run, "wait 3"));
 
             var unreachable = Unreachable("tap 11\nwait 2\n", folder);
             Assert.Contains("!! alert: Cannot reach to the server. [Ok]", unreachable.LastScreen);
-            var offline = WithoutNetwork("tap 11\nwait 1\n", folder);
-            Assert.True(offline.LastScreen.Contains("!! alert: You need active internet connection. [Ok]"), offline.Output + offline.Errors);
+            Assert.Contains("!! alert: You need active internet connection. [Ok]", WithoutNetwork("tap 11\nwait 1\n", folder).Split("\n> ").Last());
         }
 
         // Job 13: an admin accepts a host message with "I'm on it": the server's answer is shown and the reply

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -19,7 +20,7 @@ namespace TelneTo.Tests
 
         // "View Sessions" in the menu (attendee and admin: 4, presenter: 6), then the row of the session.
         static string Open(int menuRow, int session) =>
-            "menu\ntap " + menuRow + "\nwait 1\ntap " + new[] { 0, 8, 9, 10, 11, 12, 13 }[session - 100] + "\nwait 2\n";
+            "menu\ntap " + menuRow + "\nwait 1\ntap " + new[] { 0, 8, 9, 10, 11, 12, 13 }[session - 100] + "\nwait 1\n";
 
         // The screen drawn after the n-th (from 0) command that is exactly the text given.
         static string After(PhoneRun run, string command, int n = 0) =>
@@ -50,6 +51,30 @@ namespace TelneTo.Tests
             }
         }
 
+        // The head started as PhoneRun does, in a network namespace of its own: with no network at all, or
+        // connected through a link that leads nowhere, so that no host answers.
+        static string Cut(string script, string dataFolder, bool connected, string arguments = "")
+        {
+            string link = connected ? "ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && " : "";
+            string dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
+            var start = new ProcessStartInfo("unshare", new[] { "-rn", "sh", "-c", link + "exec dotnet \"$0\" $1", dll, arguments })
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["TELNETO_DATA"] = dataFolder;
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(script + "\nquit\n");
+                process.StandardInput.Close();
+                Assert.True(process.WaitForExit(120000), output.Result + errors.Result);
+                return output.Result;
+            }
+        }
+
         // Job 17: the add reaches the server (a new login reads it back and shows it in My Schedule), the
         // caption follows, and the remove is the server's.
         [Fact]
@@ -64,7 +89,7 @@ namespace TelneTo.Tests
             Assert.Contains("row: 2030-06-10 | 01:00 PM | - | 02:00 PM | Cloud Security Panel", add.LastScreen);
 
             var remove = PhoneRun.Start(Login("attendee") + Open(4, 104) + "tap 11\nanswer OK\nback\nmenu\ntap 2\nwait 1\n");
-            Assert.Contains("[11] button: Remove from My Schedule", After(remove, "wait 2"));
+            Assert.Contains("[11] button: Remove from My Schedule", After(remove, "wait 1", 2));
             Assert.Contains("!! alert: This session has been removed from your schedule. [OK]", After(remove, "tap 11", 1));
             Assert.Contains("[11] button: Add to my schedule", After(remove, "answer OK"));
             Assert.DoesNotContain("Cloud Security Panel", remove.LastScreen);
@@ -72,16 +97,23 @@ namespace TelneTo.Tests
 
         // Job 19: on Android the handout goes to the downloader (into Downloads of the data folder); an http
         // row opens the progress page; on iOS the handout is downloaded with progress, recorded and opened.
+        // Out of the server's reach Android says so, and iOS without a network says so.
         [Fact]
         public void HandoutIsDownloadedIntoTheDataFolderAndOpened()
         {
-            var android = PhoneRun.Start(Login("attendee") + Open(4, 106) + "tap 14\nwait 1\ntap 17\nwait 2\ntap 16\nwait 1\ntap 2\nwait 2\n");
-            Assert.Contains("!! notification 1001: Closing summary: Download complete", After(android, "tap 17") + After(android, "wait 2", 1));
+            string handout = Open(4, 106) + "tap 14\nwait 1\ntap 17\nwait 2\n";
+            var android = PhoneRun.Start(Login("attendee") + handout + "tap 16\nwait 1\ntap 2\nwait 2\n");
+            Assert.Contains("!! notification 1001: Closing summary: Download complete", After(android, "tap 17") + After(android, "wait 2"));
             Assert.StartsWith("Closing summary: thank you", File.ReadAllText(Path.Combine(android.DataFolder, "Downloads", "Closing summary")));
             Assert.Contains("==== DownlaodFileWithProgress ====  (back)\n[1] label: Closing summary", After(android, "tap 16"));
             Assert.Contains("(progress 100%)", android.LastScreen);
 
-            var ios = PhoneRun.Start(Open(4, 106) + "tap 14\nwait 1\ntap 17\nwait 2\n", "--ios", android.DataFolder);
+            Assert.Contains("!! alert: Warning | Server is not reachable due to poor signal strength. Please try again after some time [OK]",
+                Cut(handout, android.DataFolder, connected: true));
+            Assert.Contains("!! alert: Warning | You are not connected to Internet, Please try later.. [Ok]",
+                Cut(handout, android.DataFolder, connected: false, "--ios"));
+
+            var ios = PhoneRun.Start(handout, "--ios", android.DataFolder);
             Assert.Contains("!! opened file: Closing summary (60 bytes)", After(ios, "tap 17") + ios.LastScreen);
             Assert.Equal(1, Count(ios, "DownloadedFiles", "name = 'closing summary' and isDownloadComleted = 1"));
         }
@@ -92,8 +124,8 @@ namespace TelneTo.Tests
         {
             var run = PhoneRun.Start(Login("presenter") + Open(6, 101) + "tap 26\nwait 2\ntap 26\nwait 1\n", "--ios");
 
-            Assert.Contains("[26] label: Download Introduction (tap)", After(run, "wait 2"));
-            Assert.Contains("!! opened file: keynote-introduction.txt (98 bytes)", After(run, "tap 26") + After(run, "wait 2", 1));
+            Assert.Contains("[26] label: Download Introduction (tap)", After(run, "wait 1", 2));
+            Assert.Contains("!! opened file: keynote-introduction.txt (98 bytes)", After(run, "tap 26") + After(run, "wait 2"));
             Assert.Contains("!! opened file: keynote-introduction.txt (98 bytes)", After(run, "tap 26", 1));
             Assert.Equal(1, Count(run, "DownloadedFiles", "UserID = 'u1002' and localpath like '%/Downloads/keynote-introduction.txt'"));
         }
@@ -144,7 +176,7 @@ namespace TelneTo.Tests
             Assert.Contains("!! alert: Your Contact Information shared Successfully...", offline.LastScreen);
             Assert.Equal(2, Count(offline, "ShareMyInfoModel", "sessionid = '104' and isSynced = 0"));
 
-            var next = PhoneRun.Start("wait 10\n", dataFolder: login.DataFolder);
+            var next = PhoneRun.Start("wait 6\n", dataFolder: login.DataFolder);
             Assert.Equal(2, Count(next, "ShareMyInfoModel", "sessionid = '104' and isSynced = 1"));
         }
 
