@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -28,24 +27,24 @@ namespace TelneTo.Tests
                 return db.ExecuteScalar<int>("select count(*) from " + table);
         }
 
-        static readonly string[] AttendeeMenu = { "Home", "My Schedule", "My Exhibitors", "View Sessions", "View Presenters",
-            "View Exhibitors", "Join Us Next Year", "Event Survey", "Refresh Data", "Logout" };
+        static readonly string[] ExhibitorMenu = { "Home", "Scan QR Code", "Shared Contacts", "My Schedule", "View Sessions",
+            "View Presenters", "View Exhibitors", "Join Us Next Year", "Exhibitor Survey", "Refresh Data", "Logout" };
 
-        // Jobs 1, 2, 6: "Remember me" (ticked by default) keeps the attendee signed in on the next start,
-        // until Logout clears the stored login and the start after it shows the login page again.
+        // Jobs 1, 2, 6: "Remember me" (ticked by default) keeps the exhibitor signed in on the next start,
+        // until Logout clears the stored login and schedule and the start after it shows the login page again.
         [Fact]
         public void RememberedLoginOpensHomeOnTheNextStartsUntilLogout()
         {
-            var first = PhoneRun.Start(Login("attendee") + "menu\n");
+            var first = PhoneRun.Start(Login("exhibitor") + "menu\n");
             Assert.StartsWith("==== Home", After(first, "wait 10").Split("\n", 2)[1]);
-            Assert.Equal(AttendeeMenu, Menu(After(first, "menu")));
-            Assert.Equal(1, Count(first, "CheckValidLogin where UID = 'u1001'"));
+            Assert.Equal(ExhibitorMenu, Menu(After(first, "menu")));
+            Assert.Equal(1, Count(first, "CheckValidLogin where UID = 'u1003'"));
 
-            var second = PhoneRun.Start("menu\ntap 10\n", dataFolder: first.DataFolder);
+            var second = PhoneRun.Start("menu\ntap 11\n", dataFolder: first.DataFolder);
             Assert.StartsWith("==== Home", second.Output);
-            Assert.Equal(AttendeeMenu, Menu(After(second, "menu")));
-            Assert.Contains("==== Login_Before", After(second, "tap 10"));
-            Assert.Equal(0, Count(second, "CheckValidLogin") + Count(second, "AccountInfo"));
+            Assert.Equal(ExhibitorMenu, Menu(After(second, "menu")));
+            Assert.Contains("==== Login_Before", After(second, "tap 11"));
+            Assert.Equal(0, Count(second, "CheckValidLogin") + Count(second, "AccountInfo") + Count(second, "Myscheduledata"));
 
             var third = PhoneRun.Start("", dataFolder: first.DataFolder);
             Assert.StartsWith("==== Login_Before", third.Output);
@@ -72,16 +71,15 @@ namespace TelneTo.Tests
         public void EachRoleGetsItsMenuAndALoginWithoutRememberMeIsNotKept()
         {
             var presenter = PhoneRun.Start(Login("presenter", untick: true) + "menu\ntap 9\n");
-            System.IO.File.WriteAllText("/tmp/i10-dbg.txt", presenter.Output + presenter.Errors);
             Assert.Equal(new[] { "Home", "My Schedule", "My Exhibitors", "View contacts", "Session Evaluations Report", "View Sessions",
                 "View Presenters", "View Exhibitors", "Join Us Next Year", "Event Survey", "Refresh Data", "Logout" }, Menu(After(presenter, "menu")));
             Assert.Contains("==== JoinUs", After(presenter, "tap 9"));
             Assert.Equal(0, Count(presenter, "CheckValidLogin"));
 
-            var next = PhoneRun.Start(Login("exhibitor") + "menu\ntap 11\n" + Login("expresenter") + "menu\n", dataFolder: presenter.DataFolder);
+            var next = PhoneRun.Start(Login("attendee") + "menu\ntap 10\n" + Login("expresenter") + "menu\n", dataFolder: presenter.DataFolder);
             Assert.StartsWith("==== Login_Before", next.Output);
-            Assert.Equal(new[] { "Home", "Scan QR Code", "Shared Contacts", "My Schedule", "View Sessions", "View Presenters",
-                "View Exhibitors", "Join Us Next Year", "Exhibitor Survey", "Refresh Data", "Logout" }, Menu(After(next, "menu", 0)));
+            Assert.Equal(new[] { "Home", "My Schedule", "My Exhibitors", "View Sessions", "View Presenters", "View Exhibitors",
+                "Join Us Next Year", "Event Survey", "Refresh Data", "Logout" }, Menu(After(next, "menu", 0)));
             Assert.Equal(new[] { "Home", "Scan QR Code", "Shared Contacts", "My Schedule", "View contacts", "Session Evaluations Reports",
                 "View Sessions", "View Presenters", "View Exhibitors", "Join Us Next Year", "Exhibitor Survey", "Refresh Data", "Logout" },
                 Menu(After(next, "menu", 1)));
@@ -95,7 +93,6 @@ namespace TelneTo.Tests
             var run = PhoneRun.Start("tap 2\nwait 1\ntap 2\nwait 1\ntap 2\nwait 1\ntap 1\nscan hello world\nanswer Ok\nwait 1\n"
                 + "tap 1\nscan uuid:ORG-404*organization:Nobody*email:no@body.example*company:Nobody\nanswer Ok\nwait 2\nanswer Ok\nwait 1\n"
                 + "tap 1\nscan " + OrgBadge + "\nanswer Ok\nwait 10\nmenu\n");
-            System.IO.File.WriteAllText("/tmp/i10-dbg2.txt", run.Output + run.Errors);
             Assert.Contains("==== Login_Before", After(run, "tap 2", 1));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "scan hello"));
             Assert.Contains("!! alert: Warning | Invalid Barcode", After(run, "wait 2"));

@@ -93,7 +93,7 @@ namespace TelneTo.Tests
             Change(folder, "insert into ExhibitorsContact (Eventid, user_id, name, comment, Exhibitorid, id, issynched, created_at, staff_name) "
                 + "values ('308', 'u1001', 'Ann', ?, '502', '', 0, ?, 'Eric Expresenter')", comment, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 
-            PhoneRun.Start("wait 15\n", dataFolder: folder);
+            PhoneRun.Start("wait 12\n", dataFolder: folder);
             Assert.Equal("Cloud Security Panel", Sql<string>(folder, "select title from session_main_Local where sessionid = 104"));
             Assert.Equal(1, Sql<int>(folder, "select count(*) from session_main_Local where sessionid = 999"));
             Assert.Equal(1, Sql<int>(folder, "select issynched from ExhibitorsContact where comment = ?", comment));
@@ -102,7 +102,7 @@ namespace TelneTo.Tests
             AssertSessionMastersAsOnServer(folder);
 
             Change(folder, "update Datestampforfullrefresh set Datestamp = '1700000000'");
-            PhoneRun.Start("wait 15\n", dataFolder: folder);
+            PhoneRun.Start("wait 12\n", dataFolder: folder);
             Assert.Equal(0, Sql<int>(folder, "select count(*) from session_main_Local where sessionid = 999"));
             Assert.True(Sql<long>(folder, "select Datestamp from Datestampforfullrefresh") > 1750000000);
             AssertSessionMastersAsOnServer(folder);
@@ -110,7 +110,7 @@ namespace TelneTo.Tests
 
         // Jobs 44, 46, 48: with the My Exhibitors page open, the app goes to sleep and the server's list gains an
         // exhibitor; after resume the page stays (a stored login), the download loop fetches the list and the
-        // page-refresh event (every 3 s, from the stored theme row) shows it.
+        // page-refresh event (every 3 s, from the stored theme row) shows it, and nothing else, on the page.
         [Fact]
         public void DownloadLoopAndRefreshEventsShowAServerChangeOnTheOpenPageAfterResume()
         {
@@ -124,6 +124,7 @@ namespace TelneTo.Tests
                 Change(folder, "insert into Myexhibitordata (exhibitor_id, AddTo, removeFrom, isSynced, Eventid, userid) values ('501', 1, 0, 1, '308', 'u1002')");
                 // "sleep" saves the app's properties: from then on the page is open, and the server changes.
                 string properties = Path.Combine(folder, "PropertyStore.forms");
+                File.Delete(properties);
                 var running = Task.Run(() => PhoneRun.Start("menu\ntap 3\nwait 2\nsleep\nwait 5\nresume\nwait 20\nwait 5\n", dataFolder: folder));
                 SpinWait.SpinUntil(() => File.Exists(properties) || running.IsCompleted, 120000);
                 Server("schedservice/myexhibitor_add.json?user=u1002&event=308&exhibitorid=502");
@@ -135,6 +136,8 @@ namespace TelneTo.Tests
                 Assert.DoesNotContain("Cloudy Systems", open);
                 Assert.Contains("==== Viewcontact", After(run, "resume"));
                 Assert.Contains("row: Cloudy Systems", run.LastScreen);
+                // Only the page's own list is refreshed: the contact lists' events leave it alone.
+                Assert.DoesNotContain("No Records Found", run.Output);
             }
             finally
             {

@@ -28,20 +28,18 @@ namespace TelneTo.Tests
         public void FirstStartWithoutNetworkShowsTheOfflineNotice()
         {
             string dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
-            var start = new ProcessStartInfo("unshare", "-n dotnet \"" + dll + "\"")
+            var start = new ProcessStartInfo("unshare", new[] { "-rn", "dotnet", dll })
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
-                RedirectStandardError = true,
             };
             start.Environment["TELNETO_DATA"] = Directory.CreateTempSubdirectory("telneto-").FullName;
             using (var process = Process.Start(start))
             {
-                var errors = process.StandardError.ReadToEndAsync();
                 process.StandardInput.Close();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Assert.Contains("In order to login you will need to have Internet access.", output.Split("\n\n")[0] + errors.Result);
+                Assert.Contains("In order to login you will need to have Internet access.", output.Split("\n\n")[0]);
             }
         }
     }
