@@ -36,46 +36,6 @@ namespace TelneTo.Tests
                 return db.QueryScalars<int>("select status from Adminreplytohost where NotificationID = '4'").ToArray();
         }
 
-        // A run with no trust in the server's certificate: the hosts answer on their ports, but HTTPS fails.
-        static PhoneRun Unreachable(string script, string dataFolder)
-        {
-            string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
-            Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
-            try
-            {
-                return PhoneRun.Start(script, dataFolder: dataFolder);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("SSL_CERT_FILE", certificates);
-            }
-        }
-
-        // The head started as PhoneRun does, but in a network namespace of its own (unshare -rn): a phone with no
-        // network at all. Returns what the screen printed.
-        static string WithoutNetwork(string script, string dataFolder)
-        {
-            string dll = Environment.GetEnvironmentVariable("TELNETO_CONSOLE_DLL");
-            if (string.IsNullOrEmpty(dll))
-                dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
-            var start = new ProcessStartInfo("unshare", new[] { "-rn", "dotnet", dll })
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.Environment["TELNETO_DATA"] = dataFolder;
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var errors = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(script + "\nquit\n");
-                process.StandardInput.Close();
-                Assert.True(process.WaitForExit(120000), output.Result + errors.Result);
-                return output.Result;
-            }
-        }
-
         // Job 7: a host's card shows the next session they host, and tapping it opens that session.
         [Fact]
         public void HomeCardShowsTheNextHostedSessionAndOpensIt()
@@ -214,9 +174,9 @@ namespace TelneTo.Tests
             Assert.DoesNotContain(title, After(run, "wait 12"));
             Assert.Contains("row: " + title + " | ", After(run, "wait 3"));
 
-            var unreachable = Unreachable("tap 11\nwait 2\n", folder);
+            var unreachable = PhoneRun.Start("tap 11\nwait 2\n", dataFolder: folder, network: PhoneRun.Network.Untrusted);
             Assert.Contains("!! alert: Cannot reach to the server. [Ok]", unreachable.LastScreen);
-            Assert.Contains("!! alert: You need active internet connection. [Ok]", WithoutNetwork("tap 11\nwait 1\n", folder).Split("\n> ").Last());
+            Assert.Contains("!! alert: You need active internet connection. [Ok]", PhoneRun.Start("tap 11\nwait 1\n", dataFolder: folder, network: PhoneRun.Network.None).LastScreen);
         }
 
         // Job 13: an admin accepts a host message with "I'm on it": the server's answer is shown and the reply
@@ -241,7 +201,7 @@ namespace TelneTo.Tests
         {
             var login = PhoneRun.Start(Login("admin"));
             int row = Number(login.LastScreen, "row: Room 101 | 2025-01-01 08:00:00");
-            var offline = Unreachable("tap " + row + "\ntap 11\nwait 1\n", login.DataFolder);
+            var offline = PhoneRun.Start("tap " + row + "\ntap 11\nwait 1\n", dataFolder: login.DataFolder, network: PhoneRun.Network.Untrusted);
 
             Assert.Contains("!! alert: You successfully accepted task. ", offline.LastScreen);
             Assert.Equal(new[] { 0 }, Replies(offline));

@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -36,45 +34,6 @@ namespace TelneTo.Tests
                 return db.ExecuteScalar<int>("select count(*) from " + table + " where " + where);
         }
 
-        // A run with no trust in the server's certificate: the hosts answer on their ports, but HTTPS fails.
-        static PhoneRun Unreachable(string script, string dataFolder)
-        {
-            string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
-            Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
-            try
-            {
-                return PhoneRun.Start(script, dataFolder: dataFolder);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("SSL_CERT_FILE", certificates);
-            }
-        }
-
-        // The head started as PhoneRun does, in a network namespace of its own: with no network at all, or
-        // connected through a link that leads nowhere, so that no host answers.
-        static string Cut(string script, string dataFolder, bool connected, string arguments = "")
-        {
-            string link = connected ? "ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && " : "";
-            string dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
-            var start = new ProcessStartInfo("unshare", new[] { "-rn", "sh", "-c", link + "exec dotnet \"$0\" $1", dll, arguments })
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.Environment["TELNETO_DATA"] = dataFolder;
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var errors = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(script + "\nquit\n");
-                process.StandardInput.Close();
-                Assert.True(process.WaitForExit(120000), output.Result + errors.Result);
-                return output.Result;
-            }
-        }
-
         // Job 17: the add reaches the server (a new login reads it back and shows it in My Schedule), the
         // caption follows, and the remove is the server's.
         [Fact]
@@ -109,9 +68,9 @@ namespace TelneTo.Tests
             Assert.Contains("(progress 100%)", android.LastScreen);
 
             Assert.Contains("!! alert: Warning | Server is not reachable due to poor signal strength. Please try again after some time [OK]",
-                Cut(handout, android.DataFolder, connected: true));
+                PhoneRun.Start(handout, dataFolder: android.DataFolder, network: PhoneRun.Network.DeadLink).Output);
             Assert.Contains("!! alert: Warning | You are not connected to Internet, Please try later.. [Ok]",
-                Cut(handout, android.DataFolder, connected: false, "--ios"));
+                PhoneRun.Start(handout, "--ios", android.DataFolder, network: PhoneRun.Network.None).Output);
 
             var ios = PhoneRun.Start(handout, "--ios", android.DataFolder);
             Assert.Contains("!! opened file: Closing summary (60 bytes)", After(ios, "tap 17") + ios.LastScreen);
@@ -171,8 +130,9 @@ namespace TelneTo.Tests
         public void ContactSharedOfflineIsSentByTheNextStart()
         {
             var login = PhoneRun.Start(Login("attendee"));
-            int share = Number(Unreachable(Open(4, 104), login.DataFolder).LastScreen, "Share My Contact Info");
-            var offline = Unreachable(Open(4, 104) + "tap " + share + "\nwait 1\ntype 4 Sent later\ntap 5\n", login.DataFolder);
+            var untrusted = PhoneRun.Network.Untrusted;
+            int share = Number(PhoneRun.Start(Open(4, 104), dataFolder: login.DataFolder, network: untrusted).LastScreen, "Share My Contact Info");
+            var offline = PhoneRun.Start(Open(4, 104) + "tap " + share + "\nwait 1\ntype 4 Sent later\ntap 5\n", dataFolder: login.DataFolder, network: untrusted);
             Assert.Contains("!! alert: Your Contact Information shared Successfully...", offline.LastScreen);
             Assert.Equal(2, Count(offline, "ShareMyInfoModel", "sessionid = '104' and isSynced = 0"));
 

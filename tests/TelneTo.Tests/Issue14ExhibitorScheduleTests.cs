@@ -135,11 +135,8 @@ namespace TelneTo.Tests
             Server("remove");
             var login = PhoneRun.Start(Login("attendee"));
             Assert.Contains("==== Home", login.LastScreen);
-            string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
-            PhoneRun offline;
-            Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
-            try { offline = PhoneRun.Start("menu\ntap 6\ntap 5\nwait 1\ntap 6\nwait 1\nanswer OK\nwait 3\n", dataFolder: login.DataFolder); }
-            finally { Environment.SetEnvironmentVariable("SSL_CERT_FILE", certificates); }
+            var offline = PhoneRun.Start("menu\ntap 6\ntap 5\nwait 1\ntap 6\nwait 1\nanswer OK\nwait 3\n", dataFolder: login.DataFolder,
+                network: PhoneRun.Network.Untrusted);
 
             Assert.Contains("!! alert: This Exhibitor has been added to your schedule.", After(offline, "wait 1", 1));
             Assert.Contains("[6] button: Remove from My Exhibitor", After(offline, "answer OK"));

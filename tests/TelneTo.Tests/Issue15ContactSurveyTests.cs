@@ -41,32 +41,6 @@ namespace TelneTo.Tests
 
         static string Taps(params int[] numbers) => string.Concat(numbers.Select(n => "tap " + n + "\n"));
 
-        // The head started as PhoneRun does, but in a network namespace of its own: with no network at all, or
-        // connected through a link that leads nowhere, so the server's hosts don't answer.
-        static string Cut(string script, string dataFolder, bool connected)
-        {
-            string dll = Environment.GetEnvironmentVariable("TELNETO_CONSOLE_DLL");
-            if (string.IsNullOrEmpty(dll))
-                dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
-            string link = connected ? "ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && " : "";
-            var start = new ProcessStartInfo("unshare", new[] { "-rn", "sh", "-c", link + "exec dotnet \"$0\"", dll })
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.Environment["TELNETO_DATA"] = dataFolder;
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var errors = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(script + "\nquit\n");
-                process.StandardInput.Close();
-                Assert.True(process.WaitForExit(120000), output.Result + errors.Result);
-                return output.Result;
-            }
-        }
-
         // Job 32: the organisation's staff scan a badge: the contact is stored for its exhibitor, signed with the
         // organisation's name, and its note page opens; a text that isn't a badge, or a badge without the id and
         // uuid keys, is refused and leads back Home.
@@ -130,9 +104,9 @@ namespace TelneTo.Tests
         {
             var login = PhoneRun.Start(Login("exhibitor"));
 
-            string offline = Cut("menu\ntap 3\nwait 1\ntap 3\nwait 1\n", login.DataFolder, connected: false);
+            string offline = PhoneRun.Start("menu\ntap 3\nwait 1\ntap 3\nwait 1\n", dataFolder: login.DataFolder, network: PhoneRun.Network.None).Output;
             Assert.Contains("!! alert: You are not connected to the network please try again later [ok]", offline);
-            string unreachable = Cut("menu\ntap 3\nwait 1\ntap 3\nwait 2\nanswer OK\nmenu\ntap 10\nwait 2\nanswer ok\n", login.DataFolder, connected: true);
+            string unreachable = PhoneRun.Start("menu\ntap 3\nwait 1\ntap 3\nwait 2\nanswer OK\nmenu\ntap 10\nwait 2\nanswer ok\n", dataFolder: login.DataFolder, network: PhoneRun.Network.DeadLink).Output;
             Assert.Contains("!! alert: Warning | Server is not reachable due to poor signal strength. Please try again after some time [OK]", unreachable);
             Assert.Contains("!! alert: Warning | we are unable to connect with server. Please try again later.... [ok]", unreachable);
             Assert.Contains("\n> answer ok\n==== Home", unreachable);

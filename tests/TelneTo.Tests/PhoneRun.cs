@@ -22,21 +22,34 @@ namespace TelneTo.Tests
         /// <summary>The last screen drawn (after the last command).</summary>
         public string LastScreen => Output.Split("\n> ").Last();
 
-        public static PhoneRun Start(string script, string arguments = "", string dataFolder = null, int timeoutSeconds = 120)
+        /// <summary>How the app's process reaches the server.</summary>
+        public enum Network
+        {
+            Machine,
+            /// <summary>The server's certificate isn't trusted: the hosts answer on their ports, but HTTPS fails.</summary>
+            Untrusted,
+            /// <summary>A network namespace of its own with no interface up: a phone without a network.</summary>
+            None,
+            /// <summary>A network namespace of its own, connected through a link that leads nowhere: no host answers.</summary>
+            DeadLink,
+        }
+
+        public static PhoneRun Start(string script, string arguments = "", string dataFolder = null, int timeoutSeconds = 120, Network network = Network.Machine)
         {
             string dll = Environment.GetEnvironmentVariable("TELNETO_CONSOLE_DLL");
             if (string.IsNullOrEmpty(dll))
                 dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
             var run = new PhoneRun { DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("telneto-").FullName };
-            var start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments)
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
+            string link = network == Network.DeadLink ? "ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && " : "";
+            var start = network == Network.None || network == Network.DeadLink
+                ? new ProcessStartInfo("unshare", new[] { "-rn", "sh", "-c", link + "exec dotnet \"$0\" $1", dll, arguments })
+                : new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments);
+            start.RedirectStandardInput = start.RedirectStandardOutput = start.RedirectStandardError = true;
             start.Environment["TELNETO_DATA"] = run.DataFolder;
             string certificates = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
-            if (!string.IsNullOrEmpty(certificates))
+            if (network == Network.Untrusted)
+                start.Environment.Remove("SSL_CERT_FILE");
+            else if (!string.IsNullOrEmpty(certificates))
                 start.Environment["SSL_CERT_FILE"] = certificates;
             using (var process = Process.Start(start))
             {

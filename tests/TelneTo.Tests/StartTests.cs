@@ -27,20 +27,9 @@ namespace TelneTo.Tests
         [Fact]
         public void FirstStartWithoutNetworkShowsTheOfflineNotice()
         {
-            string dll = Path.Combine(AppContext.BaseDirectory, "TelneTo.Console.dll");
-            var start = new ProcessStartInfo("unshare", new[] { "-rn", "dotnet", dll })
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-            };
-            start.Environment["TELNETO_DATA"] = Directory.CreateTempSubdirectory("telneto-").FullName;
-            using (var process = Process.Start(start))
-            {
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                Assert.Contains("In order to login you will need to have Internet access.", output.Split("\n\n")[0]);
-            }
+            var run = PhoneRun.Start("", network: PhoneRun.Network.None);
+
+            Assert.Contains("In order to login you will need to have Internet access.", run.Output.Split("\n\n")[0]);
         }
     }
 }
