@@ -22,12 +22,12 @@ namespace TelneTo
 	{
 		public void Manage()
 		{
-			// The lambda is async, so this Task counts as finished at its first await. Nothing
-			// here waits on it, and the rest of the sync runs on as continuations after the
-			// constructor returns.
-			Task task = new Task(async () => await RefreshData());
+			// The Task's result is the pass itself, which OnAppOpened awaits before it starts the
+			// download loop; the rest of the sync runs on as continuations after the constructor
+			// returns.
+			startUpPass = new Task<Task>(RefreshData);
 			// Start returns at once, so the constructor does not wait for network work to finish.
-			task.Start();
+			startUpPass.Start();
 		}
 
 		/// <summary>
@@ -207,6 +207,7 @@ namespace TelneTo
 						if (EventSurveyVariable == 0) { EventSurveyVariable = 1; await Download_EventSurvey(); }
 
             if (Download_HostDataVariable == 0) { Download_HostDataVariable = 1; await Download_HostData(); }
+            if (IsActiveConnection == 0 && !string.IsNullOrEmpty(userInfo.userid)) await WebControl.View_Session();
 
 
             if (Download_sessionFullListVariable == 0) { Download_sessionFullListVariable = 1; await Download_sessionFullList(); }
@@ -1437,7 +1438,7 @@ namespace TelneTo
 										}
 										else
 										{
-											_DatabaseEveentSurveyApp.UpdateData(dc.User_ID, dc.Event_ID);
+											_DatabaseExhibitorSurveyApp.UpdateData(dc.User_ID, dc.Event_ID);
 										}
 									}
 								}
@@ -1825,7 +1826,6 @@ namespace TelneTo
 
 									if (FE != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
-										_Database_Filterdata.DeleteItem();
 										_Database_Filterdata_Dummy.Move_Filter_Data_From_Web();
 										_Database_Filterdata_Dummy.DeleteItem();
 										_databaseSync.UpdateDataToSync("Filterdata_Dummy", datestampResult.ToString());

@@ -168,6 +168,9 @@ namespace TelneTo
         public static int RunTimer = 1;
         public static int LogID = 0;
         public static int internaltimer = 0;
+        // The start-up pass that Manage starts and the theme download of the constructor (see OnAppOpened).
+        private Task<Task> startUpPass;
+        private Task<int> themeLoad;
 		public static double notifications_interval = 0;
 		public static double synch_interval = 0;
 		public static int Filtervalue = 0;
@@ -355,7 +358,7 @@ namespace TelneTo
             if (Device.OS == TargetPlatform.iOS)
                 Task.Factory.StartNew(async () => await HandleCrashReportsAsync());
 			// This is not awaited, so MainPage is built while the theme download is still running.
-			downloadThemedata();
+			themeLoad = downloadThemedata();
 			// Liveordev is non-empty at this point, so only EventID decides whether display
 			// messages are downloaded.
 			if ((!string.IsNullOrEmpty(Liveordev)) && (EventID != "" && !string.IsNullOrEmpty(EventID)))

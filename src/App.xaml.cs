@@ -147,6 +147,12 @@ namespace TelneTo
 				if (App.internaltimer == 0)
 				{
 					App.internaltimer = 1;
+					// The loop's first steps replace My Schedule and My Exhibitors from the server, so
+					// it starts once the start-up pass has uploaded the offline queue; the timers take
+					// the event's intervals from the theme, once the start's download has stored it.
+					await startUpPass.Unwrap();
+					await themeLoad;
+					await LoadTheme();
 					this.UpdateDataToServer(1);
 					this.GetNotification(1);
 					this.StartNotificationTimer();

@@ -965,7 +965,10 @@ namespace TelneTo
         {
 
         }
-        private async void btnspeakersarrivedyes_Clicked(object sender, EventArgs e)
+        private void btnspeakersarrivedyes_Clicked(object sender, EventArgs e) => SpeakersArrived("yes");
+        private void btnspeakersarrivedNo_Clicked(object sender, EventArgs e) => SpeakersArrived("no");
+        // Both answers of the speaker question: "yes" or "no" is sent, stored and shown the same way.
+        private async void SpeakersArrived(string answer)
         {
             var data = UserDialogs.Instance.Loading("Please wait....");
             try
@@ -989,15 +992,15 @@ namespace TelneTo
                         if (IsConnected)
                         {
 
-                            // The answer "yes" is the only value this page sends for the speaker
-                            // question. The No handler does nothing.
-                            AddToMySchedule aa = WebControl.SendPresenterArrivedStatus("yes", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            // "yes" or "no", the only values this page sends for the speaker
+                            // question.
+                            AddToMySchedule aa = WebControl.SendPresenterArrivedStatus(answer, SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
                             if (aa.result.message.ToLower().Contains("error"))
                             {
                                 
                                 if (data2.GetCount(SessionID) <= 0)
                                 {
-                                    data2.Insert_Item("yes", lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
+                                    data2.Insert_Item(answer, lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
                                 }
                             }
                             else
@@ -1006,11 +1009,11 @@ namespace TelneTo
                                 {
                                     // Only on an accepted reply is an existing row overwritten
                                     // with the new value.
-                                    data2.Update_Item_Data(SessionID, "yes");
+                                    data2.Update_Item_Data(SessionID, answer);
                                 }
                                 else
                                 {
-                                    data2.Insert_Item("yes", lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 1);
+                                    data2.Insert_Item(answer, lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 1);
                                 }
                             }
                         }
@@ -1018,7 +1021,7 @@ namespace TelneTo
                         {
                             if (data2.GetCount(SessionID) <= 0)
                             {
-                                data2.Insert_Item("yes", lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
+                                data2.Insert_Item(answer, lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
                             }
                         }
                     }
@@ -1027,7 +1030,7 @@ namespace TelneTo
                         Crashes.TrackError(ex);
                         if (data2.GetCount(SessionID) <= 0)
                         {
-                            data2.Insert_Item("yes", lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
+                            data2.Insert_Item(answer, lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
                         }
                     }
 
@@ -1036,25 +1039,18 @@ namespace TelneTo
                 {
                     if (data2.GetCount(SessionID) <= 0)
                     {
-                        data2.Insert_Item("yes", lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
+                        data2.Insert_Item(answer, lblhostarrivedinRoom.Text.Trim(), SessionID, lblhostname.Text.Trim(), 0);
                     }
                 }
                 stkQ2.HeightRequest = 0;
                 lblQ2Label.IsVisible = true;
-                lblQ2Label.Text = "Answer: Yes";
+                lblQ2Label.Text = answer == "yes" ? "Answer: Yes" : "Answer: No";
                 await DisplayAlert("", "Session host report saved successfully", "OK");
             }
             finally
             {
                 data.Dispose();
             }
-        }
-        /// <summary>
-        /// Left empty, so tapping No records nothing.
-        /// </summary>
-        private void btnspeakersarrivedNo_Clicked(object sender, EventArgs e)
-        {
-
         }
         private async void btnroomtempTooHot_Clicked(object sender, EventArgs e)
         {

@@ -326,9 +326,9 @@ namespace TelneTo
                 // tap lock together guard against repeated taps.
                 if (this.IsLoginClicked == 0)
                 {
-                    this.IsLoginClicked = 1;
                     if (this.AcquireTapLock())
                     {
+                        this.IsLoginClicked = 1;
                         // `Start` validates the credentials synchronously and returns 1 only when
                         // an account with a user id was found. Any other result re-enables the
                         // button at once.
@@ -361,9 +361,9 @@ namespace TelneTo
                 // button.
                 if (this.IsLoginClicked == 0)
                 {
-                    this.IsLoginClicked = 1;
                     if (this.AcquireTapLock())
                     {
+                        this.IsLoginClicked = 1;
                         if (Start() == 1)
                         {
                             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
@@ -852,6 +852,11 @@ namespace TelneTo
                                 }
                             }
                             #endregion
+                            // The host report answers the server holds, which FeedBack_Forms shows as answered.
+                            if (this._databaseSync.GetCountByTableIsNotSync("HostStatusIsSubmitted") == 1 && await WebControl.View_Session() != 0)
+                            {
+                                this._databaseSync.UpdateDataToSync("HostStatusIsSubmitted", serverdatestamp.ToString());
+                            }
                             #region My_Schedule_Dummy
                             // Pending local add/remove changes to My Schedule are pushed to the
                             // server first. The pull below deletes the local schedule table and

@@ -850,9 +850,9 @@ namespace TelneTo
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                // On failure the caller gets an empty object with no result set, unlike the host
-                // reports that set result.message to "error".
-                TelneTo.Models.AddToMySchedule m = new TelneTo.Models.AddToMySchedule();
+                // On failure the caller gets a result with no error and no message set, unlike the
+                // host reports that set result.message to "error".
+                TelneTo.Models.AddToMySchedule m = new TelneTo.Models.AddToMySchedule { result = new TelneTo.Models.Errormsg() };
                 App.IsActiveConnection = 1; 
                 return m;
             }

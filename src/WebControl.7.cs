@@ -203,8 +203,8 @@ namespace TelneTo
                             // A null Label throws here and aborts the remaining inserts. The
                             // lowercased copy allows matching that ignores case.
                             obj.LabelToLower = item.Label.ToLower();
-                            // Selection and move state reset on every refresh, so earlier filter
-                            // choices are not kept.
+                            // Selection and move state start at 0 here; the move into the live table
+                            // carries the user's earlier filter choices over.
                             obj.Ischecked = 0;
                             obj.IsdownloadedAndMoved = 0;
                             var save = await collectDateTime.SaveItem(obj);

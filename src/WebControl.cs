@@ -1162,7 +1162,7 @@ namespace TelneTo
 
             try
             {
-                DacExhibitorSponsorMessage.DeleteSponsorMessageTableData(EventId);
+                await DacCommonMaster.DeSession_Exhibitors_MasterRowByEveID(EventId);
 
                 if (httpclientStatic == null)
                 {
@@ -1176,7 +1176,7 @@ namespace TelneTo
 
                 var AdditionalDataJsonstring = JsonConvert.DeserializeObject<ExhibitorMessages.RootObject>(AdditionalDataString);
                 var AdditionalDatads = AdditionalDataJsonstring.Exhibitoremailmessages;
-                List<DummyTablesmodel.Dummy_exhibitor_emailmessages> AdditionalDatalist = new List<DummyTablesmodel.Dummy_exhibitor_emailmessages>();
+                List<DummyTablesmodel.Dummy_Exhibitor_common_local> AdditionalDatalist = new List<DummyTablesmodel.Dummy_Exhibitor_common_local>();
                 AdditionalDatalist = AdditionalDatads.ToList();
 
                 if (AdditionalDatalist != null)
@@ -1185,13 +1185,13 @@ namespace TelneTo
                     {
                         foreach (var items in AdditionalDatalist)
                         {
-                            DacExhibitorSponsorMessage.InsertexhibitorAdditionalData(items);
+                            DacCommonMaster.InsertSession_exhibitors_MasterLocal(items);
                         }
 
                     }
                     else
                     {
-                        DacExhibitorSponsorMessage.DeleteSponsorMessageTableData(EventId);
+                        await DacCommonMaster.DeSession_Exhibitors_MasterRowByEveID(EventId);
                         return 0;
                     }
 
@@ -1199,7 +1199,7 @@ namespace TelneTo
                 }
                 else
                 {
-                    DacExhibitorSponsorMessage.DeleteSponsorMessageTableData(EventId);
+                    await DacCommonMaster.DeSession_Exhibitors_MasterRowByEveID(EventId);
                     return 0;
                 }
 
@@ -1819,7 +1819,7 @@ namespace TelneTo
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
 
-                AddToMySchedule response = new AddToMySchedule();
+                AddToMySchedule response = new AddToMySchedule { result = new Errormsg { message = "error" } };
                 App.IsActiveConnection = 1;
                 return response;
             }

@@ -349,23 +349,6 @@ namespace TelneTo.Models.Dummytablesmodel
     }
 
     /// <summary>
-    /// E-mail messages of exhibitors and sponsors, kept as the JSON of each row (table
-    /// ExhibitorMessages).
-    /// </summary>
-    public static class DacExhibitorSponsorMessage
-    {
-        public static void DeleteSponsorMessageTableData(string EventId) => Table().Execute("delete from ExhibitorMessages");
-
-        public static void InsertexhibitorAdditionalData(DummyTablesmodel.Dummy_exhibitor_emailmessages item) => Table().Execute("insert into ExhibitorMessages (Data) values (?)", JsonConvert.SerializeObject(item));
-
-        private static SQLiteConnection Table()
-        {
-            App.GetConnection().Execute("create table if not exists ExhibitorMessages (Data varchar)");
-            return App.GetConnection();
-        }
-    }
-
-    /// <summary>
     /// The event's session hosts, kept as the JSON of each row (table Hostlogin).
     /// </summary>
     public static class DacHost

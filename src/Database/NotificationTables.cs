@@ -24,6 +24,7 @@ namespace TelneTo
         {
             database = App.GetConnection();
             database.CreateTable<Notification>();
+            database.CreateTable<SessionFullNotification>();
         }
 
         public void SaveItem(Notification item) => database.Insert(item);
@@ -62,11 +63,14 @@ namespace TelneTo
 
         /// <summary>
         /// Active notifications of the user ("exhibitor" for organisation logins) and those sent to
-        /// everyone (no userid), newest first.
+        /// everyone (no userid), with the user's session-full alerts, newest first.
         /// </summary>
-        public List<Notification> GetItemsForHome(string datestamp, string userid) => database.Query<Notification>("select * from Notification where archived = 0 and (userid = ? or ifnull(userid, '') = '')" + Started, userid, datestamp, datestamp);
+        public List<Notification> GetItemsForHome(string datestamp, string userid) => WithAlerts(database.Query<Notification>("select * from Notification where archived = 0 and (userid = ? or ifnull(userid, '') = '')" + Started, userid, datestamp, datestamp), 0, userid);
 
-        public List<Notification> GetItemsForHomeArchived(string datestamp, string userid) => database.Query<Notification>("select * from Notification where archived = 1 and (userid = ? or ifnull(userid, '') = '')" + Started, userid, datestamp, datestamp);
+        public List<Notification> GetItemsForHomeArchived(string datestamp, string userid) => WithAlerts(database.Query<Notification>("select * from Notification where archived = 1 and (userid = ? or ifnull(userid, '') = '')" + Started, userid, datestamp, datestamp), 1, userid);
+
+        // The session-full alerts (IsFromNotification 0) are listed at once: their start time is the session's.
+        private List<Notification> WithAlerts(List<Notification> rows, int archived, string userid) => rows.Concat(database.Query<Notification>("select * from SessionFullNotification where archived = ? and (userid = ? or ifnull(userid, '') = '')", archived, userid)).OrderByDescending(n => n.start_utc, System.StringComparer.Ordinal).ToList();
 
         public List<Notification> GetItemsForHomeTest() => database.Table<Notification>().ToList();
 

@@ -154,7 +154,7 @@ namespace TelneTo
     }
 
     /// <summary>
-    /// Staged session topics; Move_Topic_Data copies them into session_topics_master_Local.
+    /// Staged session topics; Move_Topic_Data copies them into session_topics_master_Local and re-applies the checked filters.
     /// </summary>
     public class Dummy_session_topics_master_DB
     {
@@ -178,11 +178,12 @@ namespace TelneTo
         {
             database.Execute(session_topics_master_Local_DB.Create);
             database.Execute("insert into session_topics_master_Local (" + session_topics_master_Local_DB.Columns + ") select " + session_topics_master_Local_DB.Columns + " from Dummy_session_topics_master");
+            new session_topics_master_Local_DB().UpdateFilters();
         }
     }
 
     /// <summary>
-    /// Staged session types; Move_Type_Data copies them into session_type_master_Local.
+    /// Staged session types; Move_Type_Data copies them into session_type_master_Local and re-applies the checked filters.
     /// </summary>
     public class Dummy_session_type_master_Db
     {
@@ -206,11 +207,12 @@ namespace TelneTo
         {
             database.Execute(session_type_master_Local_DB.Create);
             database.Execute("insert into session_type_master_Local (" + session_type_master_Local_DB.Columns + ") select " + session_type_master_Local_DB.Columns + " from Dummy_session_type_master");
+            new session_type_master_Local_DB().UpdateFilters();
         }
     }
 
     /// <summary>
-    /// Staged session audiences; Move_Audinence_Data copies them into session_audience_master_Local.
+    /// Staged session audiences; Move_Audinence_Data copies them into session_audience_master_Local and re-applies the checked filters.
     /// </summary>
     public class Dummy_session_audience_master_DB
     {
@@ -234,11 +236,12 @@ namespace TelneTo
         {
             database.Execute(session_audience_master_Local_DB.Create);
             database.Execute("insert into session_audience_master_Local (" + session_audience_master_Local_DB.Columns + ") select " + session_audience_master_Local_DB.Columns + " from Dummy_session_audience_master");
+            new session_audience_master_Local_DB().UpdateFilters();
         }
     }
 
     /// <summary>
-    /// Staged session themes; Move_Theme_Data copies them into session_theme_master_Local.
+    /// Staged session themes; Move_Theme_Data copies them into session_theme_master_Local and re-applies the checked filters.
     /// </summary>
     public class Dummy_session_theme_master_DB
     {
@@ -262,11 +265,12 @@ namespace TelneTo
         {
             database.Execute(session_theme_master_Local_DB.Create);
             database.Execute("insert into session_theme_master_Local (" + session_theme_master_Local_DB.Columns + ") select " + session_theme_master_Local_DB.Columns + " from Dummy_session_theme_master");
+            new session_theme_master_Local_DB().UpdateFilters();
         }
     }
 
     /// <summary>
-    /// Staged filter categories; Move_Filter_Data_From_Web copies them into FilterdataFrom_Web.
+    /// Staged filter categories; Move_Filter_Data_From_Web replaces FilterdataFrom_Web with them, keeping the ticks of options that stay.
     /// </summary>
     public class Dummy_FilterData
     {
@@ -287,6 +291,8 @@ namespace TelneTo
         public void Move_Filter_Data_From_Web()
         {
             database.CreateTable<FilterdataFrom_Web>();
+            database.Execute("update Dummy_FilterDataFromWeb set Ischecked = 1 where ID in (select ID from FilterdataFrom_Web where Ischecked = 1)");
+            database.DeleteAll<FilterdataFrom_Web>();
             database.Execute("insert into FilterdataFrom_Web (ID, EventID, Type, Label, Colour, SortOrder, Ischecked, LabelToLower) select ID, EventID, Type, Label, Colour, SortOrder, Ischecked, LabelToLower from Dummy_FilterDataFromWeb");
         }
     }

@@ -70,10 +70,6 @@ namespace TelneTo.Models.Dummytablesmodel
         public class Dummy_Event_messages : DisplayMessageModel
         {
         }
-
-        public class Dummy_exhibitor_emailmessages
-        {
-        }
     }
 
     public class Globaldata
@@ -225,11 +221,14 @@ namespace TelneTo.Models.Dummytablesmodel
         }
     }
 
+    /// <summary>
+    /// The exhibitors and sponsors changed since updatedtime (Download_exhibitors_sponsors_UpdatedData).
+    /// </summary>
     public class ExhibitorMessages
     {
         public class RootObject
         {
-            public List<DummyTablesmodel.Dummy_exhibitor_emailmessages> Exhibitoremailmessages { get; set; }
+            public List<DummyTablesmodel.Dummy_Exhibitor_common_local> Exhibitoremailmessages { get; set; }
         }
     }
 

@@ -875,6 +875,7 @@ namespace TelneTo.Pages
 				}
 
 				swipeListView.HeightRequest = App.ScreenHeight;
+				item.PristineItem();
 			} 
 			else{
 

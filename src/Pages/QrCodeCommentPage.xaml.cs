@@ -12,12 +12,12 @@ namespace TelneTo.Pages
     public partial class QrCodeCommentPage : ContentPage
     {
         public static bool reachablecheck = false;
-        public static string _CommentID = "";
-        public static string CommentID_local = "";
+        public string _CommentID = "";
+        public string CommentID_local = "";
         public static string Test = "";
 
-        public static string ExhibitorID = "";
-        public static string ExhibitorName = "";
+        public string ExhibitorID = "";
+        public string ExhibitorName = "";
         string Replaces = "";
 
         ShareMyInfoData _databaseShareMyInfo;
@@ -31,8 +31,7 @@ namespace TelneTo.Pages
         {
             App.PageName = "QrCodeCommentPage";
             string barcode = scannedbarcode;
-            // These ids are static, so they belong to the most recently constructed page and the
-            // click handler reads them from there.
+            // Each page keeps its own contact's ids, which its click handler reads.
             _CommentID = CommentID;
             CommentID_local = localid.ToString();
 
@@ -201,7 +200,7 @@ namespace TelneTo.Pages
             {
                 // This passes if either id differs from "0", an empty id included; otherwise
                 // nothing is saved, no alert is shown, and the page just navigates.
-                if (QrCodeCommentPage._CommentID != "0" || QrCodeCommentPage.CommentID_local != "0")
+                if (_CommentID != "0" || CommentID_local != "0")
                 {
                     DateTime time = DateTime.Now;
                     DateTime localDateTime;
@@ -226,13 +225,13 @@ namespace TelneTo.Pages
                                 // An existing server comment is resent under its own id, and the
                                 // local copy is updated through one of two update methods
                                 // depending on whether the server confirmed it.
-                                if (QrCodeCommentPage._CommentID != "0" && !string.IsNullOrEmpty(QrCodeCommentPage._CommentID))
+                                if (_CommentID != "0" && !string.IsNullOrEmpty(_CommentID))
                                 {
                                     try
                                     {
-                                        var datestampseg = _databaseExhibitor.Getdatestamp(QrCodeCommentPage._CommentID);
+                                        var datestampseg = _databaseExhibitor.Getdatestamp(_CommentID);
 
-                                        var dataconfirmation = WebControl.shareMyinfowebWithExhibitor(App.EventID, QrCodeCommentPage.ExhibitorID, lblidtext1.Text, txtComment.Text.Replace(Replaces, ""), QrCodeCommentPage._CommentID, datestampseg, QrCodeCommentPage.ExhibitorName);
+                                        var dataconfirmation = WebControl.shareMyinfowebWithExhibitor(App.EventID, ExhibitorID, lblidtext1.Text, txtComment.Text.Replace(Replaces, ""), _CommentID, datestampseg, ExhibitorName);
                                         if (dataconfirmation != null)
                                         {
                                             // The server accepted the comment only if result is
@@ -240,54 +239,54 @@ namespace TelneTo.Pages
                                             // the comment marked for the non-confirmed update.
                                             if (dataconfirmation.return_OrgID.result == "true" && !string.IsNullOrEmpty(dataconfirmation.return_OrgID.id))
                                             {
-                                                _databaseExhibitor.Updatecommentagainstid(QrCodeCommentPage._CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                                _databaseExhibitor.Updatecommentagainstid(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                             }
                                             else
                                             {
-                                                _databaseExhibitor.Updatecommentagainstid_1(QrCodeCommentPage._CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                                _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                             }
                                         }
                                         else
                                         {
-                                            _databaseExhibitor.Updatecommentagainstid_1(QrCodeCommentPage._CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                            _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                         }
                                     }
                                     catch (Exception ex)
                                     {
-                                        _databaseExhibitor.Updatecommentagainstid_1(QrCodeCommentPage._CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                        _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                         Crashes.TrackError(ex);
                                     }
                                 }
-                                else if (QrCodeCommentPage.CommentID_local != "0" && !string.IsNullOrEmpty(QrCodeCommentPage.CommentID_local))
+                                else if (CommentID_local != "0" && !string.IsNullOrEmpty(CommentID_local))
                                 {
                                     try
                                     {
                                         long datestampseg;
-                                        datestampseg = _databaseExhibitor.Getdatestampfromlocalid(QrCodeCommentPage.CommentID_local);
+                                        datestampseg = _databaseExhibitor.Getdatestampfromlocalid(CommentID_local);
 
                                         // The signature is stripped but not trimmed for upload,
                                         // while stored copies are also trimmed.
-                                        var dataconfirmation = WebControl.shareMyinfowebWithExhibitor(App.EventID, QrCodeCommentPage.ExhibitorID, lblidtext1.Text, txtComment.Text.Replace(Replaces, ""), "0", datestampseg, QrCodeCommentPage.ExhibitorName);
+                                        var dataconfirmation = WebControl.shareMyinfowebWithExhibitor(App.EventID, ExhibitorID, lblidtext1.Text, txtComment.Text.Replace(Replaces, ""), "0", datestampseg, ExhibitorName);
 
                                         if (dataconfirmation != null)
                                         {
                                             if (dataconfirmation.return_OrgID.result == "true" && !string.IsNullOrEmpty(dataconfirmation.return_OrgID.id))
                                             {
-                                                _databaseExhibitor.UpdatecommentlocalID(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), dataconfirmation.return_OrgID.id, datestamp, QrCodeCommentPage.ExhibitorName);
+                                                _databaseExhibitor.UpdatecommentlocalID(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), dataconfirmation.return_OrgID.id, datestamp, ExhibitorName);
                                             }
                                             else
                                             {
-                                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                             }
                                         }
                                         else
                                         {
-                                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                         }
                                     }
                                     catch (Exception ex)
                                     {
-                                        _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                        _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                                         Crashes.TrackError(ex);
                                     }
                                 }
@@ -297,18 +296,18 @@ namespace TelneTo.Pages
                                 // When the server is unreachable, or an error occurs, the comment
                                 // is saved by local id. Convert.ToInt32 throws if that id is empty
                                 // or non-numeric.
-                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                             }
                         }
                         catch (Exception ex)
                         {
-                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                             Crashes.TrackError(ex);
                         }
                     }
                     else
                     {
-                        _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(QrCodeCommentPage.CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, QrCodeCommentPage.ExhibitorName);
+                        _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                     }
 
                     await DisplayAlert("", "Contact Information updated successfully..." , "OK");

@@ -83,7 +83,7 @@ object Reply(string name, Query q)
         case "event_msg_display-iframe-app.php": return new { messages = Out(store["messages"].Live) };
         case "sessions-iframe-app.php": return new { Sessionlist = Out(store["sessions"].Since(since)) };
         case "presenter-iframe-app.php": return new { Sessionspeaker = Out(store["presenters"].Since(since)) };
-        case "exhibitors-emailmessages-iframe-app.php": return new { Exhibitoremailmessages = Out(store["exhibitor_messages"].Since(since)) };
+        case "exhibitors-emailmessages-iframe-app.php": return new { Exhibitoremailmessages = Out(store["exhibitors"].Since(since)) };
         case "exhibitors-iframe-app-app.php" or "exhibitors-iframe-app.php": return new { Session_Exhibitors = Out(store["exhibitors"].Live) };
         case "material_handout-iframe-app.php": return new { Session_MaterialHandout = Out(store["handouts"].Since(since)) };
         case "myschedule-iframe-app.php": return new { Myschedulesitelist = Out(store["schedule"].Since(since).Where(r => Table.Str(r, "userid") == q["id_user"])) };
@@ -172,6 +172,18 @@ object Reply(string name, Query q)
         case "sessionsurvey_check.json": return Status(store["session_surveys"].Live.Any(r => Table.Str(r, "sessionid") == q["sessionid"] && Table.Str(r, "userid") == q["userid"]));
         case "schedulesurvey_check.json": return Status(store["event_surveys"].Find(q["userid"]) != null);
         case "exhibitorsurvey_check.json": return Status(store["exhibitor_surveys"].Find(q["userid"]) != null);
+        case "session_status_details.json":
+            // The host reports on the sessions the user hosts (an admin: on all), with the session and host names
+            // of the user's host survey of the session (q1, q2) where the report has none.
+            var viewer = store.User(q["user"]);
+            var hosted = store["hosts"].Live.Where(h => Table.Str(h, "userid") == q["user"]).Select(h => Table.Str(h, "sessionid")).ToList();
+            return new { host_session_status = store["host_reports"].Live.Where(r => hosted.Contains(Table.Str(r, "session")) || viewer != null && Table.Str(viewer, "is_admin") == "yes").Select(r =>
+            {
+                var s = store["host_surveys"].Live.FirstOrDefault(f => Table.Str(f, "sessionid") == Table.Str(r, "session") && Table.Str(f, "userid") == q["user"]) ?? new JsonObject();
+                string Of(string key) => Table.Str(r, key);
+                return new { id = Of("session"), date = Of("date"), room = Of("room"), session_id = Of("session"), session = Table.Str(s, "q1"), host = Of("host") != "" ? Of("host") : Table.Str(s, "q2"),
+                    arrived = Of("arrived"), presenter_arrived = Of("presenter_arrived"), temperature = Of("temperature"), isfull = Of("isfull") };
+            }) };
         case "isusersharedcontactsession.jason":
             return new { count = store["presenter_contacts"].Live.Count(r => Table.Str(r, "sessionid") == q["session"] && Table.Str(r, "userid") == q["user"]) };
         case "forcedatarefresh.json":

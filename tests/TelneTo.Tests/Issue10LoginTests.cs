@@ -65,6 +65,18 @@ namespace TelneTo.Tests
             Assert.Equal(0, Count(run, "AccountInfo"));
         }
 
+        // Job 2 (issue 25): Login tapped again right after the wrong-password alert is refused by the tap lock
+        // (held 1 s) and leaves the button working: the right password then reaches Home.
+        [Fact]
+        public void ALoginTappedAgainQuicklyAfterAWrongPasswordLeavesTheButtonWorking()
+        {
+            var run = PhoneRun.Start("tap 1\nwait 2\ntype 4 attendee\ntype 5 wrong\ntap 8\nanswer ok\ntap 8\nwait 1\ntype 5 secret\ntap 8\nwait 10\n");
+
+            Assert.Contains("!! alert: Warning | Invalid Username / Password!", After(run, "tap 8", 0));
+            Assert.DoesNotContain("!! alert", After(run, "tap 8", 1));
+            Assert.StartsWith("==== Home", After(run, "wait 10").Split("\n", 2)[1]);
+        }
+
         // Jobs 2, 5: a login without "Remember me" is not kept; each role gets its own menu, and a menu
         // entry opens its page.
         [Fact]

@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -12,7 +15,7 @@ namespace TelneTo.Tests
     // Issue 11: the Home card and the notifications (list, details, archive, Active/Archived, refresh, "I'm on it"),
     // on the Android list (context menu) and the iOS swipe list (--ios).
     // Server data read: the exhibitor's (u1003) booked session 102 and the admin's (u1005) hosted session 105 give
-    // the cards; notifications 1-4 of the seed. Server writes: the refresh test sends one host message to staff
+    // the cards; notifications 1-4 of the seed; session 102 is full (its alert for the attendee u1001). Server writes: the refresh test sends one host message to staff
     // (a new notification for admins, titled uniquely) as the presenter u1002; the admin (u1005) accepts
     // notification 4 ("I'm on it"), which the server accepts again and again from the same admin.
     // Archiving only changes the phone's own database.
@@ -34,6 +37,44 @@ namespace TelneTo.Tests
         {
             using (var db = new SQLite.SQLiteConnection(run.DatabasePath))
                 return db.QueryScalars<int>("select status from Adminreplytohost where NotificationID = '4'").ToArray();
+        }
+
+        [DllImport("libc")]
+        static extern int setns(int fd, int nstype);
+
+        // Brings the network back, without a restart, to the phone running with PhoneRun.Network.None on the folder:
+        // its namespace gets a link up and its loopback, where a listener per server port passes connections on to
+        // the server. Returns the listeners, to be stopped once the phone has quit.
+        static TcpListener[] NetworkBack(string folder)
+        {
+            int pid = Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(name => name.All(char.IsDigit)).Select(int.Parse)
+                .First(id => { try { return File.ReadAllText("/proc/" + id + "/environ").Contains("TELNETO_DATA=" + folder + "\0"); } catch (Exception) { return false; } });
+            Process.Start("nsenter", "-t " + pid + " -n sh -c \"ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && ip link set lo up\"").WaitForExit();
+            return new[] { 80, 443 }.Select(port =>
+            {
+                TcpListener listener = null;
+                // A socket belongs to the network namespace of the thread that makes it.
+                var inPhone = new Thread(() =>
+                {
+                    using (var net = File.OpenHandle("/proc/" + pid + "/ns/net"))
+                        if (setns((int)net.DangerousGetHandle(), 0x40000000) == 0)
+                            (listener = new TcpListener(IPAddress.Loopback, port)).Start();
+                });
+                inPhone.Start();
+                inPhone.Join();
+                Assert.NotNull(listener);
+                Task.Run(async () =>
+                {
+                    for (;;)
+                    {
+                        var phone = await listener.AcceptTcpClientAsync();
+                        var server = new TcpClient("127.0.0.1", port);
+                        foreach (var (from, to) in new[] { (phone, server), (server, phone) })
+                            _ = from.GetStream().CopyToAsync(to.GetStream()).ContinueWith(_ => { phone.Dispose(); server.Dispose(); });
+                    }
+                });
+                return listener;
+            }).ToArray();
         }
 
         // Job 7: a host's card shows the next session they host, and tapping it opens that session.
@@ -131,6 +172,31 @@ namespace TelneTo.Tests
             Assert.Contains("!! alert: Warning | You already archived this notification", After(run, "tap 12"));
         }
 
+        // Job 9 on iOS, issue 19: a swipe's Archive closes the swiped row, so a tap opens another row again.
+        [Fact]
+        public void AfterASwipeArchiveATapOpensAnotherRow()
+        {
+            var run = PhoneRun.Start(Login("exhibitor") + "swipe 13\ntap 14\ntap 13\n", "--ios");
+
+            Assert.Contains("[13] row: [Archive] | [Cancel] | Keynote starts in Hall A", After(run, "tap 14"));
+            Assert.Contains("==== Notification_Details", After(run, "tap 13"));
+            Assert.Contains("label: The opening keynote takes place in Hall A.", After(run, "tap 13"));
+        }
+
+        // Job 8, issue 19: the session-full alert the notification check stores (every 3 s in the stored theme row;
+        // the attendee holds no seat in the full session 102) is listed on Home and opens its text.
+        [Fact]
+        public void SessionFullAlertIsListedAndOpens()
+        {
+            var login = PhoneRun.Start(Login("attendee"));
+            using (var db = new SQLite.SQLiteConnection(login.DatabasePath))
+                db.Execute("update ThemeDataLOCAL set notification_time_interval = 3");
+            var listed = PhoneRun.Start("wait 6\n", dataFolder: login.DataFolder);
+            int row = Number(listed.LastScreen, "row: Robotics Workshop | 2030-06-10 10:30:00");
+
+            Assert.Contains("label: This session is full.", PhoneRun.Start("tap " + row + "\n", dataFolder: login.DataFolder).LastScreen);
+        }
+
         // Job 10: "View Archived" shows the archived list (none yet) without the refresh button and the note;
         // "View Active" brings the active list back.
         [Fact]
@@ -207,6 +273,36 @@ namespace TelneTo.Tests
             Assert.Equal(new[] { 0 }, Replies(offline));
             var online = PhoneRun.Start("wait 5\n", dataFolder: login.DataFolder);
             Assert.Equal(new[] { 1 }, Replies(online));
+        }
+
+        // Issue 20, jobs 13, 41, 43: an acceptance stored without a network is not stuck after a pass of the
+        // background loop without a network: once the network is back, Refresh Data sends it, without a restart.
+        [Fact]
+        public void ImOnItStoredOfflineIsSentByRefreshDataOnceTheNetworkIsBack()
+        {
+            var login = PhoneRun.Start(Login("admin"));
+            int row = Number(login.LastScreen, "row: Room 101 | 2025-01-01 08:00:00");
+            var app = Task.Run(() => PhoneRun.Start("tap " + row + "\ntap 11\nwait 1\nanswer ok\nwait 18\nmenu\ntap 9\nwait 1\n",
+                dataFolder: login.DataFolder, network: PhoneRun.Network.None));
+            // Once the acceptance is stored, the loop runs a pass (every 10 s) without the network before it is back.
+            for (int i = 0; i < 120 && !app.IsCompleted; i++, Thread.Sleep(500))
+            {
+                try
+                {
+                    using (var db = new SQLite.SQLiteConnection(login.DatabasePath, SQLite.SQLiteOpenFlags.ReadOnly))
+                        if (db.ExecuteScalar<int>("select count(*) from Adminreplytohost where NotificationID = '4'") > 0)
+                            break;
+                }
+                catch (SQLite.SQLiteException) { }
+            }
+            Thread.Sleep(15000);
+            var listeners = NetworkBack(login.DataFolder);
+            var run = app.Result;
+            foreach (var listener in listeners)
+                listener.Stop();
+
+            Assert.Contains("!! alert: You successfully accepted task. ", After(run, "wait 1"));
+            Assert.Equal(new[] { 1 }, Replies(run));
         }
     }
 }

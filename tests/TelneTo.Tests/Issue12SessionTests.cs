@@ -68,6 +68,22 @@ namespace TelneTo.Tests
             Assert.DoesNotContain("lightbox_checkbox.png", reopened);
         }
 
+        // Job 15, issue 23: the tick and the narrowed list outlive the background loop's downloads, which replace the
+        // filter and topic tables: on the filter reopened after 15 s, after X, and on View Sessions 30 s after Apply.
+        [Fact]
+        public void FilterStaysAppliedAfterTheBackgroundDownloads()
+        {
+            var run = PhoneRun.Start(Login("attendee") + "menu\ntap 4\ntap 6\ntap 3\ntap 4\ntap 16\nwait 15\ntap 6\ntap 1\n"
+                + "menu\ntap 1\nwait 15\nmenu\ntap 4\n");
+
+            Assert.Contains("[4] image: lightbox_checkbox.png (tap)", After(run, "tap 6", 1));
+            foreach (string list in new[] { After(run, "tap 1", 1), After(run, "tap 4", 2) })
+            {
+                Assert.Contains("Robotics Workshop", list);
+                Assert.DoesNotContain("Cloud Security Panel", list);
+            }
+        }
+
         // Job 16: the details of a session with its presenters and handout, a full session, and a session with
         // no capacity and no handouts; an attendee gets none of the host's links.
         [Fact]

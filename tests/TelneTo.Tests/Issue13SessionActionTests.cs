@@ -10,6 +10,7 @@ namespace TelneTo.Tests
     // Server writes: the attendee (u1001) on sessions 104 (schedule, contact share) and 106 (survey); the
     // presenter (u1002) on 101, which he hosts (message to staff); the admin (u1005) on 105, which she hosts
     // (host report, feedback). The expresenter (u1004, presenter 202 of session 104) only reads his contacts.
+    // Issue 21: the host reports of the presenter on 101 and of the admin on 102 (each cleared first).
     // Writes that the server takes once (survey, share) are checked as "first or already", then "already".
     public class Issue13SessionActionTests
     {
@@ -159,6 +160,9 @@ namespace TelneTo.Tests
         [Fact]
         public void HostReportIsAnsweredOnceAndFeedbackIsSubmittedOnce()
         {
+            // Answers the server holds come back on login (issue 21), so none may be left from an earlier run.
+            using (var client = new HttpClient())
+                ClearHostReport(client, 105);
             var run = PhoneRun.Start(Login("admin") + Open(4, 105) + "tap 25\nwait 1\ntap 5\nanswer OK\ntap 8\nanswer OK\ntap 11\nanswer OK\ntap 13\nanswer OK\nwait 1\n"
                 + "tap 41\nanswer OK\nwait 1\ntap 18\ntap 41\nanswer OK\nwait 1\ntap 31\ntype 38 Lively questions\ntap 41\nanswer OK\nwait 1\ntap 25\nwait 1\n");
 
@@ -174,6 +178,42 @@ namespace TelneTo.Tests
             Assert.Contains("[12] label: Answer: No", again);
             Assert.Contains("[41] label: Survey is already submitted\n[42] button: Submit (disabled)", again);
             Assert.Equal(1, Count(run, "FeedBack", "session_ID = '105' and Q2 = 'Ada Admin' and Q3 = 'overflow' and Q4 = 'very' and Q5 = 'Lively questions' and status = 1"));
+        }
+
+        // The host report's own call with every answer empty: the server then holds no answer for the session.
+        static void ClearHostReport(HttpClient client, int session) =>
+            client.GetStringAsync("https://www.eventservices.example/schedservice/hostreport_add.json?session=" + session + "&arrived=&presenter_arrived=&temperature=&isfull=").Wait();
+
+        // Job 24, issue 21: the report answers given on one phone come back on a fresh phone of the same presenter.
+        [Fact]
+        public void HostReportAnswersComeBackOnAnotherPhone()
+        {
+            using (var client = new HttpClient())
+                ClearHostReport(client, 101);
+            string feedback = Login("presenter") + Open(6, 101) + "tap 25\nwait 1\n";
+            PhoneRun.Start(feedback + "tap 5\nanswer OK\ntap 8\nanswer OK\ntap 10\nanswer OK\ntap 13\nanswer OK\nwait 1\n");
+
+            string again = PhoneRun.Start(feedback).LastScreen;
+            Assert.Contains("[5] label: Answer: Yes", again);
+            Assert.Contains("[8] label: Answer: Yes", again);
+            Assert.Contains("[10] label: Answer: Too Hot", again);
+            Assert.Contains("[12] label: Answer: No", again);
+        }
+
+        // Job 24, issue 21: "Have the speakers arrived?" No is shown as answered and reaches the server.
+        [Fact]
+        public void SpeakersArrivedNoIsShownAndSent()
+        {
+            using (var client = new HttpClient())
+            {
+                ClearHostReport(client, 102);
+                var run = PhoneRun.Start(Login("admin") + Open(4, 102) + "tap 26\nwait 1\ntap 10\nanswer OK\nwait 1\n");
+
+                Assert.Contains("!! alert: Session host report saved successfully [OK]", After(run, "tap 10"));
+                Assert.Contains("[9] label: Answer: No", run.LastScreen);
+                Assert.Matches("\"session_id\":\"102\"[^}]*\"presenter_arrived\":\"no\"",
+                    client.GetStringAsync("https://www.eventservices.example/schedservice/session_status_details.json?event=308&user=u1005").Result);
+            }
         }
     }
 }

@@ -1,6 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace TelneTo.Tests
@@ -10,6 +15,7 @@ namespace TelneTo.Tests
     // Server writes: only the attendee (u1001) on exhibitor 502 (My Exhibitors add/remove); the tests that
     // write clear that row on the server first. My Schedule is only read: the expresenter (u1004, session 102
     // booked in the seed) and the presenter (u1002, host of 101); no session is added or removed here.
+    // seed.json: one test adds exhibitor 599 to the file the server runs from and restores the file.
     public class Issue14ExhibitorScheduleTests
     {
         // Login_Before "Login", then the user name and password typed on Login_Main.
@@ -179,5 +185,44 @@ namespace TelneTo.Tests
             Assert.Contains("[3] label: Cloudy Systems", details);
             Assert.Contains("[6] button: Remove from My Exhibitor", details);
         }
+
+        // Jobs 44, 46 (issue 25): an exhibitor added to the server's seed.json while View Exhibitors is open shows
+        // there without a tap (download loop, then the page-refresh event every 3 s from the stored theme row), and
+        // goes when it is removed again. Each "sleep" (it saves the app's properties) marks when to change the seed.
+        [Fact]
+        public void AnExhibitorAddedOrRemovedOnTheServerShowsOnTheOpenExhibitorsPage()
+        {
+            string seed = SeedPath(), original = File.ReadAllText(seed);
+            string folder = PhoneRun.Start(Login("attendee")).DataFolder;
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(folder, "TelneTo.db3")))
+                db.Execute("update ThemeDataLOCAL set synch_time_interval = 3");
+            string properties = Path.Combine(folder, "PropertyStore.forms");
+            File.Delete(properties);
+            try
+            {
+                var running = Task.Run(() => PhoneRun.Start("menu\ntap 6\nsleep\nresume\nwait 15\nsleep\nresume\nwait 15\n", dataFolder: folder));
+                SpinWait.SpinUntil(() => File.Exists(properties) || running.IsCompleted, 120000);
+                File.Delete(properties);
+                var changed = JsonNode.Parse(original);
+                changed["exhibitors"].AsArray().Add(JsonNode.Parse("{\"id\":599,\"name\":\"Zeta Drones\",\"url\":\"\",\"image\":\"\",\"booths\":\"Booth 99\","
+                    + "\"company_category\":\"Drones\",\"product_category\":\"\",\"display_logos\":\"yes\",\"description\":\"\",\"link\":\"\",\"isExhibitor\":1,\"isSponsors\":0,\"color\":\"\"}"));
+                File.WriteAllText(seed, changed.ToJsonString());
+                SpinWait.SpinUntil(() => File.Exists(properties) || running.IsCompleted, 120000);
+                File.WriteAllText(seed, original);
+                var run = running.Result;
+
+                Assert.DoesNotContain("Zeta Drones", After(run, "tap 6"));
+                Assert.Contains("row: Zeta Drones | Booth : | Booth 99", After(run, "wait 15", 0));
+                Assert.DoesNotContain("Zeta Drones", After(run, "wait 15", 1));
+            }
+            finally
+            {
+                File.WriteAllText(seed, original);
+            }
+        }
+
+        // The seed.json the server runs from (stubs/server next to the tests' sources).
+        static string SeedPath([CallerFilePath] string source = "") =>
+            Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
     }
 }

@@ -10,9 +10,9 @@ namespace TelneTo.Tests
     // Issue 15: badge scans and their notes, Shared Contacts, the presenter's contacts and evaluation reports,
     // the event and exhibitor surveys, Join Us and Refresh Data.
     // Server writes: badge scans of exhibitor 501 by the exhibitor u1003 and the organisation login, of the badges
-    // of u1002 and u1005 (never u1001): each run adds new contact rows to 501's list; the event survey of the
+    // of u1001, u1002 and u1005: each run adds new contact rows to 501's list; the event survey of the
     // presenter u1002 and the exhibitor survey of the exhibitor u1003 (first run submits, later ones find it
-    // submitted); one session survey on session 105 by the made-up user u1015, sent with the server's own call
+    // submitted; issue 20's test puts one there with the server's own call first); one session survey on session 105 by the made-up user u1015, sent with the server's own call
     // (the same row every run). Read only: the seed's contacts (501's of u1004, presenter 201's from u1004).
     public class Issue15ContactSurveyTests
     {
@@ -81,6 +81,23 @@ namespace TelneTo.Tests
             string id = Scalar<string>(run, "select id from ExhibitorsContact where comment = ? and issynched = 1", comment);
             Assert.Contains("\"id\":\"" + id + "\",\"comment\":\"" + comment + "\"",
                 Server("https://www.eventservices.example/exhibitorsservice/mylist.json?event=308&exhibitor=501"));
+        }
+
+        // Job 33, issue 22: after Scan Next and back, the first contact's page saves its note on its own contact
+        // (locally and on the server); the second contact's row stays as scanned.
+        [Fact]
+        public void ANoteSavedAfterScanNextAndBackStaysOnItsOwnContact()
+        {
+            string note = "Note " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var run = PhoneRun.Start(Login("exhibitor") + "menu\ntap 2\nscan id:u1001*uuid:u1001*first:Ann*last:Attendee\nanswer Ok\ntap 10\nwait 1\n" +
+                "scan id:u1004*uuid:u1004*first:Eric*last:Expresenter\nanswer Ok\nback\ntype 7 " + note + "\ntap 9\nwait 2\nanswer OK\n");
+
+            Assert.Contains("[3] label: u1001", After(run, "back"));
+            string id = Scalar<string>(run, "select id from ExhibitorsContact where user_id = 'u1001' and comment = ? and issynched = 1", note);
+            Assert.False(string.IsNullOrEmpty(id));
+            Assert.Equal(1, Scalar<int>(run, "select count(*) from ExhibitorsContact where user_id = 'u1004' and comment = '' and issynched = 0"));
+            Assert.Contains("\"id\":\"" + id + "\",\"comment\":\"" + note + "\",\"staff_name\":\"Ed Exhibitor\",\"Eventid\":\"308\",\"Exhibitorid\":\"501\",\"user_id\":\"u1001\"",
+                Server("https://www.conference-host.example/exhibitorsservice/mylist.json?event=308&exhibitor=501"));
         }
 
         // Job 34: the sync button sends the contacts not yet on the server and puts the exhibitor's list from the
@@ -182,6 +199,23 @@ namespace TelneTo.Tests
             }
             Assert.Contains("label: Thank you, your exhibitor survey is already submitted.", After(run, "wait 3"));
             Assert.Contains("\"status\":\"1\"", Server("https://www.conference-service.example/schedservice/exhibitorsurvey_check.json?event=308&userid=u1003"));
+        }
+
+        // Issue 20, jobs 38, 43: with the exhibitor's survey already on the server, a second phone without a network
+        // stores its own unsent; its next start with the network finds the server's and marks the stored one done.
+        [Fact]
+        public void ExhibitorSurveyStoredOfflineIsMarkedDoneWhenTheServerAlreadyHasOne()
+        {
+            int[] ratings = Enumerable.Range(0, 11).Select(i => 5 + 11 * i).Concat(Enumerable.Range(0, 7).Select(i => 127 + 11 * i))
+                .Concat(Enumerable.Range(0, 3).Select(i => 205 + 11 * i)).ToArray();
+            Server("https://www.conference-host.example/schedservice/exhibitorsurvey_add.json?qa1=5&qe=Good+hall&event=308&userid=u1003");
+            var login = PhoneRun.Start(Login("exhibitor"));
+            var offline = PhoneRun.Start("menu\ntap 9\nwait 2\n" + Taps(ratings) + "tap 254\nwait 1\n", dataFolder: login.DataFolder, network: PhoneRun.Network.None);
+
+            Assert.Contains("!! alert: Exhibitor Survey submitted successfully, Thank You.. [OK]", After(offline, "tap 254"));
+            Assert.Equal(0, Scalar<int>(offline, "select status from ExhibitorSurvey_model where User_ID = 'u1003'"));
+            var online = PhoneRun.Start("wait 5\n", dataFolder: login.DataFolder);
+            Assert.Equal(1, Scalar<int>(online, "select status from ExhibitorSurvey_model where User_ID = 'u1003'"));
         }
 
         // Job 39: Join Us Next Year opens, and the menu still works after it.

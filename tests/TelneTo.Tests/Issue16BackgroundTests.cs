@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,6 +18,8 @@ namespace TelneTo.Tests
     // Read only: session 102 is full in the seed (booked by u1003 and u1004); the seed's forced refresh time
     // (2025) lies after 2023 and before any login here. The seed's theme intervals (60 s, 300 s) are shortened
     // in the phone's stored theme row, which the app loads them from.
+    // Issue 24: the attendee's (u1001) My Schedule (105 on it, 103 not) is set first and cleared at the end; one
+    // test sets the theme's synch interval to 3 s in the seed.json the server runs from and restores the file.
     public class Issue16BackgroundTests : IClassFixture<Issue16BackgroundTests.PresenterLogin>
     {
         const string OrgBadge = "uuid:ORG-501-ACME*organization:Acme Robotics Staff*email:booth@acme-robotics.example*company:Acme Robotics";
@@ -177,5 +180,62 @@ namespace TelneTo.Tests
             Assert.Contains("==== Login_Main", After(run, "sleep", 1));
             Assert.StartsWith("==== Login_Before", After(run, "resume", 1).Split('\n')[1]);
         }
+
+        // Job 43 (issue 24): a session added (103) and one removed (105) offline reach the server at the next start
+        // with a network, and the phone's rows are then the server's; every time: three starts from the same
+        // offline state (the download loop used to replace the schedule before the upload about every other time).
+        [Fact]
+        public void OfflineScheduleChangesAreSentAtEveryNextStart()
+        {
+            string server = "schedservice/myschedule_{0}.json?user=u1001&event=308&sessionid={1}";
+            Server(string.Format(server, "add", 105));
+            Server(string.Format(server, "remove", 103));
+            try
+            {
+                string folder = PhoneRun.Start(Login("attendee")).DataFolder;
+                PhoneRun.Start("menu\ntap 4\nwait 1\ntap 10\nwait 1\ntap 11\nanswer OK\nback\ntap 12\nwait 1\ntap 11\nanswer OK\n", dataFolder: folder, network: PhoneRun.Network.None);
+                Assert.Equal("105:010,103:100", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                for (int round = 0; round < 3; round++)
+                {
+                    Server(string.Format(server, "add", 105));
+                    Server(string.Format(server, "remove", 103));
+                    string copy = Directory.CreateTempSubdirectory("telneto-").FullName;
+                    foreach (string file in Directory.GetFiles(folder))
+                        File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+                    PhoneRun.Start("wait 5\n", dataFolder: copy);
+                    Assert.Equal("103", string.Join(",", JsonDocument.Parse(Server("iframe/myschedule-iframe-app.php?id_event=308&id_user=u1001"))
+                        .RootElement.GetProperty("Myschedulesitelist").EnumerateArray().Select(row => row.GetProperty("sessionid").ToString())));
+                    Assert.Equal("103:101", Sql<string>(copy, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                }
+            }
+            finally
+            {
+                Server(string.Format(server, "remove", 103));
+                Server(string.Format(server, "remove", 105));
+            }
+        }
+
+        // Job 46 (issue 24): on a fresh phone the page-refresh events come at the event's synch interval (3 s here,
+        // in the server's theme) from the first start: the refresh of the open View Sessions clears its search.
+        [Fact]
+        public void RefreshEventsFollowTheEventsSynchIntervalFromTheFirstStart()
+        {
+            string seed = SeedPath(), original = File.ReadAllText(seed);
+            try
+            {
+                File.WriteAllText(seed, original.Replace("\"synch_time_interval\": 300", "\"synch_time_interval\": 3"));
+                var run = PhoneRun.Start(Login("attendee") + "menu\ntap 4\nwait 1\ntype 7 Lunch\nwait 5\n");
+                Assert.Contains("[7] entry (Search By Name): Lunch\n", After(run, "type 7"));
+                Assert.Contains("[7] entry (Search By Name): \n", run.LastScreen);
+            }
+            finally
+            {
+                File.WriteAllText(seed, original);
+            }
+        }
+
+        // The seed.json the server runs from (stubs/server next to the tests' sources).
+        static string SeedPath([CallerFilePath] string source = "") =>
+            Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
     }
 }
