@@ -70,7 +70,7 @@ public class Store
     {
         ("sessions", "sessionid"), ("topics", "id"), ("types", "id"), ("audience", "id"), ("themes", "id"),
         ("highlights", "id"), ("presenters", "id"), ("presenter_sessions", "id"), ("exhibitors", "id"),
-        ("exhibitor_messages", "id"), ("handouts", "doc_id"), ("notifications", "id"), ("messages", "id"), ("hosts", "id"),
+        ("handouts", "doc_id"), ("notifications", "id"), ("messages", "id"), ("hosts", "id"),
     };
     // What the app writes; seed.json may hold their first rows.
     static readonly (string Name, string Key)[] Written =
