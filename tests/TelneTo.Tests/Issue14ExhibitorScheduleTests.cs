@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
@@ -192,7 +191,7 @@ namespace TelneTo.Tests
         [Fact]
         public void AnExhibitorAddedOrRemovedOnTheServerShowsOnTheOpenExhibitorsPage()
         {
-            string seed = SeedPath(), original = File.ReadAllText(seed);
+            string seed = PhoneRun.SeedPath(), original = File.ReadAllText(seed);
             string folder = PhoneRun.Start(Login("attendee")).DataFolder;
             using (var db = new SQLite.SQLiteConnection(Path.Combine(folder, "TelneTo.db3")))
                 db.Execute("update ThemeDataLOCAL set synch_time_interval = 3");
@@ -220,9 +219,5 @@ namespace TelneTo.Tests
                 File.WriteAllText(seed, original);
             }
         }
-
-        // The seed.json the server runs from (stubs/server next to the tests' sources).
-        static string SeedPath([CallerFilePath] string source = "") =>
-            Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
@@ -220,7 +219,7 @@ namespace TelneTo.Tests
         [Fact]
         public void RefreshEventsFollowTheEventsSynchIntervalFromTheFirstStart()
         {
-            string seed = SeedPath(), original = File.ReadAllText(seed);
+            string seed = PhoneRun.SeedPath(), original = File.ReadAllText(seed);
             try
             {
                 File.WriteAllText(seed, original.Replace("\"synch_time_interval\": 300", "\"synch_time_interval\": 3"));
@@ -233,9 +232,5 @@ namespace TelneTo.Tests
                 File.WriteAllText(seed, original);
             }
         }
-
-        // The seed.json the server runs from (stubs/server next to the tests' sources).
-        static string SeedPath([CallerFilePath] string source = "") =>
-            Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
     }
 }

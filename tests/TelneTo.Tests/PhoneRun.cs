@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace TelneTo.Tests
 {
@@ -33,6 +34,10 @@ namespace TelneTo.Tests
             /// <summary>A network namespace of its own, connected through a link that leads nowhere: no host answers.</summary>
             DeadLink,
         }
+
+        /// <summary>The seed.json the server runs from (stubs/server next to the tests' sources).</summary>
+        public static string SeedPath([CallerFilePath] string source = "") =>
+            Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
 
         public static PhoneRun Start(string script, string arguments = "", string dataFolder = null, int timeoutSeconds = 120, Network network = Network.Machine)
         {
