@@ -1694,7 +1694,7 @@ namespace TelneTo
 		}
 
 		/// <summary>
-		/// My Schedule: replaces the local schedule with the server copy.
+		/// My Schedule: replaces the local schedule with the server copy, keeping changes not yet sent.
 		/// </summary>
 		private async Task Download_MyScheduleData()
 		{
@@ -1706,8 +1706,8 @@ namespace TelneTo
 
 								var SyncDates = _databaseSync.GateTimeStampLastSynched("myschedule_Dummy");
 
-								// My schedule is always fully replaced from the server for the
-								// current user. The stored stamp is read but never sent.
+								// My schedule is replaced from the server for the current user,
+								// except for changes not yet sent. The stored stamp is read but never sent.
 								if ((EventID != "") && !String.IsNullOrEmpty(EventID) && !String.IsNullOrEmpty(App.userInfo.userid))
 								{
 									var result = await WebControl.GetMyScheduleData(EventID,userInfo.userid);
@@ -1721,8 +1721,8 @@ namespace TelneTo
 									if (My != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
 										// The local schedule is cleared before the server copy is
-										// written back, so entries that exist only locally and
-										// were not uploaded above are dropped.
+										// written back; entries changed locally and not uploaded
+										// yet are kept as they are.
 										_Database_myschedule.DeleteItem();
 										var mydcTheme = _Database_myschedule_Dummy.GetItems().ToList();
 										if (mydcTheme != null && mydcTheme.Count > 0)
@@ -1750,7 +1750,7 @@ namespace TelneTo
 		}
 
 		/// <summary>
-		/// My Exhibitors: replaces the local list with the server copy.
+		/// My Exhibitors: replaces the local list with the server copy, keeping changes not yet sent.
 		/// </summary>
 		private async Task Download_MyExhibitorData()
 		{

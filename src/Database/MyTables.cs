@@ -48,7 +48,11 @@ namespace TelneTo
 
         public void UpdateRecordAddedSynched(int sessionid, string Eventid, string userid) => database.Execute("update Myscheduledata set isSynced = 1 where sessionid = ? and Eventid = ? and userid = ?", sessionid, Eventid, userid);
 
-        public void DeleteItem() => database.DeleteAll<Myscheduledata>();
+        /// <summary>
+        /// Clears the rows the server knows before its list is written back; changes not yet sent
+        /// stay for the upload.
+        /// </summary>
+        public void DeleteItem() => database.Execute("delete from Myscheduledata where isSynced = 1");
 
         /// <summary>
         /// The user's scheduled sessions in time order.

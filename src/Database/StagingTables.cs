@@ -345,7 +345,11 @@ namespace TelneTo
 
         public Task<int> SaveItem(Dummy_MyScheduleData item) => Task.FromResult(database.Insert(item));
 
-        public List<Dummy_MyScheduleData> GetItems() => database.Table<Dummy_MyScheduleData>().ToList();
+        /// <summary>
+        /// The staged rows, less those of sessions the user changed on the phone and the server
+        /// has not been told of yet (their Myscheduledata row stays as the user left it).
+        /// </summary>
+        public List<Dummy_MyScheduleData> GetItems() => database.Query<Dummy_MyScheduleData>("select * from Dummy_MyScheduleData d where not exists (select 1 from Myscheduledata m where m.sessionid = d.sessionid and m.Eventid = d.Eventid and m.userid = d.userid and m.isSynced = 0)");
     }
 
     /// <summary>
@@ -365,7 +369,10 @@ namespace TelneTo
 
         public Task<int> SaveItem(Dummy_MyExhibitorData item) => Task.FromResult(database.Insert(item));
 
-        public List<Dummy_MyExhibitorData> GetItems() => database.Table<Dummy_MyExhibitorData>().ToList();
+        /// <summary>
+        /// The staged rows, less those of exhibitors with a change not yet sent, as for the schedule.
+        /// </summary>
+        public List<Dummy_MyExhibitorData> GetItems() => database.Query<Dummy_MyExhibitorData>("select * from Dummy_MyExhibitorData d where not exists (select 1 from Myexhibitordata m where m.exhibitor_id = d.exhibitor_id and m.Eventid = d.Eventid and m.userid = d.userid and m.isSynced = 0)");
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ namespace TelneTo.Tests
         // Brings the network back, without a restart, to the phone running with PhoneRun.Network.None on the folder:
         // its namespace gets a link up and its loopback, where a listener per server port passes connections on to
         // the server. Returns the listeners, to be stopped once the phone has quit.
-        static TcpListener[] NetworkBack(string folder)
+        internal static TcpListener[] NetworkBack(string folder)
         {
             int pid = Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(name => name.All(char.IsDigit)).Select(int.Parse)
                 .First(id => { try { return File.ReadAllText("/proc/" + id + "/environ").Contains("TELNETO_DATA=" + folder + "\0"); } catch (Exception) { return false; } });

@@ -153,6 +153,23 @@ namespace TelneTo.Tests
             Assert.Equal(1, Count(online, "exhibitor_id = '502' and AddTo = 1 and isSynced = 1"));
         }
 
+        // Issue 28, jobs 31, 43: a removal made without the network stays on the phone through the start-up pass's
+        // download of the server's list (which still holds the exhibitor) and is sent by that pass.
+        [Fact]
+        public void AnExhibitorRemovedOfflineIsSentOnTheNextStart()
+        {
+            Server("remove");
+            var add = PhoneRun.Start(Login("attendee") + "menu\ntap 6\ntap 5\nwait 1\ntap 6\nwait 1\nanswer OK\n");
+            Assert.Contains("\"exhibitor_id\":\"502\"", Server("list"));
+            var offline = PhoneRun.Start("menu\ntap 6\ntap 5\nwait 1\ntap 6\nwait 1\nanswer OK\n", dataFolder: add.DataFolder,
+                network: PhoneRun.Network.None);
+            Assert.Equal(1, Count(offline, "exhibitor_id = '502' and AddTo = 0 and removeFrom = 1 and isSynced = 0"));
+
+            var online = PhoneRun.Start("wait 12\n", dataFolder: add.DataFolder);
+            Assert.DoesNotContain("\"502\"", Server("list"));
+            Assert.Equal(0, Count(online, "exhibitor_id = '502'"));
+        }
+
         // Job 30: a sponsor row opens the sponsor's details, and its link opens the website.
         [Fact]
         public void SponsorDetailsShowTheSponsorAndOpenTheLink()

@@ -19,6 +19,7 @@ namespace TelneTo.Tests
     // in the phone's stored theme row, which the app loads them from.
     // Issue 24: the attendee's (u1001) My Schedule (105 on it, 103 not) is set first and cleared at the end; one
     // test sets the theme's synch interval to 3 s in the seed.json the server runs from and restores the file.
+    // Issue 28: the attendee's 105, added offline, is cleared first and at the end.
     public class Issue16BackgroundTests : IClassFixture<Issue16BackgroundTests.PresenterLogin>
     {
         const string OrgBadge = "uuid:ORG-501-ACME*organization:Acme Robotics Staff*email:booth@acme-robotics.example*company:Acme Robotics";
@@ -210,6 +211,43 @@ namespace TelneTo.Tests
             finally
             {
                 Server(string.Format(server, "remove", 103));
+                Server(string.Format(server, "remove", 105));
+            }
+        }
+
+        // Issue 28, jobs 17, 43: a session added without the network stays on My Schedule through the download
+        // loop's passes once the network is back in the running app, and the next start sends it.
+        [Fact]
+        public void AScheduleAddMadeOfflineOutlivesTheLoopAndIsSentAtTheNextStart()
+        {
+            string server = "schedservice/myschedule_{0}.json?user=u1001&event=308&sessionid={1}";
+            Server(string.Format(server, "remove", 105));
+            try
+            {
+                string folder = PhoneRun.Start(Login("attendee")).DataFolder;
+                var app = Task.Run(() => PhoneRun.Start("menu\ntap 4\nwait 1\ntap 12\nwait 1\ntap 11\nanswer OK\nback\nwait 40\n", dataFolder: folder,
+                    network: PhoneRun.Network.None));
+                for (int i = 0; i < 120 && !app.IsCompleted; i++, Thread.Sleep(500))
+                {
+                    try
+                    {
+                        if (Sql<int>(folder, "select count(*) from Myscheduledata where sessionid = 105") > 0)
+                            break;
+                    }
+                    catch (SQLite.SQLiteException) { }
+                }
+                var listeners = Issue11HomeTests.NetworkBack(folder);
+                app.Wait();
+                foreach (var listener in listeners)
+                    listener.Stop();
+                Assert.Equal("105:100", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+
+                PhoneRun.Start("wait 5\n", dataFolder: folder);
+                Assert.Contains("\"sessionid\":105", Server("iframe/myschedule-iframe-app.php?id_event=308&id_user=u1001"));
+                Assert.Equal("105:101", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+            }
+            finally
+            {
                 Server(string.Format(server, "remove", 105));
             }
         }
