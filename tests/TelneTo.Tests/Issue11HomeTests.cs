@@ -1,11 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -37,44 +33,6 @@ namespace TelneTo.Tests
         {
             using (var db = new SQLite.SQLiteConnection(run.DatabasePath))
                 return db.QueryScalars<int>("select status from Adminreplytohost where NotificationID = '4'").ToArray();
-        }
-
-        [DllImport("libc")]
-        static extern int setns(int fd, int nstype);
-
-        // Brings the network back, without a restart, to the phone running with PhoneRun.Network.None on the folder:
-        // its namespace gets a link up and its loopback, where a listener per server port passes connections on to
-        // the server. Returns the listeners, to be stopped once the phone has quit.
-        internal static TcpListener[] NetworkBack(string folder)
-        {
-            int pid = Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(name => name.All(char.IsDigit)).Select(int.Parse)
-                .First(id => { try { return File.ReadAllText("/proc/" + id + "/environ").Contains("TELNETO_DATA=" + folder + "\0"); } catch (Exception) { return false; } });
-            Process.Start("nsenter", "-t " + pid + " -n sh -c \"ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && ip link set lo up\"").WaitForExit();
-            return new[] { 80, 443 }.Select(port =>
-            {
-                TcpListener listener = null;
-                // A socket belongs to the network namespace of the thread that makes it.
-                var inPhone = new Thread(() =>
-                {
-                    using (var net = File.OpenHandle("/proc/" + pid + "/ns/net"))
-                        if (setns((int)net.DangerousGetHandle(), 0x40000000) == 0)
-                            (listener = new TcpListener(IPAddress.Loopback, port)).Start();
-                });
-                inPhone.Start();
-                inPhone.Join();
-                Assert.NotNull(listener);
-                Task.Run(async () =>
-                {
-                    for (;;)
-                    {
-                        var phone = await listener.AcceptTcpClientAsync();
-                        var server = new TcpClient("127.0.0.1", port);
-                        foreach (var (from, to) in new[] { (phone, server), (server, phone) })
-                            _ = from.GetStream().CopyToAsync(to.GetStream()).ContinueWith(_ => { phone.Dispose(); server.Dispose(); });
-                    }
-                });
-                return listener;
-            }).ToArray();
         }
 
         // Job 7: a host's card shows the next session they host, and tapping it opens that session.
@@ -296,7 +254,7 @@ namespace TelneTo.Tests
                 catch (SQLite.SQLiteException) { }
             }
             Thread.Sleep(15000);
-            var listeners = NetworkBack(login.DataFolder);
+            var listeners = PhoneRun.NetworkBack(login.DataFolder);
             var run = app.Result;
             foreach (var listener in listeners)
                 listener.Stop();

@@ -59,6 +59,10 @@ namespace TelneTo.Tests
                 return db.ExecuteScalar<T>(sql, values);
         }
 
+        // The phone's My Schedule rows, as sessionid:AddTo removeFrom isSynced.
+        static string Schedule(string folder) =>
+            Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata");
+
         static void Change(string folder, string sql, params object[] values)
         {
             using (var db = new SQLite.SQLiteConnection(Path.Combine(folder, "TelneTo.db3")))
@@ -194,7 +198,7 @@ namespace TelneTo.Tests
             {
                 string folder = PhoneRun.Start(Login("attendee")).DataFolder;
                 PhoneRun.Start("menu\ntap 4\nwait 1\ntap 10\nwait 1\ntap 11\nanswer OK\nback\ntap 12\nwait 1\ntap 11\nanswer OK\n", dataFolder: folder, network: PhoneRun.Network.None);
-                Assert.Equal("105:010,103:100", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                Assert.Equal("105:010,103:100", Schedule(folder));
                 for (int round = 0; round < 3; round++)
                 {
                     Server(string.Format(server, "add", 105));
@@ -205,7 +209,7 @@ namespace TelneTo.Tests
                     PhoneRun.Start("wait 5\n", dataFolder: copy);
                     Assert.Equal("103", string.Join(",", JsonDocument.Parse(Server("iframe/myschedule-iframe-app.php?id_event=308&id_user=u1001"))
                         .RootElement.GetProperty("Myschedulesitelist").EnumerateArray().Select(row => row.GetProperty("sessionid").ToString())));
-                    Assert.Equal("103:101", Sql<string>(copy, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                    Assert.Equal("103:101", Schedule(copy));
                 }
             }
             finally
@@ -236,15 +240,15 @@ namespace TelneTo.Tests
                     }
                     catch (SQLite.SQLiteException) { }
                 }
-                var listeners = Issue11HomeTests.NetworkBack(folder);
+                var listeners = PhoneRun.NetworkBack(folder);
                 app.Wait();
                 foreach (var listener in listeners)
                     listener.Stop();
-                Assert.Equal("105:100", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                Assert.Equal("105:100", Schedule(folder));
 
                 PhoneRun.Start("wait 5\n", dataFolder: folder);
                 Assert.Contains("\"sessionid\":105", Server("iframe/myschedule-iframe-app.php?id_event=308&id_user=u1001"));
-                Assert.Equal("105:101", Sql<string>(folder, "select group_concat(sessionid || ':' || AddTo || removeFrom || isSynced) from Myscheduledata"));
+                Assert.Equal("105:101", Schedule(folder));
             }
             finally
             {

@@ -2,7 +2,13 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
 
 namespace TelneTo.Tests
 {
@@ -38,6 +44,44 @@ namespace TelneTo.Tests
         /// <summary>The seed.json the server runs from (stubs/server next to the tests' sources).</summary>
         public static string SeedPath([CallerFilePath] string source = "") =>
             Path.Combine(Path.GetDirectoryName(source), "..", "..", "stubs", "server", "seed.json");
+
+        [DllImport("libc")]
+        static extern int setns(int fd, int nstype);
+
+        // Brings the network back, without a restart, to the phone running with Network.None on the folder:
+        // its namespace gets a link up and its loopback, where a listener per server port passes connections on to
+        // the server. Returns the listeners, to be stopped once the phone has quit.
+        public static TcpListener[] NetworkBack(string folder)
+        {
+            int pid = Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(name => name.All(char.IsDigit)).Select(int.Parse)
+                .First(id => { try { return File.ReadAllText("/proc/" + id + "/environ").Contains("TELNETO_DATA=" + folder + "\0"); } catch (Exception) { return false; } });
+            Process.Start("nsenter", "-t " + pid + " -n sh -c \"ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up && ip link set lo up\"").WaitForExit();
+            return new[] { 80, 443 }.Select(port =>
+            {
+                TcpListener listener = null;
+                // A socket belongs to the network namespace of the thread that makes it.
+                var inPhone = new Thread(() =>
+                {
+                    using (var net = File.OpenHandle("/proc/" + pid + "/ns/net"))
+                        if (setns((int)net.DangerousGetHandle(), 0x40000000) == 0)
+                            (listener = new TcpListener(IPAddress.Loopback, port)).Start();
+                });
+                inPhone.Start();
+                inPhone.Join();
+                Assert.NotNull(listener);
+                Task.Run(async () =>
+                {
+                    for (;;)
+                    {
+                        var phone = await listener.AcceptTcpClientAsync();
+                        var server = new TcpClient("127.0.0.1", port);
+                        foreach (var (from, to) in new[] { (phone, server), (server, phone) })
+                            _ = from.GetStream().CopyToAsync(to.GetStream()).ContinueWith(_ => { phone.Dispose(); server.Dispose(); });
+                    }
+                });
+                return listener;
+            }).ToArray();
+        }
 
         public static PhoneRun Start(string script, string arguments = "", string dataFolder = null, int timeoutSeconds = 120, Network network = Network.Machine)
         {
