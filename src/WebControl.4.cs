@@ -37,11 +37,9 @@ namespace TelneTo
                     _AddRemoveMySchedule = "http://dev.events-portal.example/schedservice/";
 
                 }
-                // BaseAddress is set on a shared static client before each request. HttpClient
-                // throws InvalidOperationException if BaseAddress changes after the client has
-                // sent its first request, so every call after the first ends in the catch and
-                // returns 0.
-                httpclientStatic.BaseAddress = new Uri(_AddRemoveMySchedule);
+                // A new client takes the base address, since HttpClient refuses a BaseAddress
+                // change once a client has sent its first request.
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
                 string x = WebUtility.UrlEncode(App.EventID);
                 // Blocks on .Result inside an async method, so the request runs synchronously on
                 // the calling thread. The HTTP status is not checked, so an error body goes to the
@@ -112,7 +110,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.events-portal.example/cacheservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 string x = WebUtility.UrlEncode(EventId);
                 var result = httpclientStatic.GetAsync("cache.json?table=master_notification&event=" + x).Result.Content.ReadAsStringAsync().Result;
                 Dummy_Notification.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_Notification.RootObject>(result);
@@ -285,7 +283,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.events-portal.example/cacheservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 string x = WebUtility.UrlEncode(EventId);
                 var result = httpclientStatic.GetAsync("cache.json?table=session_topics_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_topics_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_topics_master.RootObject>(result);
@@ -352,7 +350,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.events-portal.example/cacheservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 string x = WebUtility.UrlEncode(EventId);
                 var result = httpclientStatic.GetAsync("cache.json?table=session_type_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_type_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_type_master.RootObject>(result);
@@ -417,7 +415,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.events-portal.example/cacheservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 string x = WebUtility.UrlEncode(EventId);
                 var result = httpclientStatic.GetAsync("cache.json?table=session_audience_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_audience_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_audience_master.RootObject>(result);
@@ -489,7 +487,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.events-portal.example/cacheservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var data = httpclientStatic.GetAsync("cache.json?table=theme");
               
                 // Only here is the status code checked before parsing. Any other status returns 0
@@ -579,7 +577,7 @@ namespace TelneTo
 
                 // Unlike SyncThemedata, this method neither chooses between Live and dev nor
                 // checks the response status.
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var result = httpclientStatic.GetAsync("cache.json?table=theme").Result.Content.ReadAsStringAsync().Result;
                 ThemeDataLOCAL.RootObject jsonData = JsonConvert.DeserializeObject<ThemeDataLOCAL.RootObject>(result);
 

@@ -30,8 +30,7 @@ namespace TelneTo
                 // throws after DeleteItem, the method returns 0 and the table stays empty or
                 // partly filled.
                 Dummy_session_Main_DB objrep = new Dummy_session_Main_DB();
-                // One HttpClient is shared by every sync method in this class and is created only
-                // on first use.
+                // Each sync method gives the field a new HttpClient for its base address below.
                 if (httpclientStatic == null)
                 {
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -43,7 +42,7 @@ namespace TelneTo
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 // EventId and Date are URL-encoded, so characters such as '&' or spaces cannot
                 // split the query string.
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=Session_Main_Sync&event=" + WebUtility.UrlEncode(EventId) + "&date=" + WebUtility.UrlEncode(Date)).Result;
@@ -135,7 +134,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=session_main&event=" + WebUtility.UrlEncode(EventId)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<Dummy_session_main.RootObject>(httpString);
@@ -214,7 +213,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = " https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=Close_Notice&event=" + WebUtility.UrlEncode(EventId)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<DisplayMessageModel.RootObject>(httpString);
@@ -279,7 +278,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = " https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=presenter_sync&event=" + WebUtility.UrlEncode(EventId) + "&date=" + WebUtility.UrlEncode(Date)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<Dummy_presenter_main.RootObject>(httpString);
@@ -343,7 +342,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = " https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=presenter_sync&event=" + WebUtility.UrlEncode(EventId) + "&date=" + WebUtility.UrlEncode(Date)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<Dummy_presenter_main.RootObject>(httpString);
@@ -407,7 +406,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = " https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=Presenter_Session_Relation_Sync&event=" + WebUtility.UrlEncode(EventId) + "&date=" + WebUtility.UrlEncode(Date)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<Dummy_presenter_session_relativ.RootObject>(httpString);
@@ -474,7 +473,7 @@ namespace TelneTo
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=presenter_session_relative_tab&event=" + WebUtility.UrlEncode(EventId)).Result;
                 var httpString = httpResponse.Content.ReadAsStringAsync().Result;
                 var Content = JsonConvert.DeserializeObject<Dummy_presenter_session_relativ.RootObject>(httpString);
@@ -533,7 +532,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = " https://www.conference-network.example/cacheservice/";
                 else
                     _CommonWebserviceURLtoAll = "http://dev.conference-network.example/cacheservice/";
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 // userid is appended to the query as given, while EventId and Datestamp are
                 // URL-encoded.
                 var httpResponse = httpclientStatic.GetAsync("cache.json?table=MasterNotificationSych&event=" + WebUtility.UrlEncode(EventId) + "&date=" + WebUtility.UrlEncode(Datestamp) + "&user=" + userid).Result;

@@ -173,7 +173,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=Exhibitor_Sponsors_Sync&event=" + WebUtility.UrlEncode(EventId)+ "&date=" + WebUtility.UrlEncode(Date));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -245,7 +245,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=session_theme_master&event=" + WebUtility.UrlEncode(EventId));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -316,7 +316,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=exhibitors_sponsors_manster&event=" + WebUtility.UrlEncode(EventId));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -386,7 +386,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=Material_Handouts_Sync&event=" + WebUtility.UrlEncode(EventId)+ "&date=" + WebUtility.UrlEncode(Date));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -451,7 +451,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=materials_handouts_master&event=" + WebUtility.UrlEncode(EventId));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -515,7 +515,7 @@ namespace TelneTo
                 {
                     _CommonWebserviceURLtoAll = "http://dev.conference-app.example/cacheservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
                 var responseresults = httpclientStatic.GetAsync("cache.json?table=presenter_main&event=" + WebUtility.UrlEncode(EventId));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
@@ -579,14 +579,13 @@ namespace TelneTo
                 }
                 // This base address is the schedule service. It is the only method that writes
                 // _EventAllBaseUrl instead of _CommonWebserviceURLtoAll.
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 var responseresults = httpclientStatic.GetAsync("myschedulesynch.json?event=" +WebUtility.UrlEncode(EventID)+ "&user=" +WebUtility.UrlEncode(userGuid)+ "&date=" +WebUtility.UrlEncode(Date));
                 string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
                 Dummy_MyScheduleData.RootObject res = JsonConvert.DeserializeObject<Dummy_MyScheduleData.RootObject>(resultString1);
-                // Clearing the shared client here means the next sync call builds a fresh
-                // HttpClient, because each method creates one when the field is null. Every other
-                // method leaves the client in place.
+                // Clears the shared client. Every other method leaves it in place; each one makes
+                // a new client for its own base address.
                 httpclientStatic = null;
 
 

@@ -30,9 +30,8 @@ namespace TelneTo
             {
                 Dummy_MyScheduleData.RootObject presenterItems;
 
-                // The client is shared across all download methods. Setting BaseAddress on a
-                // client that has already sent a request throws, so this method depends on the
-                // previous call having nulled it.
+                // Setting BaseAddress on a client that has already sent a request throws, so the
+                // base address goes to a new client below.
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
                 if (App.Liveordev == "Live"){
@@ -44,7 +43,7 @@ namespace TelneTo
                     _EventAllBaseUrl = "http://dev.conference-service.example/schedservice/";
 
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
                 // The GetAsync task is read with .Result and is not awaited, and only the body
                 // read is awaited. The HTTP status is never checked, so an error body reaches the
@@ -171,8 +170,8 @@ namespace TelneTo
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
-                // Unlike the other methods, this one never nulls the shared client. The next
-                // method that sets BaseAddress on it may therefore throw once it has been used.
+                // Unlike the other methods, this one never nulls the shared client; the next
+                // method makes its own client for its base address.
                 presenterItems = JsonConvert.DeserializeObject<Dummy_FilterDataFromWeb.RootObject>(await httpclientStatic.GetAsync("taxomany.json?event=" + WebUtility.UrlEncode(character) + "").Result.Content.ReadAsStringAsync());
 
                 if (collectDateTime == null)

@@ -36,7 +36,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.schedule-service.example/schedservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 // Blocks on .Result inside an async method. The status code is not checked, so an
                 // error body goes straight to the deserializer and any failure lands in the catch.
                 var Data = JsonConvert.DeserializeObject<TelneTo.Models.Dummy_Presenterconatcts.RootObject>(httpclientStatic.GetAsync("getpresentercontact.json?event=" + WebUtility.UrlEncode(EventId) + "&presenter=" + WebUtility.UrlEncode(presenterid)).Result.Content.ReadAsStringAsync().Result);
@@ -46,9 +46,9 @@ namespace TelneTo
                 {
                     data = new Dummy_Presenterconatcts_Data();
                 }
-                // The local rows are removed before the download is known to hold any items. An
-                // empty server list therefore leaves no local contacts.
-                if (data.GetCount(presenterid) > 0)
+                // The local rows are removed only when the download holds a list. An empty server
+                // list therefore leaves no local contacts.
+                if (Data.UserDetails != null && data.GetCount(presenterid) > 0)
                 {
                     data.DeleteItem();
                 }
@@ -57,7 +57,7 @@ namespace TelneTo
 
                 var detailsList = new List<Dummy_Presenterconatcts>();
                 // There is no null check here, unlike the synch variants. A missing UserDetails
-                // throws ArgumentNullException, after the rows have already been deleted.
+                // throws ArgumentNullException, and the stored rows are kept.
                 detailsList = detailsList1.ToList<Dummy_Presenterconatcts>();
                 if (detailsList.Count > 0)
                 {
@@ -112,16 +112,16 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.schedule-service.example/schedservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 var Data = JsonConvert.DeserializeObject<TelneTo.Models.Dummy_ExhibitorsContact.RootObject>(httpclientStatic.GetAsync("getcontact.json?event=" + WebUtility.UrlEncode(EventId) + "&exhibitor=" + WebUtility.UrlEncode(exhibitorID)).Result.Content.ReadAsStringAsync().Result);
 
                 if (data == null)
                 {
                     data = new Dummy_ExhibitorsContactData();
                 }
-                // GetCount takes no exhibitor filter here. Whenever any rows exist, DeleteItem
-                // runs before the new rows are saved.
-                if (data.GetCount() > 0)
+                // GetCount takes no exhibitor filter here. Whenever any rows exist and the
+                // download holds a list, DeleteItem runs before the new rows are saved.
+                if (Data.UserDetails != null && data.GetCount() > 0)
                 {
                     data.DeleteItem();
                 }
@@ -185,7 +185,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.schedule-service.example/schedservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 // Only EventId is URL-encoded. exhibitorid and Date are appended as-is, so they
                 // must already be query-safe.
                 var result = httpclientStatic.GetAsync("getcontactsynch.json?event=" + WebUtility.UrlEncode(EventId) + "&exhibitor=" + exhibitorid + "&date=" + Date);
@@ -273,7 +273,7 @@ namespace TelneTo
                     _CommonWebserviceURLtoAll = "http://dev.schedule-service.example/schedservice/";
                 }
 
-                httpclientStatic.BaseAddress = new Uri(_CommonWebserviceURLtoAll);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
                 // PresenterID and Date are not encoded.
                 var Data = JsonConvert.DeserializeObject<TelneTo.Models.Dummy_Presenterconatcts.RootObject>(httpclientStatic.GetAsync("getpresentercontactsynch.json?event=" + WebUtility.UrlEncode(EventId) + "&presenter=" + PresenterID + "&date=" + Date).Result.Content.ReadAsStringAsync().Result);
 
@@ -344,7 +344,7 @@ namespace TelneTo
                 {
                     _EventAllBaseUrl = "http://dev.schedule-service.example/schedservice/";
                 }
-                httpclientStatic.BaseAddress = new Uri(_EventAllBaseUrl);
+                httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
                 string responsedata = httpclientStatic.GetAsync("presenter_evalution.json?event=" + WebUtility.UrlEncode(character) + "&presenter=" + PresenterID).Result.Content.ReadAsStringAsync().Result;
 
                 // The result is unused, but a malformed body throws here before the delete. A bad
