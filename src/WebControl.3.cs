@@ -386,8 +386,7 @@ namespace TelneTo
         /// <returns></returns>
         public static async Task<string> Getserverdatestamp()
         {
-            // Task.Run moves the blocking .Result calls inside DownloadServerDatestamp off the
-            // caller's thread.
+            // Task.Run starts DownloadServerDatestamp off the caller's thread.
             var task = Task.Run(() => DownloadServerDatestamp());
 
             return await task;
@@ -944,7 +943,7 @@ namespace TelneTo
                 {
                     xx = new HostStatusIsSubmitted_Data();
                 }
-                if (xx.GetCount() > 0)
+                if (dataObject.host_session_status != null && xx.GetCount() > 0)
                 {
                     // Local rows are deleted before the new list is saved, so if an exception
                     // happens during the save loop, the local table is left partly filled.
@@ -953,8 +952,7 @@ namespace TelneTo
                 }
                 var MySchedule_List = dataObject.host_session_status;
                 List<TelneTo.Models.HostStatusIsSubmitted> panels = new List<TelneTo.Models.HostStatusIsSubmitted>();
-                // A null host_session_status makes ToList throw, after the local rows were already
-                // cleared.
+                // A null host_session_status makes ToList throw, and the local rows are kept.
                 panels = MySchedule_List.ToList();
 
                 if (panels.Count > 0)

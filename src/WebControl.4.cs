@@ -50,15 +50,14 @@ namespace TelneTo
 
                     if (session_Full_List == null)
                         session_Full_List = new Session_Full_List_Data();
-                    // Old rows are deleted before the new list is read. If reading the list or
-                    // saving a row fails, the table is left empty or partly filled.
-                    if (session_Full_List.GetCount() > 0)
+                    // Old rows are deleted only when the answer holds a list. If saving a row
+                    // fails, the table is left partly filled.
+                    if (jsonData.sessionfulllist != null && session_Full_List.GetCount() > 0)
                         session_Full_List.DeleteItem();
                     var list = jsonData.sessionfulllist;
                     List<Session_Full_List> tempList = new List<Session_Full_List>();
                     // If the response has no sessionfulllist, ToList throws ArgumentNullException
-                    // on the null source and the method returns 0 after the delete has already
-                    // run.
+                    // on the null source and the method returns 0 with the old rows kept.
                     tempList = list.ToList();
                     if (tempList.Count > 0)
                     {

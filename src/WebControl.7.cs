@@ -518,9 +518,8 @@ namespace TelneTo
                 // BaseAddress cannot be changed once a client has sent a request, so each call here
                 // makes a new client for it.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
-                // This uses .Result instead of await, so the calling thread blocks until the
-                // response and body arrive.
-                dynamicData = JsonConvert.DeserializeObject<DateStamp>(httpclientStatic.GetAsync("servertime.json").Result.Content.ReadAsStringAsync().Result);
+                // Awaited, so the calling thread is not held while the response and body arrive.
+                dynamicData = JsonConvert.DeserializeObject<DateStamp>(await (await httpclientStatic.GetAsync("servertime.json")).Content.ReadAsStringAsync());
                 // Drops the shared client so the next caller creates a new one and is free to set
                 // its own BaseAddress. If the request throws, this line is skipped and the old
                 // client stays assigned.

@@ -88,8 +88,6 @@ namespace TelneTo
 
             try
             {
-                DacHost.DeleteHostTableData();
-
                 if (httpclientStatic == null)
                 {
                     httpclientStatic = new HttpClient();
@@ -102,6 +100,7 @@ namespace TelneTo
                 var ds_HostProfile = Jsonhost_HostProfile.Host;
                 List<Globaldata.Hostlogin> hostprofiles_HostProfile = new List<Globaldata.Hostlogin>();
                 hostprofiles_HostProfile = ds_HostProfile.ToList();
+                DacHost.DeleteHostTableData();
                 foreach (var items in hostprofiles_HostProfile)
                 {
                     DacHost.InserHostData(items);
