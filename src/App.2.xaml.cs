@@ -152,17 +152,17 @@ namespace TelneTo
 									foreach (var dc in myscheduledataApp)
 									{
 										// AddTo and removeFrom are pending actions. An added row
-										// is sent and then flagged as synced; a removed row is
-										// sent and then deleted locally.
+										// is flagged as synced, and a removed row deleted locally,
+										// once the server accepted it (error "0").
 										if (dc.AddTo == 1)
 										{
-											WebControl.AddRemoveMySchedule(dc.Eventid, dc.userid, dc.sessionid);
-											_DatabaseMyscheduleApp.UpdateRecordAddedSynched(dc.sessionid, dc.Eventid, dc.userid);
+											if (WebControl.AddRemoveMySchedule(dc.Eventid, dc.userid, dc.sessionid)?.result?.error == "0")
+												_DatabaseMyscheduleApp.UpdateRecordAddedSynched(dc.sessionid, dc.Eventid, dc.userid);
 										}
 										else if (dc.removeFrom == 1)
 										{
-											WebControl.RemoveFromMySchedule(dc.Eventid, dc.userid, dc.sessionid);
-											_DatabaseMyscheduleApp.removefrommyschedule(dc.sessionid, dc.Eventid, dc.userid);
+											if (WebControl.RemoveFromMySchedule(dc.Eventid, dc.userid, dc.sessionid)?.result?.error == "0")
+												_DatabaseMyscheduleApp.removefrommyschedule(dc.sessionid, dc.Eventid, dc.userid);
 										}
 									}
 								}
@@ -350,6 +350,7 @@ namespace TelneTo
 							catch (Exception ex)
 							{
 								Crashes.TrackError(ex);
+								presenter_view_contact = 0;
 							}
 						}
 						if (presenterviewcontactupdate == 1 && App.PageName == "Viewcontact_presenter")
@@ -403,6 +404,7 @@ namespace TelneTo
 							catch (Exception ex)
 							{
 								Crashes.TrackError(ex);
+								syncexhibitorscannedconact = 0;
 							}
 						}
 
@@ -514,6 +516,7 @@ namespace TelneTo
 				catch (Exception ex)
 				{
 					Crashes.TrackError(ex);
+					Exhibitor_view_contact = 0;
 				}
 			}
 
@@ -544,13 +547,13 @@ namespace TelneTo
                   {
                     if (dc.AddTo == 1)
                     {
-                      WebControl.AddRemoveMyExhibitor(dc.Eventid, dc.userid, dc.exhibitor_id);
-                      _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(dc.exhibitor_id, dc.Eventid, dc.userid);
+                      if (WebControl.AddRemoveMyExhibitor(dc.Eventid, dc.userid, dc.exhibitor_id)?.result?.error == "0")
+                        _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(dc.exhibitor_id, dc.Eventid, dc.userid);
                     }
                     else if (dc.removeFrom == 1)
                     {
-                      WebControl.RemoveFromMyExhibitor(dc.Eventid, dc.userid, dc.exhibitor_id);
-                      _DatabaseMyExhibitorApp.removefrommyexhibitor(dc.exhibitor_id, dc.Eventid, dc.userid);
+                      if (WebControl.RemoveFromMyExhibitor(dc.Eventid, dc.userid, dc.exhibitor_id)?.result?.error == "0")
+                        _DatabaseMyExhibitorApp.removefrommyexhibitor(dc.exhibitor_id, dc.Eventid, dc.userid);
                     }
                   }
 
@@ -1599,7 +1602,7 @@ namespace TelneTo
                     _Database_Material_Dummy.DeleteItem();
                     _Database_Material.GetCount();
 
-                    _databaseSync.UpdateDataToSync("Material_Dummy", datestampResult.ToString());
+                    _databaseSync.UpdateDataToSync("Material_Dummy", datestampResult?.ToString());
                   }
                   else
                   {
@@ -1657,7 +1660,7 @@ namespace TelneTo
 										}
 
 										_Database_P_S_relative_Dummy.DeleteItem();
-										_databaseSync.UpdateDataToSync("P_S_relative_Dummy", datestampResult.ToString());
+										_databaseSync.UpdateDataToSync("P_S_relative_Dummy", datestampResult?.ToString());
 
 									}
 								}

@@ -681,13 +681,14 @@ namespace TelneTo
 					await Download_sessionFullList();
 					await Download_displaymessage();
 
-					// If the app went to sleep during the downloads above, neither branch
-					// reschedules, and polling stops until GetNotification is called again.
+					// If the app went to sleep during the downloads above, the loop is still
+					// rescheduled, as while asleep.
 					if (isAppOpen)
 					{
 						if (startagain == 1) { await Task.Delay(200000); GetNotification(1); }
 						return;
 					}
+					else if (startagain == 1) { await Task.Delay(200000); GetNotification(1); }
 
 				}
 				else

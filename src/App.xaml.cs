@@ -187,11 +187,12 @@ namespace TelneTo
 						Notifications(this.app, null);
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Crashes.TrackError(ex);
 				}
 				// The counter is reset after the event is raised, whether or not a handler threw,
-				// because the catch above swallows all exceptions.
+				// because the catch above reports and swallows all exceptions.
 				this.i = 0;
 			}
 		}

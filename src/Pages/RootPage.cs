@@ -1045,8 +1045,8 @@ namespace TelneTo.Pages
                             // share my info by exhibitors
                             ExhibitorsContactData contactdatalocal = new ExhibitorsContactData();
                             // The static flag keeps a second refresh from uploading scanned
-                            // contacts while this loop runs. It is set back to 0 only if the loop
-                            // finishes without throwing.
+                            // contacts while this loop runs. It is set back to 0 when the loop
+                            // finishes, also when it throws.
                             if (App.syncexhibitorscannedconact == 0)
                             {
                                 App.syncexhibitorscannedconact = 1;
@@ -1102,6 +1102,7 @@ namespace TelneTo.Pages
                                 catch (Exception ex)
                                 {
                                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                                    App.syncexhibitorscannedconact = 0;
                                 }
                             }
                             WebControl.DownloadDisplaymessage(App.EventID);
@@ -1122,17 +1123,17 @@ namespace TelneTo.Pages
                                     {
                                         // A row flagged as added is sent as an add; only when it
                                         // is not one is a remove flag checked. The local row is
-                                        // updated straight after the call whatever the server
-                                        // answered.
+                                        // updated only once the server accepted the call (error
+                                        // "0"); otherwise it is sent again on the next refresh.
                                         if (_myscheduledata.AddTo == 1)
                                         {
-                                            WebControl.AddRemoveMySchedule(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.sessionid);
-                                            _Database_myschedule.UpdateRecordAddedSynched(_myscheduledata.sessionid, _myscheduledata.Eventid, _myscheduledata.userid);
+                                            if (WebControl.AddRemoveMySchedule(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.sessionid)?.result?.error == "0")
+                                                _Database_myschedule.UpdateRecordAddedSynched(_myscheduledata.sessionid, _myscheduledata.Eventid, _myscheduledata.userid);
                                         }
                                         else if (_myscheduledata.removeFrom == 1)
                                         {
-                                            WebControl.RemoveFromMySchedule(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.sessionid);
-                                            _Database_myschedule.removefrommyschedule(_myscheduledata.sessionid, _myscheduledata.Eventid, _myscheduledata.userid);
+                                            if (WebControl.RemoveFromMySchedule(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.sessionid)?.result?.error == "0")
+                                                _Database_myschedule.removefrommyschedule(_myscheduledata.sessionid, _myscheduledata.Eventid, _myscheduledata.userid);
                                         }
 
                                     }
@@ -1240,15 +1241,15 @@ namespace TelneTo.Pages
                                             if (_myscheduledata.AddTo == 1)
                                             {
 
-                                                WebControl.AddRemoveMyExhibitor(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.exhibitor_id);
-                                                _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(_myscheduledata.exhibitor_id, _myscheduledata.Eventid, _myscheduledata.userid);
+                                                if (WebControl.AddRemoveMyExhibitor(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.exhibitor_id)?.result?.error == "0")
+                                                    _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(_myscheduledata.exhibitor_id, _myscheduledata.Eventid, _myscheduledata.userid);
 
                                             }
                                             else if (_myscheduledata.removeFrom == 1)
                                             {
 
-                                                WebControl.RemoveFromMyExhibitor(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.exhibitor_id);
-                                                _DatabaseMyExhibitorApp.removefrommyexhibitor(_myscheduledata.exhibitor_id, _myscheduledata.Eventid, _myscheduledata.userid);
+                                                if (WebControl.RemoveFromMyExhibitor(_myscheduledata.Eventid, _myscheduledata.userid, _myscheduledata.exhibitor_id)?.result?.error == "0")
+                                                    _DatabaseMyExhibitorApp.removefrommyexhibitor(_myscheduledata.exhibitor_id, _myscheduledata.Eventid, _myscheduledata.userid);
 
                                             }
                                         }
@@ -1953,7 +1954,7 @@ namespace TelneTo.Pages
 
                                         _Database_myschedule_Dummy.DeleteItem();
 
-                                        _databaseSync.UpdateDataToSync("myschedule_Dummy", measvalue.ToString());
+                                        _databaseSync.UpdateDataToSync("myschedule_Dummy", measvalue?.ToString());
                                     }
                                     else
                                     {
