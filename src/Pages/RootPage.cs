@@ -352,8 +352,8 @@ namespace TelneTo.Pages
             {
                 menuPage = new MenuPage();
                 MenuPage.layout.IsVisible = true;
-                // MenuPage.Menu and MenuPage.layout are static. Each new RootPage adds another
-                // handler to the same static list.
+                // MenuPage.Menu and MenuPage.layout are static, but each new MenuPage replaces them
+                // with a list of its own, so this handler is the only one on this page's menu.
                 MenuPage.Menu.ItemSelected += async (sender, e) =>
                 {
                     CheckinternetConnection();
