@@ -467,7 +467,7 @@ namespace TelneTo
                     string serverdatestamp = await WebControl.DownloadServerDatestamp();
                     // If the server returns no datestamp, the value saved in the application
                     // properties from an earlier run is reused. `App.Datestamnp` then keeps that
-                    // value.
+                    // value, and the rows below take it too.
                     if (!String.IsNullOrEmpty(serverdatestamp))
                     {
                         App.Datestamnp = serverdatestamp;
@@ -477,6 +477,7 @@ namespace TelneTo
                     {
                         App.Datestamnp = App.Current.Properties["Datestamnp"] as string;
                     }
+                    serverdatestamp = App.Datestamnp ?? "";
                     this._databaseSync.InsertData("Session_Main_Del", 1, serverdatestamp.ToString());
                     this._databaseSync.InsertData("Presenter_Main_Del", 1, serverdatestamp.ToString());
                     this._databaseSync.InsertData("Master_Notification_Del", 1, serverdatestamp.ToString());

@@ -134,12 +134,13 @@ namespace TelneTo.Pages
                 {
                     Stamp = await WebControl.DownloadServerDatestamp();
                     // If the server gives no stamp, the last stamp saved in the application
-                    // properties is used for App.Datestamnp. The local Stamp still stays empty.
+                    // properties is used for App.Datestamnp, and the rows below take it too.
                     if (!String.IsNullOrEmpty(Stamp)) { App.Datestamnp = Stamp; Xamarin.Forms.Application.Current.Properties["Datestamnp"] = App.Datestamnp; }
                     else { if (Xamarin.Forms.Application.Current.Properties.ContainsKey("Datestamnp")) { App.Datestamnp = Xamarin.Forms.Application.Current.Properties["Datestamnp"] as string; } }
+                    Stamp = App.Datestamnp ?? "";
                 }
                 catch (Exception ex) { Crashes.TrackError(ex); }
-                // If the stamp download failed, Stamp is "" here, so these rows are stored with an
+                // If no stamp is known at all, Stamp is "" here, so these rows are stored with an
                 // empty stamp.
                 _databaseSync.InsertData("Session_Main_Del", 1, Stamp.ToString());
                 _databaseSync.InsertData("Presenter_Main_Del", 1, Stamp.ToString());
@@ -618,6 +619,9 @@ namespace TelneTo.Pages
                                         }
                                         else
                                         {
+                                            stkstartscan.IsVisible = true;
+                                            stkcancel.IsVisible = true;
+                                            stkloading.IsVisible = false;
                                             await DisplayAlert("warning", "Server is not reachable", "Ok");
                                             Singleclick = 0;
                                         }
