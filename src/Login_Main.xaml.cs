@@ -232,9 +232,9 @@ namespace TelneTo
             {
                 InitializeComponent();
                 // With no stored path, the page shows whatever the empty path gives. If the `logo`
-                // source ends up null, the download is started instead.
+                // source ends up null or empty, the download is started instead.
                 this.logo.Source = logo_path;
-                if (this.logo.Source == null)
+                if (this.logo.Source == null || this.logo.Source.IsEmpty)
                 {
                     #region logo-Set-parent-file
                     resize_Logo(this);
@@ -997,17 +997,18 @@ namespace TelneTo
                         }
                         else
                         {
-                            await DisplayAlert("Warning", "Server is not reachable due to poor signal strength. Please try again after some time", "OK");
+                            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await DisplayAlert("Warning", "Server is not reachable due to poor signal strength. Please try again after some time", "OK"));
                         }
                     }
                     catch (Exception ex)
                     {
                         Crashes.TrackError(ex);
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await DisplayAlert("Warning", "we are unable to connect with server. Please try again later....", "ok"));
                     }
                 }
                 else
                 {
-                    await DisplayAlert("", "You are not connected to the network please try again later", "ok");
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await DisplayAlert("", "You are not connected to the network please try again later", "ok"));
                 }
             }
             finally
@@ -1079,7 +1080,7 @@ namespace TelneTo
                                         _db.SaveItem(obj);
                                     }
                                 }
-                                else
+                                else if (_result == 0)
                                 {
                                     _result = 0;
                                     this.DisplayAlert("Warning", "Invalid Username / Password!", "ok");

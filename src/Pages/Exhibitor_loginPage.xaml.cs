@@ -274,7 +274,7 @@ namespace TelneTo.Pages
                                                         Stamp = await WebControl.DownloadServerDatestamp();
                                                     }
                                                     catch (Exception ex) { Singleclick = 0; Crashes.TrackError(ex); }
-                                                    if (!String.IsNullOrEmpty(App.EventID))
+                                                    if (!String.IsNullOrEmpty(App.EventID) && !String.IsNullOrEmpty(Stamp))
                                                     {
                                                         // A non-zero return means notification rows were put
                                                         // into the dummy table. On zero, the local

@@ -139,10 +139,9 @@ namespace TelneTo.Pages
 
 
                             }
-                        // Status becomes 1 whenever the local store holds any item, including
-                        // items saved before this attempt, even if every returned entry had an
-                        // empty userid.
-                        if(_database.GetItems().ToList().Count() > 0)
+                        // Status is 1 only when this attempt returned an entry with a userid
+                        // and the local store holds it; items saved before do not count.
+                        if(Status == 1 && _database.GetItems().ToList().Count() > 0)
                         {
                             Status = 1;
                         }
