@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using TelneTo.Models;
 using TelneTo.Pages;
 using Xamarin.Forms;
@@ -311,8 +312,8 @@ namespace TelneTo
                 tapGestureRecognizerShareMyContact.Tapped += async (sender, e) =>
                 {
                     // Singleclick is static, so one tap on any handler blocks every tap handler on
-                    // every Attendee instance until it is set back to 0. Each path that reaches
-                    // navigation or an alert resets it.
+                    // every Attendee instance until it is set back to 0. Each path resets it,
+                    // including a tap the ITapLock below refuses.
                     if (Singleclick == 0)
                     {
                         Singleclick = 1;
@@ -338,6 +339,10 @@ namespace TelneTo
                                 Crashes.TrackError(ex);
                             }
                         }
+                    }
+                    else
+                    {
+                        Singleclick = 0;
                     }
 
                 };
@@ -379,6 +384,10 @@ namespace TelneTo
                             }
                         }
                     }
+                    else
+                    {
+                        Singleclick = 0;
+                    }
                 };
                 tapGestureRecognizersessionSurvey.Tapped += async (sender, e) =>
                 {
@@ -406,6 +415,10 @@ namespace TelneTo
                                 Crashes.TrackError(ex);
                             }
                         }
+                    }
+                    else
+                    {
+                        Singleclick = 0;
                     }
                 };
                 tapGestureRecognizerSessionHost.Tapped += async (sender, e) =>
@@ -435,6 +448,10 @@ namespace TelneTo
                             }
                         }
                     }
+                    else
+                    {
+                        Singleclick = 0;
+                    }
                 };
                 tapGestureRecognizerSessionFeedBack.Tapped += async (sender, e) =>
                 {
@@ -462,6 +479,10 @@ namespace TelneTo
                                 Crashes.TrackError(ex);
                             }
                         }
+                    }
+                    else
+                    {
+                        Singleclick = 0;
                     }
                 };
                 tapGestureRecognizerDownloadIntro.Tapped +=async (sender, e) =>
@@ -541,12 +562,9 @@ namespace TelneTo
                                     }
                                     else
                                     {
-                                        // On iOS, progress is shown in-page with these three
-                                        // labels and the file opens inside the app when the
-                                        // download completes.
-                                        lbldwml1.IsVisible = true;
-                                        lblpercent1.IsVisible = true;
-                                        lblispercent1.IsVisible = true;
+                                        // On iOS, progress is shown in-page with three labels
+                                        // while a download runs, and the file opens inside the
+                                        // app when the download completes.
                                         materials_handouts_master_Local_DB objData = new materials_handouts_master_Local_DB();
                                         // On iOS, an existing record for this user and URL means
                                         // the file was already fetched, so it is opened from the
@@ -573,6 +591,9 @@ namespace TelneTo
                                                         // the next tap downloads again instead of opening a
                                                         // missing file.
                                                         _database_Filedownload.Insert_FileDownload_Data_Download_File(url, Name.ToLower(), selecteddataID.ToString(), 0, url, App.userInfo.userid);
+                                                        lbldwml1.IsVisible = true;
+                                                        lblpercent1.IsVisible = true;
+                                                        lblispercent1.IsVisible = true;
                                                         // The first callback receives the completion result
                                                         // and the second receives progress. Both touch
                                                         // labels, so they route through
@@ -640,6 +661,10 @@ namespace TelneTo
                                 await DisplayAlert("Warning", "Server is not reachable due to poor signal strength. Please try again after some time", "OK");
                             }
                         }
+                    }
+                    else
+                    {
+                        Singleclick = 0;
                     }
 
                 };
@@ -720,10 +745,10 @@ namespace TelneTo
                         {
                             try
                             {
-                                // The result of this probe arrives later through the static
-                                // reachablecheck field. The check below reads whatever value that
-                                // field holds at this moment.
-                                CheckReachableConnection();
+                                // The probe runs off the main thread and is waited for, so the
+                                // check below reads its result through the static
+                                // reachablecheck field.
+                                Task.Run(() => CheckReachableConnection()).Wait();
                             }
                             catch (Exception ex)
                             {
@@ -897,10 +922,10 @@ namespace TelneTo
             }
         }
         /// <summary>
-        /// Declared async void, so callers cannot await it. Its only output is the static
-        /// reachablecheck field, which changes when the probe finishes or fails.
+        /// Its only output is the static reachablecheck field, which changes when the probe
+        /// finishes or fails; the returned task ends then.
         /// </summary>
-        public static async void CheckReachableConnection()
+        public static async Task CheckReachableConnection()
         {
             try
             {
@@ -1072,6 +1097,10 @@ namespace TelneTo
                     Crashes.TrackError(ex);
                 }
             }
+            else
+            {
+                Singleclick = 0;
+            }
         }
         void listviewPresentation_tapped(object sender, ItemTappedEventArgs e)
         {
@@ -1092,9 +1121,9 @@ namespace TelneTo
                 {
                     materials_handouts_master_Local currentItem = (materials_handouts_master_Local)e.Item;
 
-                    // Only URLs starting with "http" open the download page. Other handouts do
-                    // nothing on tap.
-                    if (currentItem.url.ToString().StartsWith("http"))
+                    // Only URLs starting with "http" open the download page. Other handouts, and
+                    // one without a URL, do nothing on tap.
+                    if (currentItem.url != null && currentItem.url.StartsWith("http"))
                     {
                         try
                         {
@@ -1114,6 +1143,14 @@ namespace TelneTo
                         }
 
                     }
+                    else
+                    {
+                        Singleclick = 0;
+                    }
+                }
+                else
+                {
+                    Singleclick = 0;
                 }
             }
         }
@@ -1184,7 +1221,8 @@ namespace TelneTo
                         if (Device.OS == TargetPlatform.iOS)
                         {
                             // The label is disabled while an iOS download runs. It is enabled
-                            // again when a cached file opens or a download completes successfully.
+                            // again when a cached file opens, when the download ends, or when no
+                            // download starts.
                             entity.IsEnabled = false;
                             var ldata = _databaseMaterial.GetHandOutsByDoc_Id(entity.ClassId);
                             foreach (materials_handouts_master_Local d in ldata)
@@ -1239,6 +1277,7 @@ namespace TelneTo
                                                 else
                                                 {
                                                     _database_Filedownload.deleteFileRecord(entity.ClassId);
+                                                    Device.BeginInvokeOnMainThread(() => entity.IsEnabled = true);
                                                 }
                                             }, (obj) =>
                                             {
@@ -1251,15 +1290,21 @@ namespace TelneTo
                                                 });
                                             });
                                         }
+                                        else
+                                        {
+                                            entity.IsEnabled = true;
+                                            await DisplayAlert("Warning", "Server is not reachable due to poor signal strength. Please try again after some time", "OK");
+                                        }
                                     }
                                     catch (Exception ex)
                                     {
                                         Crashes.TrackError(ex);
                                         // If the download setup fails, the progress labels are
-                                        // hidden again.
+                                        // hidden again and the label can be tapped again.
                                         downloader.IsVisible = false;
                                         downloderpercent.IsVisible = false;
                                         downloderpercentsign.IsVisible = false;
+                                        entity.IsEnabled = true;
                                     }
                                 }
                                 else
@@ -1267,6 +1312,7 @@ namespace TelneTo
                                     downloader.IsVisible = false;
                                     downloderpercent.IsVisible = false;
                                     downloderpercentsign.IsVisible = false;
+                                    entity.IsEnabled = true;
                                     await DisplayAlert("Warning", "You are not connected to Internet, Please try later..", "Ok");
                                 }
                             }

@@ -43,7 +43,7 @@ namespace TelneTo
             url = Urll;
          }
 
-        public async void YourCode()
+        public async Task YourCode()
         {
 
 
@@ -51,6 +51,9 @@ namespace TelneTo
             // A 4096-byte buffer means a 10,000-byte body needs at least three reads (4096 + 4096
             // + 1808).
             const int bufferSize = 1024 * 4;
+            // A failed download is reported and ends only its own task.
+            try
+            {
             using (var client = new HttpClient())
             {
                 string strContent = await client.GetStringAsync(this.url);
@@ -74,6 +77,11 @@ namespace TelneTo
                     }
                 }
             }
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+            }
         }
         async void OnButtonDownloadClicked(object sender, System.EventArgs args)
         {
@@ -81,9 +89,9 @@ namespace TelneTo
             List<TaskItem> myTask = new List<TaskItem>();
             for (int i = 0; i < 1000; i++)
             {
-                // Tasks are created but not started here. YourCode is async void, so each Task
-                // ends at its first await, not when the download finishes.
-                myTask.Add(new TaskItem { Task = new Task(YourCode), TaskName = "Task#: " + i, Wieght = 100 });
+                // Tasks are created but not started here. Each Task waits for YourCode, so it
+                // ends when its download finishes.
+                myTask.Add(new TaskItem { Task = new Task(() => YourCode().Wait()), TaskName = "Task#: " + i, Wieght = 100 });
             }
 
             this.customeprogressbar.TaskItems = myTask;
@@ -92,7 +100,7 @@ namespace TelneTo
 
         async void OnButtonClicked(object sender, System.EventArgs args)
         {
-            var t3 = Task.Run(() => DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel"));
+            var t3 = DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel");
             label.Text = "Alert is currently displayed";
             // The label keeps the "displayed" text until the first alert is answered.
             bool optionOne = await t3;

@@ -10,10 +10,9 @@ namespace TelneTo.Pages
     public partial class Notification_Details : ContentPage
     {
         /// <summary>
-        /// Static so the accept handler reads the id of the most recently constructed page;
-        /// creating another Notification_Details instance replaces it for every page.
+        /// The id of the notification this page shows, which its accept handler sends.
         /// </summary>
-        public static string notificationid = "";
+        public string notificationid = "";
         int SessionID;
         master_notification_DB _databaseNotification;
         public Notification_Details(string id,string Title, string Isnotification,int sessionid ,string status,string urgent)
@@ -62,9 +61,8 @@ namespace TelneTo.Pages
 
             string bgcolor = "";
 
-            // Requests forty times the screen height, not forty percent; the other sizes use "* n
-            // / 100".
-            scrldescription.MinimumHeightRequest = App.ScreenHeight * 40;
+            // Requests forty percent of the screen height, like the other sizes ("* n / 100").
+            scrldescription.MinimumHeightRequest = App.ScreenHeight * 40 / 100;
             bgcolor = data.GetBackgroud_Color();
             // Falls back to the default teal when the theme supplies no background colour.
             if (String.IsNullOrEmpty(bgcolor))
@@ -219,13 +217,19 @@ namespace TelneTo.Pages
                                     pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 1);
                                     await DisplayAlert("", pScheduleData.result.message, "ok");
                                 }
-                                else
+                                else if (string.IsNullOrEmpty(pScheduleData.result.error))
                                 {
-                                    // Any other server reply, no reachability, an exception or
-                                    // being offline is stored with flag 0 and still reported to
-                                    // the user as accepted.
+                                    // No reply (the request failed), no reachability, an exception
+                                    // or being offline is stored with flag 0 for the upload queue
+                                    // and reported to the user as accepted.
                                     pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 0);
                                     await DisplayAlert("", "You successfully accepted task.", "ok");
+                                }
+                                else
+                                {
+                                    // Any other server reply is a refusal: its message is shown and
+                                    // nothing is stored.
+                                    await DisplayAlert("", pScheduleData.result.message, "ok");
                                 }
                                 pScheduleData = null;
                             }

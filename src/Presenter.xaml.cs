@@ -113,10 +113,9 @@ namespace TelneTo
                     {
                         DistinctDate datedata = new DistinctDate();
                         // Convert.ToDateTime uses the current culture. For 2018-03-07 this gives
-                        // "03/07/2018", and any '-' a culture puts in is turned into '/'. A date
-                        // that cannot be parsed throws and ends the rebuild through the catch
-                        // below.
-                        var t = string.Format("{0:MM/dd/yyyy}", Convert.ToDateTime(item.Date));
+                        // "03/07/2018" whatever the culture's date separator. A date that cannot
+                        // be parsed throws and ends the rebuild through the catch below.
+                        var t = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", Convert.ToDateTime(item.Date));
                         datedata.Date = t.Replace('-', '/');
                         // Day keeps the raw date string exactly as it is stored on the event.
                         datedata.Day = item.Date;
@@ -158,7 +157,7 @@ namespace TelneTo
 		}       
 
 
-        private void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+        private async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
         {           
             // Ignores further taps until the current one has been handled, so a double tap does
             // not push two attendee pages.
@@ -184,10 +183,10 @@ namespace TelneTo
                 // EventLogSheduledData.
                 Attendee nextPage = new Attendee(((EventData)e.Item).sessionid);
                 Title = "";
-                Singleclick = 0;               
-                // The push is not awaited, so the loading dialog closes as soon as navigation
-                // starts.
-                Navigation.PushAsync(nextPage);
+                // The push is awaited, so the guard and the loading dialog stay until the
+                // attendee page is shown.
+                await Navigation.PushAsync(nextPage);
+                Singleclick = 0;
             }
 
             

@@ -138,12 +138,14 @@ namespace TelneTo.Pages
             if (this.AcquireTapLock())
             {
 
-                // Whitespace-only text passes this check and is then sent trimmed to an empty
-                // string.
-                if (pkrLocation.SelectedItem != null && pkrLocation.SelectedItem.ToString() != "Select" && !string.IsNullOrEmpty(txttitledesctxt.Text))
+                // Whitespace-only text counts as empty, because the text is sent trimmed.
+                if (pkrLocation.SelectedItem != null && pkrLocation.SelectedItem.ToString() != "Select" && !string.IsNullOrWhiteSpace(txttitledesctxt.Text))
                 {
                     
                     IProgressDialog loader = null;
+                    // What the user is told: changed below when the server accepts or refuses the
+                    // message; otherwise it is kept as unsent for the upload queue.
+                    string result = "Message saved, it will be sent when the server can be reached...";
                     try
                     {
                         loader = UserDialogs.Instance.Loading("Please wait....", null, null, true, MaskType.Black);
@@ -164,6 +166,7 @@ namespace TelneTo.Pages
                                     if (objcust.result.error == "0")
                                     {
                                         _databaseSendcustomemessage.Insert_Item(App.userInfo.userid, Sessionid, App.EventID, pkrLocation.SelectedItem.ToString(), txttitledesctxt.Text.Trim(), 1, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
+                                        result = "Message sent successfully...";
                                     }
                                     else
                                     {
@@ -174,6 +177,10 @@ namespace TelneTo.Pages
                                         if (!objcust.result.message.ToLower().Contains("error"))
                                         {
                                             _databaseSendcustomemessage.Insert_Item(App.userInfo.userid, Sessionid, App.EventID, pkrLocation.SelectedItem.ToString(), txttitledesctxt.Text.Trim(), 0, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
+                                        }
+                                        else
+                                        {
+                                            result = objcust.result.message;
                                         }
 
                                     }
@@ -196,9 +203,7 @@ namespace TelneTo.Pages
                         {
                             _databaseSendcustomemessage.Insert_Item(App.userInfo.userid, Sessionid, App.EventID, pkrLocation.SelectedItem.ToString(), txttitledesctxt.Text.Trim(), 0, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
                         }
-                        // This success alert is shown for every outcome, including messages only
-                        // saved locally or not stored.
-                        await DisplayAlert("", "Message sent successfully...", "OK");
+                        await DisplayAlert("", result, "OK");
                         await Navigation.PopAsync();
                     }
                     finally

@@ -142,17 +142,17 @@ namespace TelneTo.Pages
                             }
                             else
                             {
-                                lblnametxt.Text = "";
+                                Device.BeginInvokeOnMainThread(() => lblnametxt.Text = "");
                             }
                         }
                         else
                         {
-                            lblnametxt.Text = "";
+                            Device.BeginInvokeOnMainThread(() => lblnametxt.Text = "");
                         }
                     }
                     else
                     {
-                        lblnametxt.Text = "";
+                        Device.BeginInvokeOnMainThread(() => lblnametxt.Text = "");
                     }
                 });
             }
@@ -198,9 +198,9 @@ namespace TelneTo.Pages
             var progress = UserDialogs.Instance.Loading("Please wait....");
             try
             {
-                // This passes if either id differs from "0", an empty id included; otherwise
+                // This passes if the server id is set or the local id differs from "0"; otherwise
                 // nothing is saved, no alert is shown, and the page just navigates.
-                if (_CommentID != "0" || CommentID_local != "0")
+                if ((_CommentID != "0" && !string.IsNullOrEmpty(_CommentID)) || CommentID_local != "0")
                 {
                     DateTime time = DateTime.Now;
                     DateTime localDateTime;
@@ -294,20 +294,29 @@ namespace TelneTo.Pages
                             else
                             {
                                 // When the server is unreachable, or an error occurs, the comment
-                                // is saved by local id. Convert.ToInt32 throws if that id is empty
-                                // or non-numeric.
-                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                                // is saved by local id, or by server id when there is no local
+                                // row. Convert.ToInt32 throws if that id is empty or non-numeric.
+                                if (CommentID_local == "0")
+                                    _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                                else
+                                    _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                             }
                         }
                         catch (Exception ex)
                         {
-                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                            if (CommentID_local == "0")
+                                _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                            else
+                                _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                             Crashes.TrackError(ex);
                         }
                     }
                     else
                     {
-                        _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                        if (CommentID_local == "0")
+                            _databaseExhibitor.Updatecommentagainstid_1(_CommentID, txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
+                        else
+                            _databaseExhibitor.UpdatecommentagainstLocal_id(Convert.ToInt32(CommentID_local), txtComment.Text.Replace(Replaces, "").Trim(), datestamp, ExhibitorName);
                     }
 
                     await DisplayAlert("", "Contact Information updated successfully..." , "OK");
