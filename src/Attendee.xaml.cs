@@ -961,10 +961,14 @@ namespace TelneTo
                                         AddToMySchedule addTomyschedule = WebControl.AddRemoveMySchedule(App.EventID, App.userInfo.userid, SessionID);
                                         await this.DisplayAlert("", addTomyschedule.result.message, "OK");
                                         // The fourth argument is 1 only after the server accepted
-                                        // the add. The offline and unreachable paths below store 0
+                                        // the add; a refusal (such as a full session) stores
+                                        // nothing. The offline and unreachable paths below store 0
                                         // instead.
-                                        _database_myschedule.insertintomyschedule(SessionID, 1, 0, 1, App.EventID, App.userInfo.userid);
-                                        btnaddToMyShedule.Text = "Remove from My Schedule";
+                                        if (addTomyschedule.result.error == "0")
+                                        {
+                                            _database_myschedule.insertintomyschedule(SessionID, 1, 0, 1, App.EventID, App.userInfo.userid);
+                                            btnaddToMyShedule.Text = "Remove from My Schedule";
+                                        }
                                     }
                                     else
                                     {

@@ -3,9 +3,10 @@ using Xunit;
 
 namespace TelneTo.Tests
 {
-    // Issue 35: the session page's taps (handouts, the tap guard), the handout download page and the message to staff.
-    // Read only on the server: the seed's session 106 and its handout "Closing summary" as the attendee (u1001).
-    // The message to staff is only stored on the phone (no network). The phone's own handout table gets two rows.
+    // Issue 35: the session page's taps (handouts, the tap guard, My Schedule), the handout download page and the
+    // message to staff. Read only on the server: the seed's session 106 and its handout "Closing summary" as the
+    // attendee (u1001); the full session 102, whose add the server refuses, as the presenter (u1002). The message to
+    // staff is only stored on the phone (no network). The phone's own handout table gets two rows.
     public class Issue35SessionPageTests
     {
         // Login_Before "Login", then the user name and password typed on Login_Main.
@@ -58,14 +59,19 @@ namespace TelneTo.Tests
             Assert.Contains("[17] label: Closing summary (tap)\n", ios.LastScreen);
         }
 
-        // Job 23: a message to staff sent without a network is kept unsent for the upload queue, and the user is told
-        // so rather than that it was sent.
+        // Job 17: adding the full session 102 is refused by the server and stays off the schedule. Job 23: a message
+        // to staff sent without a network is kept unsent for the upload queue, and the user is told so rather than
+        // that it was sent.
         [Fact]
-        public void MessageToStaffWithoutANetworkIsNotShownAsSent()
+        public void WhatTheServerRefusesOrHasNotGotIsNotShownAsDone()
         {
-            var login = PhoneRun.Start(Login("presenter"));
-            var offline = PhoneRun.Start(Open(6, 101) + "tap 24\nwait 1\npick 3 1\ntype 7 Mic is silent\ntap 8\n", dataFolder: login.DataFolder, network: PhoneRun.Network.None);
+            var login = PhoneRun.Start(Login("presenter") + Open(6, 102) + "tap 12\nwait 1\nanswer OK\n");
+            Assert.Contains("[12] button: Add to my schedule", After(login, "wait 1", 1));
+            Assert.Contains("!! alert: This session is full. [OK]", After(login, "tap 12"));
+            Assert.Contains("[12] button: Add to my schedule", login.LastScreen);
+            Assert.Equal(0, Count(login, "Myscheduledata", "sessionid = 102"));
 
+            var offline = PhoneRun.Start(Open(6, 101) + "tap 24\nwait 1\npick 3 1\ntype 7 Mic is silent\ntap 8\n", dataFolder: login.DataFolder, network: PhoneRun.Network.None);
             Assert.Contains("!! alert: Message saved, it will be sent when the server can be reached... [OK]", offline.LastScreen);
             Assert.Equal(1, Count(offline, "Sendmessage", "session = '101' and Description = 'Mic is silent' and status = 0"));
         }
