@@ -43,7 +43,7 @@ namespace TelneTo
             url = Urll;
          }
 
-        public async void YourCode()
+        public async Task YourCode()
         {
 
 
@@ -51,28 +51,36 @@ namespace TelneTo
             // A 4096-byte buffer means a 10,000-byte body needs at least three reads (4096 + 4096
             // + 1808).
             const int bufferSize = 1024 * 4;
-            using (var client = new HttpClient())
+            // A failed download is reported and ends only its own task.
+            try
             {
-                string strContent = await client.GetStringAsync(this.url);
-                int total_2 = strContent.Length ;
-                using (var stream_content = await client.GetStreamAsync(url))
+                using (var client = new HttpClient())
                 {
- 
-                    var buffer = new byte[bufferSize];
-                    int read;
-                    while (true)
+                    string strContent = await client.GetStringAsync(this.url);
+                    int total_2 = strContent.Length ;
+                    using (var stream_content = await client.GetStreamAsync(url))
                     {
-                        // ReadAsync returns 0 only at end of stream, so count then holds the total
-                        // bytes read.
-                        read = await stream_content.ReadAsync(buffer, 0, buffer.Length);
-                        if (read == 0)
-                        { 
-                            await Task.Yield();
-                            break;
+ 
+                        var buffer = new byte[bufferSize];
+                        int read;
+                        while (true)
+                        {
+                            // ReadAsync returns 0 only at end of stream, so count then holds the total
+                            // bytes read.
+                            read = await stream_content.ReadAsync(buffer, 0, buffer.Length);
+                            if (read == 0)
+                            { 
+                                await Task.Yield();
+                                break;
+                            }
+                            count += read;
                         }
-                        count += read;
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
             }
         }
         async void OnButtonDownloadClicked(object sender, System.EventArgs args)
@@ -81,9 +89,9 @@ namespace TelneTo
             List<TaskItem> myTask = new List<TaskItem>();
             for (int i = 0; i < 1000; i++)
             {
-                // Tasks are created but not started here. YourCode is async void, so each Task
-                // ends at its first await, not when the download finishes.
-                myTask.Add(new TaskItem { Task = new Task(YourCode), TaskName = "Task#: " + i, Wieght = 100 });
+                // Tasks are created but not started here. Each Task waits for YourCode, so it
+                // ends when its download finishes.
+                myTask.Add(new TaskItem { Task = new Task(() => YourCode().Wait()), TaskName = "Task#: " + i, Wieght = 100 });
             }
 
             this.customeprogressbar.TaskItems = myTask;
@@ -92,7 +100,7 @@ namespace TelneTo
 
         async void OnButtonClicked(object sender, System.EventArgs args)
         {
-            var t3 = Task.Run(() => DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel"));
+            var t3 = DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel");
             label.Text = "Alert is currently displayed";
             // The label keeps the "displayed" text until the first alert is answered.
             bool optionOne = await t3;
