@@ -270,10 +270,10 @@ namespace TelneTo.Pages
 					if (eventpresentertop != null)
 					{
 						
-						// The presenting session is shown when its start is at or after the hosted
+						// The presenting session is shown when its start is at or before the hosted
 						// one's, so it wins ties. Convert.ToDateTime throws on a start_utc it
 						// cannot parse, and nothing here catches that.
-						if (Convert.ToDateTime(eventpresentertop.start_utc) >= Convert.ToDateTime(eventhosttop.start_utc))
+						if (Convert.ToDateTime(eventhosttop.start_utc) >= Convert.ToDateTime(eventpresentertop.start_utc))
 						{
 							lbldate.Text = eventpresentertop.Date;
 							 
@@ -327,7 +327,7 @@ namespace TelneTo.Pages
 								timestampnext = values.start_utc;
 							}
 
-							if (Convert.ToDateTime(eventpresentertop.start_utc) >= Convert.ToDateTime(timestampnext))
+							if (Convert.ToDateTime(timestampnext) >= Convert.ToDateTime(eventpresentertop.start_utc))
 							{
 								lbldate.Text = eventpresentertop.Date;
 								 
@@ -423,9 +423,8 @@ namespace TelneTo.Pages
 						if (eventDatanext.Count > 0)
 						{
 
-							// The test runs the other way from the presenter branch. The hosted
-							// session is shown when the schedule's last entry starts at or after
-							// it.
+							// The hosted session is shown when the schedule's last entry starts at
+							// or after it.
 							if (Convert.ToDateTime(timestampnext) >= Convert.ToDateTime(eventtophost.start_utc))
 							{
 								lbldate.Text = eventtophost.Date;
@@ -676,7 +675,7 @@ namespace TelneTo.Pages
             
 
 			// Singleclick is static, so one pending tap blocks taps on every Home instance. It
-			// returns to 0 after navigation, after a swipe-list tap, or when an exception is caught.
+			// returns to 0 when each tap handler ends.
 			// AcquireTapLock is a second guard on top of it.
 			tapGestureForimgmenuicon.Tapped += async (object sender, EventArgs e) =>
 			{
@@ -713,7 +712,8 @@ namespace TelneTo.Pages
 						Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
 					}
 				}
-
+				// Taps are free again also when the tap lock refused this one.
+				Singleclick = 0;
 			};
 
 			// Organisation users see their own panel. Everyone else sees the next-session area.
@@ -943,7 +943,8 @@ namespace TelneTo.Pages
 					Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
 				}
 			}
-            
+            // Taps are free again also when the tap lock refused this one.
+            Singleclick = 0;
         }
 
 		void swipeListView_ItemTapped(object sender, ItemTappedEventArgs e)
