@@ -59,16 +59,16 @@ namespace TelneTo
         static StackLayout stackMiddle = null;
         static StackLayout Final = null;
 
-        static Button btnexhibitos = null;
-        static Button btnSponsors = null;
-        static Frame frmexhibitors = null;
-        static Frame frmsponsors = null;
-        static Frame frmsearch = null;
+        Button btnexhibitos = null;
+        Button btnSponsors = null;
+        Frame frmexhibitors = null;
+        Frame frmsponsors = null;
+        Frame frmsearch = null;
 
 
 
 
-        static MyEntry EntrySearchByName = null;
+        MyEntry EntrySearchByName = null;
 
         ObservableCollection<exhibitors_sponsors_manster_Local> _listData;
         public ObservableCollection<exhibitors_sponsors_manster_Local> ExhibitorsSheduledData
@@ -103,9 +103,9 @@ namespace TelneTo
         {
             try
             {
-                // Every constructed page adds a handler to the app-wide UpdateExhibitor event.
-                // That handler reads listView and EntrySearchByName, so it relies on this
-                // constructor having finished.
+                // Every constructed page adds a handler to the app-wide UpdateExhibitor event,
+                // removed in OnDisappearing and added again in OnAppearing. That handler reads
+                // listView and EntrySearchByName, so it relies on this constructor having finished.
                 App.UpdateExhibitor += updatingExhibitorsponsors;
                 App.PageName = "Exhibitor";
 
@@ -492,6 +492,21 @@ namespace TelneTo
                 Crashes.TrackError(exc);
             }
 
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Removed first, so a page that never went away keeps a single handler.
+            App.UpdateExhibitor -= updatingExhibitorsponsors;
+            App.UpdateExhibitor += updatingExhibitorsponsors;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // The app-wide event would otherwise keep this page alive after it is gone.
+            App.UpdateExhibitor -= updatingExhibitorsponsors;
         }
 
         /// <summary>

@@ -18,8 +18,8 @@ namespace TelneTo.Pages
         /// </summary>
         public TapLockVars TapLockVars { get; set; }
         /// <summary>
-        /// Static, so the flag is shared by every instance of this page. It is reset only after
-        /// navigation completes or fails.
+        /// Static, so the flag is shared by every instance of this page. It is reset after
+        /// navigation completes or fails, or when the tap lock refuses the tap.
         /// </summary>
         static int Singleclick = 0;
 
@@ -27,8 +27,8 @@ namespace TelneTo.Pages
         {
             try
             {
-                // This subscribes to a static event and never unsubscribes, so every instance
-                // created stays subscribed and keeps being refreshed.
+                // Subscribes to a static event; OnDisappearing removes the handler and
+                // OnAppearing adds it again.
                 App.UpdateAllSessionEvaluationReport += UpdatingSessionEvaluations;
                 App.PageName = "SessionEvaluationsReports";
                 ThemeData themeData = new ThemeData();
@@ -74,6 +74,21 @@ namespace TelneTo.Pages
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
             }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Removed first, so a page that never went away keeps a single handler.
+            App.UpdateAllSessionEvaluationReport -= UpdatingSessionEvaluations;
+            App.UpdateAllSessionEvaluationReport += UpdatingSessionEvaluations;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // The static event would otherwise keep this page alive after it is gone.
+            App.UpdateAllSessionEvaluationReport -= UpdatingSessionEvaluations;
         }
 
         /// <summary>
@@ -123,8 +138,8 @@ namespace TelneTo.Pages
                     // A second tap arrives while navigation is in progress and is dropped.
                     return;
                 }
-                // If the lock is not acquired, Singleclick stays 1, and further taps on any
-                // instance return early.
+                // If the lock is not acquired, the tap opens nothing and Singleclick is freed
+                // below.
                 if (this.AcquireTapLock())
                 {
                     try
@@ -145,6 +160,10 @@ namespace TelneTo.Pages
                         Singleclick = 0;
                         Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                     }
+                }
+                else
+                {
+                    Singleclick = 0;
                 }
             }
             catch (Exception ex)
