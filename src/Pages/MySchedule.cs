@@ -654,6 +654,9 @@ namespace TelneTo.Pages
                     // Opens the attendee page for the session id of the tapped row.
                     Attendee attendee = new Attendee(((EventData)e.SelectedItem).sessionid);
                     await this.Navigation.PushAsync(attendee);
+                    // Cleared, so a tap on the same row opens it again; the null selection this
+                    // raises meets the guard above.
+                    listViewHost.SelectedItem = null;
 
                     Singleclick = 0;
 

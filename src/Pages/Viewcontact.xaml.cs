@@ -43,6 +43,8 @@ namespace TelneTo.Pages
                     // The list takes 80% of the screen height, e.g. a ScreenHeight of 800 gives
                     // 640.
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
                 }
                 else
                 {
@@ -78,6 +80,8 @@ namespace TelneTo.Pages
                             listviewContacts.ItemsSource = null;
                             listviewContacts.ItemsSource = data.ToList();
                             listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                            listviewContacts.IsVisible = true;
+                            lblnocontact.IsVisible = false;
                         }
                         else
                         {
@@ -374,9 +378,9 @@ namespace TelneTo.Pages
                                 Count = await WebControl.Download_ExhibitorViewContact(App.EventID, exhibitoridexport);
                                 string ServerActualTimeStamp = await WebControl.DownloadServerDatestamp();
 
-                                // Local rows are replaced only when the download returned rows and
-                                // a server timestamp. An empty or failed download leaves the
-                                // current list untouched.
+                                // Local rows are replaced only when the download succeeded and
+                                // a server timestamp came back. A failed download leaves the
+                                // current list untouched and says so.
                                 if (Count != 0 && !string.IsNullOrEmpty(ServerActualTimeStamp))
                                 {
                                     // The order matters. Old rows for this exhibitor are deleted
@@ -400,6 +404,8 @@ namespace TelneTo.Pages
                                         listviewContacts.ItemsSource = null;
                                         listviewContacts.ItemsSource = data.ToList();
                                         listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                                        listviewContacts.IsVisible = true;
+                                        lblnocontact.IsVisible = false;
                                     }
                                     else
                                     {
@@ -409,6 +415,10 @@ namespace TelneTo.Pages
 
                                     }
 
+                                }
+                                else
+                                {
+                                    await DisplayAlert("Warning", "Contacts could not be synced. Please try again after some time", "OK");
                                 }
                             }
                         }
@@ -422,9 +432,10 @@ namespace TelneTo.Pages
                     }
                     catch (Exception ex)
                     {
-                        // Any sync failure is reported and swallowed. The loading dialog is still
-                        // disposed by the using block.
+                        // Any sync failure is reported and the user told. The loading dialog is
+                        // still disposed by the using block.
                         Crashes.TrackError(ex);
+                        await DisplayAlert("Warning", "Contacts could not be synced. Please try again after some time", "OK");
                     }
 
 
@@ -440,8 +451,8 @@ namespace TelneTo.Pages
         }
 
         /// <summary>
-        /// Event handler for presenter contacts. Unlike the constructor, it never resets IsVisible
-        /// on the list; it only changes the height and the label.
+        /// Event handler for presenter contacts. It shows the list again when rows exist; with none
+        /// it only changes the height and the label.
         /// </summary>
         void updatingpresentercontact(Object sender, EventArgs e)
         {
@@ -458,6 +469,8 @@ namespace TelneTo.Pages
 
                         listviewContacts.ItemsSource = data.ToList();
                         listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                        listviewContacts.IsVisible = true;
+                        lblnocontact.IsVisible = false;
 
                     }
                     else
@@ -500,6 +513,8 @@ namespace TelneTo.Pages
 
                     listviewContacts.ItemsSource = data.ToList();
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
 
                 }
                 else
@@ -532,6 +547,8 @@ namespace TelneTo.Pages
 
                     listviewContacts.ItemsSource = data.ToList();
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
 
                 }
                 else
