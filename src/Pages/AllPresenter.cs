@@ -69,10 +69,9 @@ namespace TelneTo.Pages
             }
         }
         /// <summary>
-        /// Static, so it is shared by every AllPresenter instance. updatePresenter and the filters
-        /// read whichever search box was created most recently.
+        /// This page's search box, read by updatePresenter and the filters.
         /// </summary>
-        static MyEntry txtsearch;
+        MyEntry txtsearch;
         /// <summary>
         /// Static guard against double taps: 0 means idle, 1 means a navigation is in progress.
         /// Every path that sets it to 1 must set it back to 0, or the list stops responding to
@@ -85,7 +84,8 @@ namespace TelneTo.Pages
             try
             {
                 // Subscribes to a static event, so App keeps a reference to this page for as long
-                // as the handler stays attached.
+                // as the handler stays attached: OnDisappearing removes it and OnAppearing adds it
+                // again.
                 App.UpdatePresenter += updatePresenter;
                 App.PageName = "AllPresenter";
                 ThemeData theme_Data = new ThemeData();
@@ -289,6 +289,20 @@ namespace TelneTo.Pages
             }
         }
 
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Removed first, so a page that never went away keeps a single handler.
+            App.UpdatePresenter -= updatePresenter;
+            App.UpdatePresenter += updatePresenter;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            App.UpdatePresenter -= updatePresenter;
+        }
 
         /// <summary>
         /// Handler for App.UpdatePresenter. It reloads the list with the current search text but

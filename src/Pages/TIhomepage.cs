@@ -163,12 +163,23 @@ namespace TelneTo.Pages
         private List<DistinctDate> DistinctDAte { get; set; }
 
         /// <summary>
-        /// Records this page as the current one each time it is shown.
+        /// Records this page as the current one each time it is shown, and listens to
+        /// App.Updatesessions while it is shown.
         /// </summary>
         protected override void OnAppearing()
         {
             base.OnAppearing();
             App.PageName = "allsessionpage";
+            // Removed first, so a page that never went away keeps a single handler.
+            App.Updatesessions -= this.updatingAllSessions;
+            App.Updatesessions += this.updatingAllSessions;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // The app-wide event would otherwise keep this page alive after it is gone.
+            App.Updatesessions -= this.updatingAllSessions;
         }
 
         private string networkStatus = "";
@@ -206,7 +217,7 @@ namespace TelneTo.Pages
             try
             {
                 // Lets other parts of the app ask this page to rerun the filter query through
-                // applyFilter.
+                // applyFilter. OnDisappearing removes the handler and OnAppearing adds it again.
                 App.Updatesessions += new EventHandler(this.updatingAllSessions);
                 App.PageName = "allsessionpage";
                 this._databse = new ThemeData();
@@ -558,6 +569,7 @@ namespace TelneTo.Pages
                                 {
                                     if (e.SelectedItem == null)
                                     {
+                                        Singleclick = 0;
                                         return;
                                     }
                                     this.Title = "";
@@ -572,6 +584,10 @@ namespace TelneTo.Pages
                                 Singleclick = 0;
                                 Crashes.TrackError(ex5, null);
                             }
+                        }
+                        else
+                        {
+                            Singleclick = 0;
                         }
                     }
                 };

@@ -32,6 +32,11 @@ namespace TelneTo.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The mode's event handler is added again after OnDisappearing removed it; removed
+            // first, so a page that never went away keeps a single handler.
+            if (value == 1) { App.Updatepresenterviewcontact -= updatingpresentercontact; App.Updatepresenterviewcontact += updatingpresentercontact; }
+            else if (value == 2) { App.UpdateMyExhibitor -= updatingMyExhibitor; App.UpdateMyExhibitor += updatingMyExhibitor; }
+            else { App.UpdateExhibitorviewcontact -= updatingExhibitoprcontact; App.UpdateExhibitorviewcontact += updatingExhibitoprcontact; }
             if (value == 2)
             {
                 Myexhibitordata_Local_DB martsppnsors = new Myexhibitordata_Local_DB();
@@ -116,14 +121,23 @@ namespace TelneTo.Pages
 
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // The app-wide events would otherwise keep this page alive after it is gone.
+            if (value == 1) App.Updatepresenterviewcontact -= updatingpresentercontact;
+            else if (value == 2) App.UpdateMyExhibitor -= updatingMyExhibitor;
+            else App.UpdateExhibitorviewcontact -= updatingExhibitoprcontact;
+        }
+
         /// <summary>
         /// Ispreenter selects the page mode. See the value field for its meaning.
         /// </summary>
         public Viewcontact(int Ispreenter)
         {
             // Subscribes to the app-wide static event of this page's mode, so other pages can ask
-            // this one to reload its own list. The handlers touch this page's controls, so each
-            // instance stays subscribed while the App events hold it.
+            // this one to reload its own list. The handlers touch this page's controls; the
+            // handler is removed while the page is not shown.
             if (Ispreenter == 1) App.Updatepresenterviewcontact += updatingpresentercontact;
             else if (Ispreenter == 2) App.UpdateMyExhibitor += updatingMyExhibitor;
             else App.UpdateExhibitorviewcontact += updatingExhibitoprcontact;
