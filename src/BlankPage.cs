@@ -10,10 +10,11 @@ namespace TelneTo
     {
         StackLayout finalstack;
         ActivityIndicator indicator1;
+        GeneralLabel lblmessage;
         public InProccess(string message)
     {
 
-            App.lblmessage = new GeneralLabel
+            App.lblmessage = lblmessage = new GeneralLabel
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
@@ -48,7 +49,8 @@ namespace TelneTo
             finalstack.Children.Add(App.lblmessage);
             Content = finalstack;
 
-            // Not awaited. The page is already built when the fade starts.
+            // Not awaited. The page is already built when the fade starts from transparent.
+            Content.Opacity = 0;
             Content.FadeTo(1, 300);
 
            
@@ -56,12 +58,22 @@ namespace TelneTo
 
         }
         /// <summary>
-        /// Clears the shared label so that later writes to App.lblmessage do not target a page that
-        /// is gone. Callers must null-check it.
+        /// Publishes this page's label again when the page shows after another page covered it.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            App.lblmessage = lblmessage;
+        }
+
+        /// <summary>
+        /// Clears the shared label, when it is still this page's, so that later writes to
+        /// App.lblmessage do not target a page that is gone. Callers must null-check it.
         /// </summary>
         protected override void OnDisappearing()
         {
-            App.lblmessage = null;
+            if (App.lblmessage == lblmessage)
+                App.lblmessage = null;
         }
     }
 

@@ -389,7 +389,7 @@ namespace TelneTo.Pages
                 string text = DateTime.Now.ToString("MM/dd/yyyy");
                 if (Device.OS == TargetPlatform.Android)
                 {
-                    text = DateTime.Now.ToString("MM/dd/yyyy");
+                    text = DateTime.Now.ToString("MM/dd/yyyy").Replace('-', '/');
                 }
                 else if (Device.OS == TargetPlatform.iOS)
                 {
