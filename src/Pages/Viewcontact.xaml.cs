@@ -32,6 +32,11 @@ namespace TelneTo.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The mode's event handler is added again after OnDisappearing removed it; removed
+            // first, so a page that never went away keeps a single handler.
+            if (value == 1) { App.Updatepresenterviewcontact -= updatingpresentercontact; App.Updatepresenterviewcontact += updatingpresentercontact; }
+            else if (value == 2) { App.UpdateMyExhibitor -= updatingMyExhibitor; App.UpdateMyExhibitor += updatingMyExhibitor; }
+            else { App.UpdateExhibitorviewcontact -= updatingExhibitoprcontact; App.UpdateExhibitorviewcontact += updatingExhibitoprcontact; }
             if (value == 2)
             {
                 Myexhibitordata_Local_DB martsppnsors = new Myexhibitordata_Local_DB();
@@ -43,6 +48,8 @@ namespace TelneTo.Pages
                     // The list takes 80% of the screen height, e.g. a ScreenHeight of 800 gives
                     // 640.
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
                 }
                 else
                 {
@@ -78,6 +85,8 @@ namespace TelneTo.Pages
                             listviewContacts.ItemsSource = null;
                             listviewContacts.ItemsSource = data.ToList();
                             listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                            listviewContacts.IsVisible = true;
+                            lblnocontact.IsVisible = false;
                         }
                         else
                         {
@@ -112,14 +121,23 @@ namespace TelneTo.Pages
 
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // The app-wide events would otherwise keep this page alive after it is gone.
+            if (value == 1) App.Updatepresenterviewcontact -= updatingpresentercontact;
+            else if (value == 2) App.UpdateMyExhibitor -= updatingMyExhibitor;
+            else App.UpdateExhibitorviewcontact -= updatingExhibitoprcontact;
+        }
+
         /// <summary>
         /// Ispreenter selects the page mode. See the value field for its meaning.
         /// </summary>
         public Viewcontact(int Ispreenter)
         {
             // Subscribes to the app-wide static event of this page's mode, so other pages can ask
-            // this one to reload its own list. The handlers touch this page's controls, so each
-            // instance stays subscribed while the App events hold it.
+            // this one to reload its own list. The handlers touch this page's controls; the
+            // handler is removed while the page is not shown.
             if (Ispreenter == 1) App.Updatepresenterviewcontact += updatingpresentercontact;
             else if (Ispreenter == 2) App.UpdateMyExhibitor += updatingMyExhibitor;
             else App.UpdateExhibitorviewcontact += updatingExhibitoprcontact;
@@ -374,9 +392,9 @@ namespace TelneTo.Pages
                                 Count = await WebControl.Download_ExhibitorViewContact(App.EventID, exhibitoridexport);
                                 string ServerActualTimeStamp = await WebControl.DownloadServerDatestamp();
 
-                                // Local rows are replaced only when the download returned rows and
-                                // a server timestamp. An empty or failed download leaves the
-                                // current list untouched.
+                                // Local rows are replaced only when the download succeeded and
+                                // a server timestamp came back. A failed download leaves the
+                                // current list untouched and says so.
                                 if (Count != 0 && !string.IsNullOrEmpty(ServerActualTimeStamp))
                                 {
                                     // The order matters. Old rows for this exhibitor are deleted
@@ -400,6 +418,8 @@ namespace TelneTo.Pages
                                         listviewContacts.ItemsSource = null;
                                         listviewContacts.ItemsSource = data.ToList();
                                         listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                                        listviewContacts.IsVisible = true;
+                                        lblnocontact.IsVisible = false;
                                     }
                                     else
                                     {
@@ -409,6 +429,10 @@ namespace TelneTo.Pages
 
                                     }
 
+                                }
+                                else
+                                {
+                                    await DisplayAlert("Warning", "Contacts could not be synced. Please try again after some time", "OK");
                                 }
                             }
                         }
@@ -422,9 +446,10 @@ namespace TelneTo.Pages
                     }
                     catch (Exception ex)
                     {
-                        // Any sync failure is reported and swallowed. The loading dialog is still
-                        // disposed by the using block.
+                        // Any sync failure is reported and the user told. The loading dialog is
+                        // still disposed by the using block.
                         Crashes.TrackError(ex);
+                        await DisplayAlert("Warning", "Contacts could not be synced. Please try again after some time", "OK");
                     }
 
 
@@ -440,8 +465,8 @@ namespace TelneTo.Pages
         }
 
         /// <summary>
-        /// Event handler for presenter contacts. Unlike the constructor, it never resets IsVisible
-        /// on the list; it only changes the height and the label.
+        /// Event handler for presenter contacts. It shows the list again when rows exist; with none
+        /// it only changes the height and the label.
         /// </summary>
         void updatingpresentercontact(Object sender, EventArgs e)
         {
@@ -458,6 +483,8 @@ namespace TelneTo.Pages
 
                         listviewContacts.ItemsSource = data.ToList();
                         listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                        listviewContacts.IsVisible = true;
+                        lblnocontact.IsVisible = false;
 
                     }
                     else
@@ -500,6 +527,8 @@ namespace TelneTo.Pages
 
                     listviewContacts.ItemsSource = data.ToList();
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
 
                 }
                 else
@@ -532,6 +561,8 @@ namespace TelneTo.Pages
 
                     listviewContacts.ItemsSource = data.ToList();
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
+                    listviewContacts.IsVisible = true;
+                    lblnocontact.IsVisible = false;
 
                 }
                 else
