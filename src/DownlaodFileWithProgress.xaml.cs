@@ -54,29 +54,29 @@ namespace TelneTo
             // A failed download is reported and ends only its own task.
             try
             {
-                using (var client = new HttpClient())
+            using (var client = new HttpClient())
+            {
+                string strContent = await client.GetStringAsync(this.url);
+                int total_2 = strContent.Length ;
+                using (var stream_content = await client.GetStreamAsync(url))
                 {
-                    string strContent = await client.GetStringAsync(this.url);
-                    int total_2 = strContent.Length ;
-                    using (var stream_content = await client.GetStreamAsync(url))
-                    {
  
-                        var buffer = new byte[bufferSize];
-                        int read;
-                        while (true)
-                        {
-                            // ReadAsync returns 0 only at end of stream, so count then holds the total
-                            // bytes read.
-                            read = await stream_content.ReadAsync(buffer, 0, buffer.Length);
-                            if (read == 0)
-                            { 
-                                await Task.Yield();
-                                break;
-                            }
-                            count += read;
+                    var buffer = new byte[bufferSize];
+                    int read;
+                    while (true)
+                    {
+                        // ReadAsync returns 0 only at end of stream, so count then holds the total
+                        // bytes read.
+                        read = await stream_content.ReadAsync(buffer, 0, buffer.Length);
+                        if (read == 0)
+                        { 
+                            await Task.Yield();
+                            break;
                         }
+                        count += read;
                     }
                 }
+            }
             }
             catch (Exception ex)
             {
