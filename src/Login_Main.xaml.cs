@@ -872,16 +872,17 @@ namespace TelneTo
                                     {
                                         // A record flagged `AddTo` is sent as an add. Otherwise
                                         // one flagged `removeFrom` is sent as a remove, and only
-                                        // then is the local row updated or removed.
+                                        // once the server accepted it is the local row updated or
+                                        // removed.
                                         if (myscheduledatadevice.AddTo == 1)
                                         {
-                                            WebControl.AddRemoveMySchedule(myscheduledatadevice.Eventid, myscheduledatadevice.userid, myscheduledatadevice.sessionid);
-                                            _Database_myschedule.UpdateRecordAddedSynched(myscheduledatadevice.sessionid, myscheduledatadevice.Eventid, myscheduledatadevice.userid);
+                                            if (WebControl.AddRemoveMySchedule(myscheduledatadevice.Eventid, myscheduledatadevice.userid, myscheduledatadevice.sessionid)?.result?.error == "0")
+                                                _Database_myschedule.UpdateRecordAddedSynched(myscheduledatadevice.sessionid, myscheduledatadevice.Eventid, myscheduledatadevice.userid);
                                         }
                                         else if (myscheduledatadevice.removeFrom == 1)
                                         {
-                                            WebControl.RemoveFromMySchedule(myscheduledatadevice.Eventid, myscheduledatadevice.userid, myscheduledatadevice.sessionid);
-                                            _Database_myschedule.removefrommyschedule(myscheduledatadevice.sessionid, myscheduledatadevice.Eventid, myscheduledatadevice.userid);
+                                            if (WebControl.RemoveFromMySchedule(myscheduledatadevice.Eventid, myscheduledatadevice.userid, myscheduledatadevice.sessionid)?.result?.error == "0")
+                                                _Database_myschedule.removefrommyschedule(myscheduledatadevice.sessionid, myscheduledatadevice.Eventid, myscheduledatadevice.userid);
                                         }
                                     }
                                     catch (Exception ex)
@@ -934,14 +935,14 @@ namespace TelneTo
                                     {
                                         if (myexhibitordata.AddTo == 1)
                                         {
-                                            WebControl.AddRemoveMyExhibitor(myexhibitordata.Eventid, myexhibitordata.userid, myexhibitordata.exhibitor_id);
-                                            _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(myexhibitordata.exhibitor_id, myexhibitordata.Eventid, myexhibitordata.userid);
+                                            if (WebControl.AddRemoveMyExhibitor(myexhibitordata.Eventid, myexhibitordata.userid, myexhibitordata.exhibitor_id)?.result?.error == "0")
+                                                _DatabaseMyExhibitorApp.UpdateRecordAddedSynched(myexhibitordata.exhibitor_id, myexhibitordata.Eventid, myexhibitordata.userid);
 
                                         }
                                         else if (myexhibitordata.removeFrom == 1)
                                         {
-                                            WebControl.RemoveFromMyExhibitor(myexhibitordata.Eventid, myexhibitordata.userid, myexhibitordata.exhibitor_id);
-                                            _DatabaseMyExhibitorApp.removefrommyexhibitor(myexhibitordata.exhibitor_id, myexhibitordata.Eventid, myexhibitordata.userid);
+                                            if (WebControl.RemoveFromMyExhibitor(myexhibitordata.Eventid, myexhibitordata.userid, myexhibitordata.exhibitor_id)?.result?.error == "0")
+                                                _DatabaseMyExhibitorApp.removefrommyexhibitor(myexhibitordata.exhibitor_id, myexhibitordata.Eventid, myexhibitordata.userid);
                                         }
                                     }
                                     catch (Exception ex)

@@ -1238,6 +1238,9 @@ namespace TelneTo
 
             }
 
+            // A failed download returns 0, as the other downloads do, so the caller keeps its rows.
+            try
+            {
             await DacCommonMaster.DeSession_theme_MasterRowByEveID(EventId);
 
 
@@ -1288,6 +1291,13 @@ namespace TelneTo
             }
             httpclientStatic = null;
             return 1;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return 0;
+            }
         }
 
 
@@ -1305,6 +1315,9 @@ namespace TelneTo
                 _exhibitors_sponsorsmasterURl = "https://www.conference-portal.example/iframe/exhibitors-iframe-app-dev.php?table_name=eventfile308_exhibitors_dev&id_event=" + EventId + "&id_type=" + WSFieldsConstant.ExhType + "&order=custom&col_day_date=d3r3c91687330521";
             }
 
+            // A failed download returns 0, as the other downloads do, so the caller keeps its rows.
+            try
+            {
             await DacCommonMaster.DeSession_Exhibitors_MasterRowByEveID(EventId);
 
 
@@ -1336,6 +1349,13 @@ namespace TelneTo
             await exhibitor_details.Sync_get_exhibitors();
 
             return 1;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return 0;
+            }
 
         }
 
@@ -1410,6 +1430,9 @@ namespace TelneTo
                 _SessionMaterialshandoutmasterURl = "https://www.conference-portal.example/iframe/material_handout-iframe-app-DEV.php?table_name=eventfile308_sessions_MaterialHandoutDescription_DEV&id_event=" + EventId + "&col_day_date=d3r3c91605636406";
             }
 
+            // A failed download returns 0, as the other downloads do, so the caller keeps its rows.
+            try
+            {
             await DacCommonMaster.DeSession_Materials_Handout_MasterRowByEveID(EventId);
 
 
@@ -1436,6 +1459,13 @@ namespace TelneTo
 
             httpclientStatic = null;
             return 1;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return 0;
+            }
         }
 
 
@@ -1455,6 +1485,9 @@ namespace TelneTo
             }
 
 
+            // A failed download returns 0, as the other downloads do, so the caller keeps its rows.
+            try
+            {
             await DacPresenter_Sessionmain.DeSession_presenter_main_RowByEveID(EventId);
 
 
@@ -1481,6 +1514,13 @@ namespace TelneTo
 
             httpclientStatic = null;
             return 1;
+            }
+            catch (Exception ex)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+
+                return 0;
+            }
         }
 
 

@@ -142,10 +142,14 @@ namespace TelneTo.Pages
 											AddToMySchedule md = WebControl.AddRemoveMyExhibitor(App.EventID, App.userInfo.userid, P.id.ToString());
 											await this.DisplayAlert("", md.result.message, "OK");
 											// The fourth argument is 1 here, after the server
-											// accepted the add, and 0 on every offline path. That
-											// presumably marks which rows still need sending.
-											_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,1, App.EventID, App.userInfo.userid);
-											button.Text = "Remove from My Exhibitor";
+											// accepted the add (a refusal stores nothing), and 0 on
+											// every offline path. That presumably marks which rows
+											// still need sending.
+											if (md.result.error == "0")
+											{
+												_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,1, App.EventID, App.userInfo.userid);
+												button.Text = "Remove from My Exhibitor";
+											}
 										}
 									else
 										{

@@ -58,6 +58,8 @@ namespace TelneTo.Tests
                 // The start-up pass, then Refresh Data (menu row 9).
                 var run = PhoneRun.Start("wait 12\nmenu\ntap 9\nwait 10\n", dataFolder: folder, network: PhoneRun.Network.Untrusted);
                 Assert.Contains("Refresh Data", run.Output);
+                // The downloads that fail on HTTPS return 0, so Refresh Data goes through all its tables.
+                Assert.Contains("!! alert: Data refreshed successfully", run.Output);
                 Assert.Equal("106:100 501:100", Pending(folder));
 
                 PhoneRun.Start("wait 10\n", dataFolder: folder);
