@@ -63,13 +63,13 @@ object Reply(string name, Query q)
     var since = Store.Since(q["updatedtime"]);
     switch (name)
     {
-        // 1. Login
+        // Login
         case "loginencrypt.json": return new { UserDetails = Login(q["param"]) };
         case "exhibitorlogin.json":
             var org = store.Seed["orgs"].AsArray().OfType<JsonObject>().FirstOrDefault(o => Table.Str(o, "orgid") == q["orgid"]);
             return new { UserDetails = org == null ? new { exhibitor_id = "0", Status = "fail" } : new { exhibitor_id = Table.Str(org, "exhibitor_id"), Status = "success" } };
 
-        // 2. The iframe lists (full, or changed since updatedtime)
+        // The iframe lists (full, or changed since updatedtime)
         case "host-iframe.php": return new { Host = Out(store["hosts"].Live) };
         case "sessionlist-iframe-app.php": return new { Sessionlist = Out(store["sessions"].Live.Where(s => Full(s)).Select(s => With(s, "available", Seats(s)))) };
         case "notification-iframe-app.php": return new { notificationdata = Notifications(q["userid"], since) };
@@ -89,7 +89,7 @@ object Reply(string name, Query q)
         case "myschedule-iframe-app.php": return new { Myschedulesitelist = Out(store["schedule"].Since(since).Where(r => Table.Str(r, "userid") == q["id_user"])) };
         case "myexhibitors_user_session-iframe-app.php": return new { MyExhibitor = Out(store["myexhibitors"].Live.Where(r => Table.Str(r, "userid") == q["id_user"])) };
 
-        // 3. Cache service
+        // Cache service
         case "cache.json": return Cache(q["table"], Store.Since(q["date"]), q["user"]);
         case "date.json":
             JsonArray Stamps(IEnumerable<JsonObject> rows) => new(rows.Select(r => (JsonNode)new JsonObject { ["datestamp"] = Table.Time(r).ToString() }).ToArray());
@@ -98,7 +98,7 @@ object Reply(string name, Query q)
                 Exhibitors = Stamps(ex.Where(e => Table.Str(e, "isExhibitor") == "1")), Exhibitor_Sponsors = Stamps(ex.Where(e => Table.Str(e, "isSponsors") == "1")),
                 Notifications = Stamps(store["notifications"].Live), Presenters = Stamps(store["presenters"].Live) } };
 
-        // 4. Schedule service: writes
+        // Schedule service: writes
         case "myschedule_add.json":
             var session = store["sessions"].Find(q["sessionid"]);
             if (session == null) return Result("1", "Session not found.");
@@ -168,7 +168,7 @@ object Reply(string name, Query q)
             store["staff_claims"].Put(new JsonObject { ["notificationid"] = q["notificationid"], ["userid"] = q["user"], ["Eventid"] = q["event"] });
             return Result("0", "You successfully accepted task.");
 
-        // 4. Schedule service: reads
+        // Schedule service: reads
         case "sessionsurvey_check.json": return Status(store["session_surveys"].Live.Any(r => Table.Str(r, "sessionid") == q["sessionid"] && Table.Str(r, "userid") == q["userid"]));
         case "schedulesurvey_check.json": return Status(store["event_surveys"].Find(q["userid"]) != null);
         case "exhibitorsurvey_check.json": return Status(store["exhibitor_surveys"].Find(q["userid"]) != null);
@@ -214,7 +214,7 @@ object Reply(string name, Query q)
                 .Select(s => new { id = Table.Str(s, "sessionid"), sessionID = int.Parse(Table.Str(s, "sessionid")), title = Table.Str(s, "title"),
                     description = "This session is full.", status = "full", start = Table.Str(s, "start_full"), end = "", start_utc = Table.Str(s, "start_utc"), end_utc = Table.Str(s, "end_utc") }) };
 
-        // 5. Presenters and exhibitors services (mylist.json answers under any prefix, see endpoints F2)
+        // Presenters and exhibitors services (mylist.json answers under any path prefix)
         case "mylist.json":
             var after = Store.Since(q["date"]);
             IEnumerable<JsonObject> Newest(Table t, string key, string id) =>
