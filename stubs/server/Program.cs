@@ -93,9 +93,9 @@ object Reply(string name, Query q)
         case "cache.json": return Cache(q["table"], Store.Since(q["date"]), q["user"]);
         case "date.json":
             JsonArray Stamps(IEnumerable<JsonObject> rows) => new(rows.Select(r => (JsonNode)new JsonObject { ["datestamp"] = Table.Time(r).ToString() }).ToArray());
-            var ex = store["exhibitors"].Live;
+            var exhibitors = store["exhibitors"].Live;
             return new { V_table_on_or_after_date = new { V_Date = Store.Now().ToString(), Sessions = Stamps(store["sessions"].Live),
-                Exhibitors = Stamps(ex.Where(e => Table.Str(e, "isExhibitor") == "1")), Exhibitor_Sponsors = Stamps(ex.Where(e => Table.Str(e, "isSponsors") == "1")),
+                Exhibitors = Stamps(exhibitors.Where(e => Table.Str(e, "isExhibitor") == "1")), Exhibitor_Sponsors = Stamps(exhibitors.Where(e => Table.Str(e, "isSponsors") == "1")),
                 Notifications = Stamps(store["notifications"].Live), Presenters = Stamps(store["presenters"].Live) } };
 
         // Schedule service: writes
