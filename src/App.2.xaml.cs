@@ -385,7 +385,7 @@ namespace TelneTo
 												var resultdt = WebControl.shareMyinfowebWithExhibitor(data.Eventid, data.Exhibitorid.ToString(), data.user_id, data.comment, "0", data.created_at, data.staff_name);
 												if (resultdt != null && resultdt.return_OrgID.result == "true" && !String.IsNullOrEmpty(resultdt.return_OrgID.id))
 												{
-													dba.updateRecordIsArchived(resultdt.return_OrgID.id, data.local_id, data.staff_name);
+													dba.updateRecordIsSynched(resultdt.return_OrgID.id, data.local_id, data.staff_name);
 												}
 											}
 											else
@@ -462,7 +462,7 @@ namespace TelneTo
 									// id. A match is updated in place; otherwise the contact is
 									// inserted as already synced.
 									if (dba.GetCountByuseridandid(dc.Exhibitorid, dc.user_id, dc.id) > 0)
-										dba.updateRecordIsArchived(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, dc.staff_name);
+										dba.updateRecordIsSynched(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, dc.staff_name);
 									else
                     dba.insertintoExhibitorsContact(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, 1, dc.Date, dc.created_at, dc.staff_name);
                 }

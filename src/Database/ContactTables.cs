@@ -51,12 +51,12 @@ namespace TelneTo
         /// <summary>
         /// The server accepted the contact stored under local_id and gave it the id.
         /// </summary>
-        public void updateRecordIsArchived(string id, int local_id, string staff_name) => database.Execute("update ExhibitorsContact set id = ?, staff_name = ?, issynched = 1 where local_id = ?", id, staff_name, local_id);
+        public void updateRecordIsSynched(string id, int local_id, string staff_name) => database.Execute("update ExhibitorsContact set id = ?, staff_name = ?, issynched = 1 where local_id = ?", id, staff_name, local_id);
 
         /// <summary>
         /// Overwrites the stored copy of a contact downloaded from the server.
         /// </summary>
-        public void updateRecordIsArchived(string Eventid, string user_id, string name, string company, string email, string phone, string comment, string Exhibitorid, string id, string staff_name)
+        public void updateRecordIsSynched(string Eventid, string user_id, string name, string company, string email, string phone, string comment, string Exhibitorid, string id, string staff_name)
         {
             database.Execute("update ExhibitorsContact set Eventid = ?, name = ?, company = ?, email = ?, phone = ?, comment = ?, staff_name = ?, issynched = 1 where Exhibitorid = ? and user_id = ? and id = ?",
                 Eventid, name, company, email, phone, comment, staff_name, Exhibitorid, user_id, id);

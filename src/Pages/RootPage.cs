@@ -1079,7 +1079,7 @@ namespace TelneTo.Pages
                                                         if (result != null && result.return_OrgID.result == "true" && !string.IsNullOrEmpty(result.return_OrgID.id))
                                                         {
                                                             //update the row by setting is_sychnro data to 0 and aulo generatedid to server returned id
-                                                            contactdatalocal.updateRecordIsArchived(result.return_OrgID.id, item.local_id, item.staff_name);
+                                                            contactdatalocal.updateRecordIsSynched(result.return_OrgID.id, item.local_id, item.staff_name);
                                                         }
 
 

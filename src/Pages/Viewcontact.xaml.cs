@@ -345,7 +345,7 @@ namespace TelneTo.Pages
                                         // and are retried on the next refresh.
                                         if (shareexhibitorwithserver != null && shareexhibitorwithserver.return_OrgID.result == "true" && !string.IsNullOrEmpty(shareexhibitorwithserver.return_OrgID.id))
                                         {
-                                            conatacts.updateRecordIsArchived(shareexhibitorwithserver.return_OrgID.id, contact.local_id, contact.staff_name);
+                                            conatacts.updateRecordIsSynched(shareexhibitorwithserver.return_OrgID.id, contact.local_id, contact.staff_name);
 
 
                                         }
