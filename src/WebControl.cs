@@ -740,7 +740,7 @@ namespace TelneTo
                 {
                     foreach (var items in presenter_sessionsjson)
                     {
-                        var response = DacDisplaymessage.InsertpresenterSessionFullListData(items);
+                        var response = DacDisplaymessage.InsertDisplaymessage(items);
                     }
                 }
 

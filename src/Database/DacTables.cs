@@ -308,7 +308,7 @@ namespace TelneTo.Models.Dummytablesmodel
     {
         public static void DeleteDisplaymessage(string EventId) => Table().Execute("delete from DisplayMessageModel where event_id = ?", EventId);
 
-        public static int InsertpresenterSessionFullListData(DummyTablesmodel.Dummy_Event_messages item) => Table().Insert(item, typeof(DisplayMessageModel));
+        public static int InsertDisplaymessage(DummyTablesmodel.Dummy_Event_messages item) => Table().Insert(item, typeof(DisplayMessageModel));
 
         private static SQLiteConnection Table()
         {
