@@ -202,14 +202,14 @@ namespace TelneTo.Pages
             App.PageName = "Login_Before";
 
             var thm = new ThemeData();
-            var data = thm.GetLOGOPAth();
+            var logoPath = thm.GetLOGOPAth();
 
             resize_LogoForOther(this);
 
             // resize_LogoForOther was started just above and is not awaited, so both downloads run
             // at once and share httpclientStatic; either method may reset it to null while the
             // other is still using it.
-            if (data == "")
+            if (logoPath == "")
             {
                 resize_Logo(this);
                 InitializeComponent();
@@ -299,20 +299,20 @@ namespace TelneTo.Pages
                 // so it does not stay on screen while the logo is fetched.
                 await instance.Navigation.PushModalAsync(new InProccess("Loading..."));
                 await instance.Navigation.PopModalAsync();
-                var q = new ThemeData();
+                var themeData = new ThemeData();
                 if (httpclientStatic == null)
                     httpclientStatic = new System.Net.Http.HttpClient(new ModernHttpClient.NativeMessageHandler());
                 // new Uri throws on a null, empty or relative path, which ends the method in the
                 // catch block without writing a file.
-                var uri = new Uri(q.GetServerLOGOPAth());
+                var uri = new Uri(themeData.GetServerLOGOPAth());
 
-                var vvvv = true;
+                var downloadfile = true;
                 byte[] imgBytes = null;
                 // GetByteArrayAsync throws on a non-success status code, so a failed download
                 // leaves the previous LOGO.png in place.
                 imgBytes = await httpclientStatic.GetByteArrayAsync(uri);
 
-                if (vvvv == true)
+                if (downloadfile == true)
                 {
                     var hhh = (float)App.ScreenWidth + 250;
                     const string folderName = "BelrorexLogo";
@@ -330,7 +330,7 @@ namespace TelneTo.Pages
                     }
                     // The stored logo path is updated only after the bytes are fully written, so a
                     // failed write leaves the old path in ThemeData.
-                    q.UpdateItemFile(file.Name, file.Path);
+                    themeData.UpdateItemFile(file.Name, file.Path);
 
                     App.LogoPathLocal = file.Path;
                 }
@@ -339,7 +339,7 @@ namespace TelneTo.Pages
                 httpclientStatic = null;
                 uri = null;
                 imgBytes = null;
-                q = null;
+                themeData = null;
                 imgBytes = null;
 
             }
@@ -356,7 +356,7 @@ namespace TelneTo.Pages
         {
             try
             {
-                var q = new ThemeData();
+                var themeData = new ThemeData();
                 if (httpclientStatic == null)
                     httpclientStatic = new System.Net.Http.HttpClient(new ModernHttpClient.NativeMessageHandler());
 
@@ -365,11 +365,11 @@ namespace TelneTo.Pages
                 // throws and the method ends in the catch block.
                 if (Device.OS == TargetPlatform.Android)
                 {
-                    pathOrig = q.GetServerLOGOPAth();
+                    pathOrig = themeData.GetServerLOGOPAth();
                 }
                 else if (Device.OS == TargetPlatform.iOS)
                 {
-                    pathOrig = q.GetServerLOGOPAthios();
+                    pathOrig = themeData.GetServerLOGOPAthios();
                 }
 
                 var uriOrig = new Uri(pathOrig);
@@ -403,7 +403,7 @@ namespace TelneTo.Pages
                     }
                     // The path is saved after both writes have finished, so a failure part way
                     // through leaves the earlier stored path unchanged.
-                    q.UpdateItemFileForandroid(fileOrig.Path);
+                    themeData.UpdateItemFileForandroid(fileOrig.Path);
 
                     App.LogoPathOrig = fileOrig.Path;
 
@@ -413,7 +413,7 @@ namespace TelneTo.Pages
                 httpclientStatic = null;
                 uriOrig = null;
                 imgBytesOrig = null;
-                q = null;
+                themeData = null;
 
                 imgBytesOrig = null;
 
