@@ -250,10 +250,10 @@ namespace TelneTo.Pages
                                                     // login record, tied to this UID and to the Live/dev
                                                     // link in use.
                                                     data.DeleteItem();
-                                                    CheckValidLogin checkDate = new CheckValidLogin();
-                                                    checkDate.UID = OrgID;
-                                                    checkDate.Link = App.Liveordev;
-                                                    data.SaveItem(checkDate);
+                                                    CheckValidLogin validLogin = new CheckValidLogin();
+                                                    validLogin.UID = OrgID;
+                                                    validLogin.Link = App.Liveordev;
+                                                    data.SaveItem(validLogin);
                                                     try
                                                     {
                                                         if (!String.IsNullOrEmpty(App.EventID))
@@ -595,8 +595,8 @@ namespace TelneTo.Pages
                                                         // Marks the session as an organisation or exhibitor
                                                         // user before the main menu is built.
                                                         App.isORG_User = "1";
-                                                        RootPage m = new RootPage(5, 4);
-                                                        await this.Navigation.PushAsync(m);
+                                                        RootPage rootPage = new RootPage(5, 4);
+                                                        await this.Navigation.PushAsync(rootPage);
                                                         // Reset only after the push has finished, so a
                                                         // second scan cannot open a second menu.
                                                         Singleclick = 0;
@@ -752,14 +752,14 @@ namespace TelneTo.Pages
                     string folderName = "BelrorexLogoInner";
                     // The file is replaced on each call, so its stored path stays the same while
                     // its content changes.
-                    IFolder folder1 = await rootFolder.CreateFolderAsync(folderName, CreationCollisionOption.OpenIfExists);
-                    IFile file1 = await folder1.CreateFileAsync("LOGO_Orig.png", CreationCollisionOption.ReplaceExisting);
-                    using (var stream1 = await file1.OpenAsync(FileAccess.ReadAndWrite))
-                        await stream1.WriteAsync(data, 0, data.Length);
-                    using (var stream2 = await file1.OpenAsync(FileAccess.ReadAndWrite))
-                        await stream2.WriteAsync(data, 0, data.Length);
-                    database.UpdateItemFileForandroid(file1.Path);
-                    App.LogoPathOrig = file1.Path;
+                    IFolder folder = await rootFolder.CreateFolderAsync(folderName, CreationCollisionOption.OpenIfExists);
+                    IFile file = await folder.CreateFileAsync("LOGO_Orig.png", CreationCollisionOption.ReplaceExisting);
+                    using (var stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                        await stream.WriteAsync(data, 0, data.Length);
+                    using (var stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                        await stream.WriteAsync(data, 0, data.Length);
+                    database.UpdateItemFileForandroid(file.Path);
+                    App.LogoPathOrig = file.Path;
                 }
                 httpclientStatic = null;
                 uri = null;
