@@ -1075,10 +1075,10 @@ namespace TelneTo
                                     if (chkImg.StyleId == "1")
                                     {
                                         _db.DeleteItem();
-                                        CheckValidLogin obj = new CheckValidLogin();
-                                        obj.UID = App.userInfo.userid;
-                                        obj.Link = App.Liveordev;
-                                        _db.SaveItem(obj);
+                                        CheckValidLogin rememberedLogin = new CheckValidLogin();
+                                        rememberedLogin.UID = App.userInfo.userid;
+                                        rememberedLogin.Link = App.Liveordev;
+                                        _db.SaveItem(rememberedLogin);
                                     }
                                 }
                                 else if (_result == 0)
@@ -1211,16 +1211,16 @@ namespace TelneTo
                 {
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
                 }
-                string _test = "";
+                string logoUrl = "";
                 if (Xamarin.Forms.Device.OS == TargetPlatform.Android)
                 {
-                    _test = _database_themeData.GetServerLOGOPAth();
+                    logoUrl = _database_themeData.GetServerLOGOPAth();
                 }
                 else if (Xamarin.Forms.Device.OS == TargetPlatform.iOS)
                 {
-                    _test = _database_themeData.GetServerLOGOPAthios();
+                    logoUrl = _database_themeData.GetServerLOGOPAthios();
                 }
-                var uri = new Uri(_test);
+                var uri = new Uri(logoUrl);
                 Boolean downloadfile = true;
                 byte[] buffer;
                 Double screenwidth = ((float)App.ScreenWidth - 50);
