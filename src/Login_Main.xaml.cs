@@ -49,7 +49,7 @@ namespace TelneTo
         private Dummy_Myscheduledata_DB _Database_myschedule_Dummy;
         private Dummy_ThemeData_Local_DB _Database_themeData_Local_Dummy;
         private Myscheduledata_Local_DB _Database_myschedule;
-        private ThemeData _databse;
+        private ThemeData _themeData;
         private GetAccountInfo _database;
         private PresenterconatctsData _databsePresenterviewcontact;
         private Dummy_Presenterconatcts_Data _databse_Presenterviewcontact_Dummy;
@@ -125,9 +125,9 @@ namespace TelneTo
             {
                 this._Database_type_Dummy = new Dummy_session_type_master_Db();
             }
-            if (this._databse == null)
+            if (this._themeData == null)
             {
-                this._databse = new ThemeData();
+                this._themeData = new ThemeData();
             }
             if (this._Database_Filterdata_Dummy == null)
             {
@@ -212,7 +212,7 @@ namespace TelneTo
 
             #region logo
             string logo_path = "";
-            logo_path = this._databse.GetLOGOPAth();
+            logo_path = this._themeData.GetLOGOPAth();
             // The logo for other pages is started in the background here and is not awaited. It
             // may finish after the page is shown.
             resize_LogoForOther(this);
@@ -245,12 +245,12 @@ namespace TelneTo
             this.webviewtxt.WidthRequest = App.ScreenWidth;
             // The page text is HTML from the theme data. The view takes 40% of the screen height,
             // for example 320 units on an 800-unit screen.
-            this.webviewtxt.Source = new HtmlWebViewSource { Html = this._databse.gettextforLoginpage() };
+            this.webviewtxt.Source = new HtmlWebViewSource { Html = this._themeData.gettextforLoginpage() };
             this.webviewtxt.HeightRequest = ((double)App.ScreenHeight) * 40 / 100;
             this.remeberUp.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
             this.remeberbottom.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
             //================================headercolor
-            headercolor = this._databse.GetBackgroud_Color();
+            headercolor = this._themeData.GetBackgroud_Color();
             // A missing header colour falls back to the fixed default, so `Color.FromHex` never
             // receives an empty string.
             if (headercolor == "" || headercolor == null)
