@@ -14,7 +14,7 @@ namespace TelneTo.Pages
     {
 
         string networkStatus;
-        TapGestureRecognizer tapGestureRecognizer1 = new TapGestureRecognizer();
+        TapGestureRecognizer tapGestureRecognizerLogin = new TapGestureRecognizer();
         GetAccountInfo _database;
 
         public Login(Home mainpageinstance)
@@ -24,13 +24,13 @@ namespace TelneTo.Pages
 
             InitializeComponent();
 
-            Imglogin.GestureRecognizers.Add(tapGestureRecognizer1);
+            Imglogin.GestureRecognizers.Add(tapGestureRecognizerLogin);
             if(_database == null)
             {
                 _database = new GetAccountInfo();
             }
            
-                tapGestureRecognizer1.Tapped +=async (object sender, EventArgs e) =>
+                tapGestureRecognizerLogin.Tapped +=async (object sender, EventArgs e) =>
                                  {
                                   // Hide the error from any earlier attempt before starting a new
                                   // one.
