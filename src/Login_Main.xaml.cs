@@ -1161,7 +1161,6 @@ namespace TelneTo
                 var uri = new Uri(_database_themeData.GetServerLOGOPAth());
                 Boolean downloadfile = true;
                 byte[] buffer;
-                Double screenwidth = ((float)App.ScreenWidth + 250);
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)
@@ -1223,7 +1222,6 @@ namespace TelneTo
                 var uri = new Uri(logoUrl);
                 Boolean downloadfile = true;
                 byte[] buffer;
-                Double screenwidth = ((float)App.ScreenWidth - 50);
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)

@@ -691,7 +691,6 @@ namespace TelneTo.Pages
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {
-                    float height = (float)App.ScreenWidth + (float)(250);
                     string folderName = "BelrorexLogo";
                     // OpenIfExists reuses the folder on later runs. ReplaceExisting makes sure the
                     // file holds only the newest bytes.
@@ -748,7 +747,6 @@ namespace TelneTo.Pages
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {
-                    float height = (float)App.ScreenWidth -  (float)(50);
                     string folderName = "BelrorexLogoInner";
                     // The file is replaced on each call, so its stored path stays the same while
                     // its content changes.

@@ -314,7 +314,6 @@ namespace TelneTo.Pages
 
                 if (downloadfile == true)
                 {
-                    var hhh = (float)App.ScreenWidth + 250;
                     const string folderName = "BelrorexLogo";
 
                     IFolder folder = await rootFolder.CreateFolderAsync(folderName,
@@ -381,7 +380,6 @@ namespace TelneTo.Pages
 
                 if (check == true)
                 {
-                    var hhh = (float)App.ScreenWidth - 50;
                     const string folderNameOrig = "BelrorexLogoInner";
 
                     IFolder folderOrig = await rootFolder.CreateFolderAsync(folderNameOrig, CreationCollisionOption.OpenIfExists);
