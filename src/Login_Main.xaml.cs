@@ -1105,9 +1105,8 @@ namespace TelneTo
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
-                int _result = 0;
                 this.DisplayAlert("Warning", "we are unable to connect with server. Please try again later....", "ok");
-                return _result;
+                return 0;
             }
         }
 

@@ -185,8 +185,7 @@ namespace TelneTo.Pages
                             string Name = "";
                             try
                             {
-                                string v = result.Text;
-                                MasterData = v.Split('*');
+                                MasterData = result.Text.Split('*');
                                 OrgID = MasterData[0].Split(':')[1];
                                 Name = MasterData[1].Split(':')[1].Replace("\"", "").Trim();
                                 orgName = MasterData[3].Split(':')[1].Replace("\"", "").Trim();

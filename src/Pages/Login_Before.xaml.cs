@@ -238,8 +238,7 @@ namespace TelneTo.Pages
                 // When theme rows already exist, sign-in goes ahead without checking the network.
                 if (new ThemeData().GetCount() > 0)
                 {
-                    Login_Main menu = new Login_Main();
-                    await Navigation.PushAsync(menu);
+                    await Navigation.PushAsync(new Login_Main());
                 }
                 else
                 {
@@ -254,8 +253,7 @@ namespace TelneTo.Pages
                             await WebControl.Download_Theme_From_AppCs();
 
 
-                            Login_Main menu = new Login_Main();
-                            await Navigation.PushAsync(menu);
+                            await Navigation.PushAsync(new Login_Main());
                         }
                         else
                         {
@@ -278,8 +276,7 @@ namespace TelneTo.Pages
         {
             try
             {
-                Exhibitor_loginPage menu = new Exhibitor_loginPage();
-                await Navigation.PushAsync(menu);
+                await Navigation.PushAsync(new Exhibitor_loginPage());
             }
             catch (Exception ex)
             {
