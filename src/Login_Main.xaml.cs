@@ -246,9 +246,9 @@ namespace TelneTo
             // The page text is HTML from the theme data. The view takes 40% of the screen height,
             // for example 320 units on an 800-unit screen.
             this.webviewtxt.Source = new HtmlWebViewSource { Html = this._themeData.gettextforLoginpage() };
-            this.webviewtxt.HeightRequest = ((double)App.ScreenHeight) * 40 / 100;
-            this.remeberUp.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
-            this.remeberbottom.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
+            this.webviewtxt.HeightRequest = App.ScreenHeight * 40 / 100;
+            this.remeberUp.HeightRequest = App.ScreenHeight * 1 / 100;
+            this.remeberbottom.HeightRequest = App.ScreenHeight * 1 / 100;
             //================================headercolor
             headercolor = this._themeData.GetBackgroud_Color();
             // A missing header colour falls back to the fixed default, so `Color.FromHex` never
@@ -272,10 +272,10 @@ namespace TelneTo
             }
 
             //==================login btn
-            this.FrmLower.WidthRequest = ((double)App.ScreenWidth) * 80 / 100;
+            this.FrmLower.WidthRequest = App.ScreenWidth * 80 / 100;
             // The lower frame is 80% of the screen width and 63% of the height. On a 400 by 800
             // screen that is 320 by 504.
-            this.FrmLower.HeightRequest = ((double)App.ScreenHeight) * 63 / 100;
+            this.FrmLower.HeightRequest = App.ScreenHeight * 63 / 100;
             NavigationPage.SetHasNavigationBar(this, false);
             this.chkImg.WidthRequest = 20;
             this.chkImg.HeightRequest = 20;
@@ -293,10 +293,10 @@ namespace TelneTo
             this.btncancle.BackgroundColor = Color.FromHex("#8F1A1D");
             // Each button in the pair takes 40% of the width, for example 160 on a 400-unit
             // screen.
-            this.btnloginandro.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.btncancle.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.frmbtnlogin.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.frmbtncancel.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
+            this.btnloginandro.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.btncancle.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.frmbtnlogin.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.frmbtncancel.WidthRequest = (App.ScreenWidth * 40 / 100);
             // Both button rows start hidden and only the current platform's row is shown. On other
             // platforms no login button is visible.
             this.stkbuttonandroid.IsVisible = false;
