@@ -215,16 +215,16 @@ namespace TelneTo
             logo_path = this._themeData.GetLOGOPAth();
             // The logo for other pages is started in the background here and is not awaited. It
             // may finish after the page is shown.
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
             new ThemeData();
             #endregion
             // When a local logo path is stored, the download runs before `InitializeComponent`.
-            // `resize_Logo` awaits before it touches the `logo` control, so the control exists by
+            // `DownloadLogo` awaits before it touches the `logo` control, so the control exists by
             // the time it is used.
             if (!string.IsNullOrEmpty(logo_path))
             {
                 #region logo-Set-parent-file
-                resize_Logo(this);
+                DownloadLogo(this);
                 #endregion
                 InitializeComponent();
             }
@@ -237,7 +237,7 @@ namespace TelneTo
                 if (this.logo.Source == null || this.logo.Source.IsEmpty)
                 {
                     #region logo-Set-parent-file
-                    resize_Logo(this);
+                    DownloadLogo(this);
                     #endregion
                 }
             }
@@ -1139,7 +1139,7 @@ namespace TelneTo
         /// This is `async void`, so callers do not wait for it. Every failure, including a bad or
         /// empty server logo path, is caught and logged rather than thrown.
         /// </summary>
-        protected static async void resize_Logo(Login_Main instance)
+        protected static async void DownloadLogo(Login_Main instance)
         {
             try
             {
@@ -1195,11 +1195,11 @@ namespace TelneTo
             }
         }
         /// <summary>
-        /// This is fire-and-forget like `resize_Logo`. The logo URL comes from the Android or the
+        /// This is fire-and-forget like `DownloadLogo`. The logo URL comes from the Android or the
         /// iOS setting; on any other platform it stays empty, so building the `Uri` fails and is
         /// only logged.
         /// </summary>
-        public static async void resize_LogoForOther(Login_Main instance)
+        public static async void DownloadLogoForOther(Login_Main instance)
         {
             try
             {

@@ -50,13 +50,13 @@ namespace TelneTo.Pages
             String logoPath = _Database.GetLOGOPAth();
             // This runs without being awaited. The constructor goes on while the original logo
             // downloads, and any error is only tracked.
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
             ThemeData _Database1 = new ThemeData();
             // With no stored local logo path, the logo is fetched again. The call is not awaited,
             // so InitializeComponent runs at once.
             if (String.IsNullOrEmpty(logoPath))
             {
-                resize_Logo(this);
+                DownloadLogo(this);
                 InitializeComponent();
 
             }
@@ -671,7 +671,7 @@ namespace TelneTo.Pages
         /// Downloads the server logo into BelrorexLogo/LOGO.png. The file is replaced on every call,
         /// and both the stored path and App.LogoPathLocal are updated.
         /// </summary>
-        protected static async void resize_Logo(Exhibitor_loginPage instance)
+        protected static async void DownloadLogo(Exhibitor_loginPage instance)
         {
             try
             {
@@ -718,7 +718,7 @@ namespace TelneTo.Pages
         /// Downloads the platform-specific logo into BelrorexLogoInner/LOGO_Orig.png and sets
         /// App.LogoPathOrig.
         /// </summary>
-        public static async void resize_LogoForOther(Exhibitor_loginPage instance)
+        public static async void DownloadLogoForOther(Exhibitor_loginPage instance)
         {
             try
             {

@@ -204,14 +204,14 @@ namespace TelneTo.Pages
             var thm = new ThemeData();
             var logoPath = thm.GetLOGOPAth();
 
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
 
-            // resize_LogoForOther was started just above and is not awaited, so both downloads run
+            // DownloadLogoForOther was started just above and is not awaited, so both downloads run
             // at once and share httpclientStatic; either method may reset it to null while the
             // other is still using it.
             if (logoPath == "")
             {
-                resize_Logo(this);
+                DownloadLogo(this);
                 InitializeComponent();
             }
             else
@@ -288,7 +288,7 @@ namespace TelneTo.Pages
         /// async void, so the caller cannot await it or observe its failures; every exception is
         /// caught below and sent to Crashes instead.
         /// </summary>
-        protected static async void resize_Logo(Login_Before instance)
+        protected static async void DownloadLogo(Login_Before instance)
         {
             try
             {
@@ -348,7 +348,7 @@ namespace TelneTo.Pages
         /// Public async void that runs in the constructor on every page creation, so the inner logo
         /// is downloaded again each time the start page opens.
         /// </summary>
-        public static async void resize_LogoForOther(Login_Before instance)
+        public static async void DownloadLogoForOther(Login_Before instance)
         {
             try
             {
