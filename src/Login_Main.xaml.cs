@@ -311,7 +311,6 @@ namespace TelneTo
             }
             //======================login btn
             new DisplayMessage_Data();
-            List<DisplayMessageModel> displayMessage = new List<DisplayMessageModel>();
             this.btnlogin.IsEnabled = true;
             this.btnloginandro.IsEnabled = true;
             // One recognizer is shared by the checkbox image and its label, so tapping either one

@@ -190,7 +190,6 @@ namespace TelneTo.Pages
                                 Name = MasterData[1].Split(':')[1].Replace("\"", "").Trim();
                                 orgName = MasterData[3].Split(':')[1].Replace("\"", "").Trim();
                                 EmailID = MasterData[2].Split(':')[1].Replace("\"", "").Trim();
-                                string Fullname = EmailID + " " + orgName;
                             }
                             catch (Exception ex)
                             {
