@@ -49,7 +49,7 @@ namespace TelneTo
         private Dummy_Myscheduledata_DB _Database_myschedule_Dummy;
         private Dummy_ThemeData_Local_DB _Database_themeData_Local_Dummy;
         private Myscheduledata_Local_DB _Database_myschedule;
-        private ThemeData _databse;
+        private ThemeData _themeData;
         private GetAccountInfo _database;
         private PresenterconatctsData _databsePresenterviewcontact;
         private Dummy_Presenterconatcts_Data _databse_Presenterviewcontact_Dummy;
@@ -125,9 +125,9 @@ namespace TelneTo
             {
                 this._Database_type_Dummy = new Dummy_session_type_master_Db();
             }
-            if (this._databse == null)
+            if (this._themeData == null)
             {
-                this._databse = new ThemeData();
+                this._themeData = new ThemeData();
             }
             if (this._Database_Filterdata_Dummy == null)
             {
@@ -212,19 +212,19 @@ namespace TelneTo
 
             #region logo
             string logo_path = "";
-            logo_path = this._databse.GetLOGOPAth();
+            logo_path = this._themeData.GetLOGOPAth();
             // The logo for other pages is started in the background here and is not awaited. It
             // may finish after the page is shown.
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
             new ThemeData();
             #endregion
             // When a local logo path is stored, the download runs before `InitializeComponent`.
-            // `resize_Logo` awaits before it touches the `logo` control, so the control exists by
+            // `DownloadLogo` awaits before it touches the `logo` control, so the control exists by
             // the time it is used.
             if (!string.IsNullOrEmpty(logo_path))
             {
                 #region logo-Set-parent-file
-                resize_Logo(this);
+                DownloadLogo(this);
                 #endregion
                 InitializeComponent();
             }
@@ -237,7 +237,7 @@ namespace TelneTo
                 if (this.logo.Source == null || this.logo.Source.IsEmpty)
                 {
                     #region logo-Set-parent-file
-                    resize_Logo(this);
+                    DownloadLogo(this);
                     #endregion
                 }
             }
@@ -245,12 +245,12 @@ namespace TelneTo
             this.webviewtxt.WidthRequest = App.ScreenWidth;
             // The page text is HTML from the theme data. The view takes 40% of the screen height,
             // for example 320 units on an 800-unit screen.
-            this.webviewtxt.Source = new HtmlWebViewSource { Html = this._databse.gettextforLoginpage() };
-            this.webviewtxt.HeightRequest = ((double)App.ScreenHeight) * 40 / 100;
-            this.remeberUp.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
-            this.remeberbottom.HeightRequest = ((double)App.ScreenHeight) * 1 / 100;
+            this.webviewtxt.Source = new HtmlWebViewSource { Html = this._themeData.gettextforLoginpage() };
+            this.webviewtxt.HeightRequest = App.ScreenHeight * 40 / 100;
+            this.remeberUp.HeightRequest = App.ScreenHeight * 1 / 100;
+            this.remeberbottom.HeightRequest = App.ScreenHeight * 1 / 100;
             //================================headercolor
-            headercolor = this._databse.GetBackgroud_Color();
+            headercolor = this._themeData.GetBackgroud_Color();
             // A missing header colour falls back to the fixed default, so `Color.FromHex` never
             // receives an empty string.
             if (headercolor == "" || headercolor == null)
@@ -272,10 +272,10 @@ namespace TelneTo
             }
 
             //==================login btn
-            this.FrmLower.WidthRequest = ((double)App.ScreenWidth) * 80 / 100;
+            this.FrmLower.WidthRequest = App.ScreenWidth * 80 / 100;
             // The lower frame is 80% of the screen width and 63% of the height. On a 400 by 800
             // screen that is 320 by 504.
-            this.FrmLower.HeightRequest = ((double)App.ScreenHeight) * 63 / 100;
+            this.FrmLower.HeightRequest = App.ScreenHeight * 63 / 100;
             NavigationPage.SetHasNavigationBar(this, false);
             this.chkImg.WidthRequest = 20;
             this.chkImg.HeightRequest = 20;
@@ -293,10 +293,10 @@ namespace TelneTo
             this.btncancle.BackgroundColor = Color.FromHex("#8F1A1D");
             // Each button in the pair takes 40% of the width, for example 160 on a 400-unit
             // screen.
-            this.btnloginandro.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.btncancle.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.frmbtnlogin.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
-            this.frmbtncancel.WidthRequest = (((double)App.ScreenWidth) * 40 / 100);
+            this.btnloginandro.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.btncancle.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.frmbtnlogin.WidthRequest = (App.ScreenWidth * 40 / 100);
+            this.frmbtncancel.WidthRequest = (App.ScreenWidth * 40 / 100);
             // Both button rows start hidden and only the current platform's row is shown. On other
             // platforms no login button is visible.
             this.stkbuttonandroid.IsVisible = false;
@@ -311,7 +311,6 @@ namespace TelneTo
             }
             //======================login btn
             new DisplayMessage_Data();
-            List<DisplayMessageModel> displayMessage = new List<DisplayMessageModel>();
             this.btnlogin.IsEnabled = true;
             this.btnloginandro.IsEnabled = true;
             // One recognizer is shared by the checkbox image and its label, so tapping either one
@@ -1075,10 +1074,10 @@ namespace TelneTo
                                     if (chkImg.StyleId == "1")
                                     {
                                         _db.DeleteItem();
-                                        CheckValidLogin obj = new CheckValidLogin();
-                                        obj.UID = App.userInfo.userid;
-                                        obj.Link = App.Liveordev;
-                                        _db.SaveItem(obj);
+                                        CheckValidLogin rememberedLogin = new CheckValidLogin();
+                                        rememberedLogin.UID = App.userInfo.userid;
+                                        rememberedLogin.Link = App.Liveordev;
+                                        _db.SaveItem(rememberedLogin);
                                     }
                                 }
                                 else if (_result == 0)
@@ -1105,9 +1104,8 @@ namespace TelneTo
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
-                int _result = 0;
                 this.DisplayAlert("Warning", "we are unable to connect with server. Please try again later....", "ok");
-                return _result;
+                return 0;
             }
         }
 
@@ -1140,7 +1138,7 @@ namespace TelneTo
         /// This is `async void`, so callers do not wait for it. Every failure, including a bad or
         /// empty server logo path, is caught and logged rather than thrown.
         /// </summary>
-        protected static async void resize_Logo(Login_Main instance)
+        protected static async void DownloadLogo(Login_Main instance)
         {
             try
             {
@@ -1161,7 +1159,6 @@ namespace TelneTo
                 var uri = new Uri(_database_themeData.GetServerLOGOPAth());
                 Boolean downloadfile = true;
                 byte[] buffer;
-                Double screenwidth = ((float)App.ScreenWidth + 250);
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)
@@ -1197,11 +1194,11 @@ namespace TelneTo
             }
         }
         /// <summary>
-        /// This is fire-and-forget like `resize_Logo`. The logo URL comes from the Android or the
+        /// This is fire-and-forget like `DownloadLogo`. The logo URL comes from the Android or the
         /// iOS setting; on any other platform it stays empty, so building the `Uri` fails and is
         /// only logged.
         /// </summary>
-        public static async void resize_LogoForOther(Login_Main instance)
+        public static async void DownloadLogoForOther(Login_Main instance)
         {
             try
             {
@@ -1211,19 +1208,18 @@ namespace TelneTo
                 {
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
                 }
-                string _test = "";
+                string logoUrl = "";
                 if (Xamarin.Forms.Device.OS == TargetPlatform.Android)
                 {
-                    _test = _database_themeData.GetServerLOGOPAth();
+                    logoUrl = _database_themeData.GetServerLOGOPAth();
                 }
                 else if (Xamarin.Forms.Device.OS == TargetPlatform.iOS)
                 {
-                    _test = _database_themeData.GetServerLOGOPAthios();
+                    logoUrl = _database_themeData.GetServerLOGOPAthios();
                 }
-                var uri = new Uri(_test);
+                var uri = new Uri(logoUrl);
                 Boolean downloadfile = true;
                 byte[] buffer;
-                Double screenwidth = ((float)App.ScreenWidth - 50);
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = uri };
                 buffer = await httpclientStatic.GetByteArrayAsync(uri);
                 if (downloadfile)

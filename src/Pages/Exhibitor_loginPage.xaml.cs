@@ -50,13 +50,13 @@ namespace TelneTo.Pages
             String logoPath = _Database.GetLOGOPAth();
             // This runs without being awaited. The constructor goes on while the original logo
             // downloads, and any error is only tracked.
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
             ThemeData _Database1 = new ThemeData();
             // With no stored local logo path, the logo is fetched again. The call is not awaited,
             // so InitializeComponent runs at once.
             if (String.IsNullOrEmpty(logoPath))
             {
-                resize_Logo(this);
+                DownloadLogo(this);
                 InitializeComponent();
 
             }
@@ -185,13 +185,11 @@ namespace TelneTo.Pages
                             string Name = "";
                             try
                             {
-                                string v = result.Text;
-                                MasterData = v.Split('*');
+                                MasterData = result.Text.Split('*');
                                 OrgID = MasterData[0].Split(':')[1];
                                 Name = MasterData[1].Split(':')[1].Replace("\"", "").Trim();
                                 orgName = MasterData[3].Split(':')[1].Replace("\"", "").Trim();
                                 EmailID = MasterData[2].Split(':')[1].Replace("\"", "").Trim();
-                                string Fullname = EmailID + " " + orgName;
                             }
                             catch (Exception ex)
                             {
@@ -250,10 +248,10 @@ namespace TelneTo.Pages
                                                     // login record, tied to this UID and to the Live/dev
                                                     // link in use.
                                                     data.DeleteItem();
-                                                    CheckValidLogin checkDate = new CheckValidLogin();
-                                                    checkDate.UID = OrgID;
-                                                    checkDate.Link = App.Liveordev;
-                                                    data.SaveItem(checkDate);
+                                                    CheckValidLogin validLogin = new CheckValidLogin();
+                                                    validLogin.UID = OrgID;
+                                                    validLogin.Link = App.Liveordev;
+                                                    data.SaveItem(validLogin);
                                                     try
                                                     {
                                                         if (!String.IsNullOrEmpty(App.EventID))
@@ -595,8 +593,8 @@ namespace TelneTo.Pages
                                                         // Marks the session as an organisation or exhibitor
                                                         // user before the main menu is built.
                                                         App.isORG_User = "1";
-                                                        RootPage m = new RootPage(5, 4);
-                                                        await this.Navigation.PushAsync(m);
+                                                        RootPage rootPage = new RootPage(5, 4);
+                                                        await this.Navigation.PushAsync(rootPage);
                                                         // Reset only after the push has finished, so a
                                                         // second scan cannot open a second menu.
                                                         Singleclick = 0;
@@ -672,7 +670,7 @@ namespace TelneTo.Pages
         /// Downloads the server logo into BelrorexLogo/LOGO.png. The file is replaced on every call,
         /// and both the stored path and App.LogoPathLocal are updated.
         /// </summary>
-        protected static async void resize_Logo(Exhibitor_loginPage instance)
+        protected static async void DownloadLogo(Exhibitor_loginPage instance)
         {
             try
             {
@@ -691,7 +689,6 @@ namespace TelneTo.Pages
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {
-                    float height = (float)App.ScreenWidth + (float)(250);
                     string folderName = "BelrorexLogo";
                     // OpenIfExists reuses the folder on later runs. ReplaceExisting makes sure the
                     // file holds only the newest bytes.
@@ -720,7 +717,7 @@ namespace TelneTo.Pages
         /// Downloads the platform-specific logo into BelrorexLogoInner/LOGO_Orig.png and sets
         /// App.LogoPathOrig.
         /// </summary>
-        public static async void resize_LogoForOther(Exhibitor_loginPage instance)
+        public static async void DownloadLogoForOther(Exhibitor_loginPage instance)
         {
             try
             {
@@ -748,18 +745,17 @@ namespace TelneTo.Pages
                 data = await httpclientStatic.GetByteArrayAsync(uri);
                 if (proceed)
                 {
-                    float height = (float)App.ScreenWidth -  (float)(50);
                     string folderName = "BelrorexLogoInner";
                     // The file is replaced on each call, so its stored path stays the same while
                     // its content changes.
-                    IFolder folder1 = await rootFolder.CreateFolderAsync(folderName, CreationCollisionOption.OpenIfExists);
-                    IFile file1 = await folder1.CreateFileAsync("LOGO_Orig.png", CreationCollisionOption.ReplaceExisting);
-                    using (var stream1 = await file1.OpenAsync(FileAccess.ReadAndWrite))
-                        await stream1.WriteAsync(data, 0, data.Length);
-                    using (var stream2 = await file1.OpenAsync(FileAccess.ReadAndWrite))
-                        await stream2.WriteAsync(data, 0, data.Length);
-                    database.UpdateItemFileForandroid(file1.Path);
-                    App.LogoPathOrig = file1.Path;
+                    IFolder folder = await rootFolder.CreateFolderAsync(folderName, CreationCollisionOption.OpenIfExists);
+                    IFile file = await folder.CreateFileAsync("LOGO_Orig.png", CreationCollisionOption.ReplaceExisting);
+                    using (var stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                        await stream.WriteAsync(data, 0, data.Length);
+                    using (var stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                        await stream.WriteAsync(data, 0, data.Length);
+                    database.UpdateItemFileForandroid(file.Path);
+                    App.LogoPathOrig = file.Path;
                 }
                 httpclientStatic = null;
                 uri = null;

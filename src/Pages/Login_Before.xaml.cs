@@ -202,16 +202,16 @@ namespace TelneTo.Pages
             App.PageName = "Login_Before";
 
             var thm = new ThemeData();
-            var data = thm.GetLOGOPAth();
+            var logoPath = thm.GetLOGOPAth();
 
-            resize_LogoForOther(this);
+            DownloadLogoForOther(this);
 
-            // resize_LogoForOther was started just above and is not awaited, so both downloads run
+            // DownloadLogoForOther was started just above and is not awaited, so both downloads run
             // at once and share httpclientStatic; either method may reset it to null while the
             // other is still using it.
-            if (data == "")
+            if (logoPath == "")
             {
-                resize_Logo(this);
+                DownloadLogo(this);
                 InitializeComponent();
             }
             else
@@ -238,8 +238,7 @@ namespace TelneTo.Pages
                 // When theme rows already exist, sign-in goes ahead without checking the network.
                 if (new ThemeData().GetCount() > 0)
                 {
-                    Login_Main menu = new Login_Main();
-                    await Navigation.PushAsync(menu);
+                    await Navigation.PushAsync(new Login_Main());
                 }
                 else
                 {
@@ -254,8 +253,7 @@ namespace TelneTo.Pages
                             await WebControl.Download_Theme_From_AppCs();
 
 
-                            Login_Main menu = new Login_Main();
-                            await Navigation.PushAsync(menu);
+                            await Navigation.PushAsync(new Login_Main());
                         }
                         else
                         {
@@ -278,8 +276,7 @@ namespace TelneTo.Pages
         {
             try
             {
-                Exhibitor_loginPage menu = new Exhibitor_loginPage();
-                await Navigation.PushAsync(menu);
+                await Navigation.PushAsync(new Exhibitor_loginPage());
             }
             catch (Exception ex)
             {
@@ -291,7 +288,7 @@ namespace TelneTo.Pages
         /// async void, so the caller cannot await it or observe its failures; every exception is
         /// caught below and sent to Crashes instead.
         /// </summary>
-        protected static async void resize_Logo(Login_Before instance)
+        protected static async void DownloadLogo(Login_Before instance)
         {
             try
             {
@@ -299,22 +296,21 @@ namespace TelneTo.Pages
                 // so it does not stay on screen while the logo is fetched.
                 await instance.Navigation.PushModalAsync(new InProccess("Loading..."));
                 await instance.Navigation.PopModalAsync();
-                var q = new ThemeData();
+                var themeData = new ThemeData();
                 if (httpclientStatic == null)
                     httpclientStatic = new System.Net.Http.HttpClient(new ModernHttpClient.NativeMessageHandler());
                 // new Uri throws on a null, empty or relative path, which ends the method in the
                 // catch block without writing a file.
-                var uri = new Uri(q.GetServerLOGOPAth());
+                var uri = new Uri(themeData.GetServerLOGOPAth());
 
-                var vvvv = true;
+                var downloadfile = true;
                 byte[] imgBytes = null;
                 // GetByteArrayAsync throws on a non-success status code, so a failed download
                 // leaves the previous LOGO.png in place.
                 imgBytes = await httpclientStatic.GetByteArrayAsync(uri);
 
-                if (vvvv == true)
+                if (downloadfile == true)
                 {
-                    var hhh = (float)App.ScreenWidth + 250;
                     const string folderName = "BelrorexLogo";
 
                     IFolder folder = await rootFolder.CreateFolderAsync(folderName,
@@ -330,7 +326,7 @@ namespace TelneTo.Pages
                     }
                     // The stored logo path is updated only after the bytes are fully written, so a
                     // failed write leaves the old path in ThemeData.
-                    q.UpdateItemFile(file.Name, file.Path);
+                    themeData.UpdateItemFile(file.Name, file.Path);
 
                     App.LogoPathLocal = file.Path;
                 }
@@ -339,7 +335,7 @@ namespace TelneTo.Pages
                 httpclientStatic = null;
                 uri = null;
                 imgBytes = null;
-                q = null;
+                themeData = null;
                 imgBytes = null;
 
             }
@@ -352,11 +348,11 @@ namespace TelneTo.Pages
         /// Public async void that runs in the constructor on every page creation, so the inner logo
         /// is downloaded again each time the start page opens.
         /// </summary>
-        public static async void resize_LogoForOther(Login_Before instance)
+        public static async void DownloadLogoForOther(Login_Before instance)
         {
             try
             {
-                var q = new ThemeData();
+                var themeData = new ThemeData();
                 if (httpclientStatic == null)
                     httpclientStatic = new System.Net.Http.HttpClient(new ModernHttpClient.NativeMessageHandler());
 
@@ -365,11 +361,11 @@ namespace TelneTo.Pages
                 // throws and the method ends in the catch block.
                 if (Device.OS == TargetPlatform.Android)
                 {
-                    pathOrig = q.GetServerLOGOPAth();
+                    pathOrig = themeData.GetServerLOGOPAth();
                 }
                 else if (Device.OS == TargetPlatform.iOS)
                 {
-                    pathOrig = q.GetServerLOGOPAthios();
+                    pathOrig = themeData.GetServerLOGOPAthios();
                 }
 
                 var uriOrig = new Uri(pathOrig);
@@ -381,7 +377,6 @@ namespace TelneTo.Pages
 
                 if (check == true)
                 {
-                    var hhh = (float)App.ScreenWidth - 50;
                     const string folderNameOrig = "BelrorexLogoInner";
 
                     IFolder folderOrig = await rootFolder.CreateFolderAsync(folderNameOrig, CreationCollisionOption.OpenIfExists);
@@ -403,7 +398,7 @@ namespace TelneTo.Pages
                     }
                     // The path is saved after both writes have finished, so a failure part way
                     // through leaves the earlier stored path unchanged.
-                    q.UpdateItemFileForandroid(fileOrig.Path);
+                    themeData.UpdateItemFileForandroid(fileOrig.Path);
 
                     App.LogoPathOrig = fileOrig.Path;
 
@@ -413,7 +408,7 @@ namespace TelneTo.Pages
                 httpclientStatic = null;
                 uriOrig = null;
                 imgBytesOrig = null;
-                q = null;
+                themeData = null;
 
                 imgBytesOrig = null;
 
