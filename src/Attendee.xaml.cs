@@ -505,7 +505,7 @@ namespace TelneTo
                                 _database_Filedownload.getItem();
                                 // The URL is read from the StyleId set when the session row
                                 // loaded. An empty value leads to the "File not found" alert.
-                                string url = lbldownloadIntroduction.StyleId.ToString();
+                                string url = lbldownloadIntroduction.StyleId;
                                 // The file name is the last path segment of the stored URL,
                                 // URL-decoded. It is then cut again at the last '/', because
                                 // decoding can produce a new slash. For example,

@@ -62,7 +62,7 @@ namespace TelneTo.Pages
             //Design Section
             stkbutton.WidthRequest = App.ScreenWidth; //double
             FrmTitleLable.WidthRequest = App.ScreenWidth;
-            FrmTitleLable.HeightRequest = (double)((App.ScreenHeight * 5) / 100);
+            FrmTitleLable.HeightRequest = (App.ScreenHeight * 5) / 100;
 
             FrmTitleLable.Margin = new Thickness(2, 0, 2, 0);
             frmMain.Margin = new Thickness(10, 0, 10, 10);
@@ -72,14 +72,14 @@ namespace TelneTo.Pages
             btnshareAndro.BackgroundColor = Color.FromHex("#8F1A1D");
             btnscanconact.BackgroundColor = Color.FromHex("#8F1A1D");
 
-            frmMain.HeightRequest = (double)((App.ScreenHeight * 81) / 100);
-            btnshareAndro.WidthRequest = (double)((App.ScreenWidth * 50) / 100);
-            btnscanconact.WidthRequest = (double)((App.ScreenWidth * 40) / 100);
+            frmMain.HeightRequest = (App.ScreenHeight * 81) / 100;
+            btnshareAndro.WidthRequest = (App.ScreenWidth * 50) / 100;
+            btnscanconact.WidthRequest = (App.ScreenWidth * 40) / 100;
 
             //Design Section
             lblidtext1.Text = barcode;
             lblname.IsVisible = false;
-            txtComment.HeightRequest = (double)((App.ScreenHeight * 40) / 100);
+            txtComment.HeightRequest = (App.ScreenHeight * 40) / 100;
 
             ExhibitorsContactData exhibitorsContactData = new ExhibitorsContactData();
             string exhibitorname = "";
@@ -164,9 +164,9 @@ namespace TelneTo.Pages
 
             // The user's own exhibitor id takes precedence, and "0" is treated as unset, falling
             // back to the organization user table.
-            if (!string.IsNullOrEmpty(App.userInfo.exhibitor_id) && App.userInfo.exhibitor_id.ToString() != "0")
+            if (!string.IsNullOrEmpty(App.userInfo.exhibitor_id) && App.userInfo.exhibitor_id != "0")
             {
-                ExhibitorID = App.userInfo.exhibitor_id.ToString();
+                ExhibitorID = App.userInfo.exhibitor_id;
             }
             else
             {
