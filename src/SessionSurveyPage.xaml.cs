@@ -32,23 +32,23 @@ namespace TelneTo
             App.PageName = "SessionSurveyPage";
             sessionid = sessionID;
 
-            ThemeData ob = new ThemeData();
+            ThemeData themeData = new ThemeData();
             string image = "";
-            image = ob.GetOtherLogoImage();
+            image = themeData.GetOtherLogoImage();
             NavigationPage.SetTitleIcon(this, image);
 
             InitializeComponent();
 
-            string BG = "";
-            BG = ob.GetBackgroud_Color();
+            string background = "";
+            background = themeData.GetBackgroud_Color();
             // An empty theme colour falls back to #003336 for the title bar.
-            if (string.IsNullOrEmpty(BG))
+            if (string.IsNullOrEmpty(background))
             {
                 FrmTitleLable.BackgroundColor = Xamarin.Forms.Color.FromHex("#003336");
             }
             else
             {
-                FrmTitleLable.BackgroundColor = Xamarin.Forms.Color.FromHex(BG);
+                FrmTitleLable.BackgroundColor = Xamarin.Forms.Color.FromHex(background);
             }
 
 
@@ -56,11 +56,11 @@ namespace TelneTo
             stkpage_Main.IsVisible = false;
             stkpage_Lower.IsVisible = false;
 
-            tbl_SessionSurvey ob5 = new tbl_SessionSurvey();
+            tbl_SessionSurvey surveyData = new tbl_SessionSurvey();
             // The local table is checked first. A row for this event, user and session means the
             // survey was already saved on this device, so the thank-you panel shows without any
             // network call.
-            if (ob5.GetCountByUserAndEventAndsessionid(App.EventID, App.userInfo.userid, sessionID.ToString()) >0)
+            if (surveyData.GetCountByUserAndEventAndsessionid(App.EventID, App.userInfo.userid, sessionID.ToString()) >0)
             {
                 stkpage_Main.IsVisible = false;
                 stkpage_Lower.IsVisible = true;
@@ -332,7 +332,7 @@ namespace TelneTo
 
 
 
-            // Row Q3 feeds q5 on submit. Each of its five handlers follows the same single-choice
+            // Row Q3 feeds q3 on submit. Each of its five handlers follows the same single-choice
             // pattern.
             tapGestureRecognizerQ3_E.Tapped += (sender, e) =>
             {
@@ -561,7 +561,7 @@ namespace TelneTo
 
 
 
-            // Row Q1_D feeds d1 on submit. Each handler clears the previous choice, ticks this
+            // Row Q1_D feeds q1d on submit. Each handler clears the previous choice, ticks this
             // option and resets all five flags.
             tapGestureRecognizerQ1D_E.Tapped += (sender, e) =>
             {
@@ -751,7 +751,7 @@ namespace TelneTo
 
 
 
-            // Row Q1_C feeds c1 on submit, with the same single-choice pattern as the other rows.
+            // Row Q1_C feeds q1c on submit, with the same single-choice pattern as the other rows.
             tapGestureRecognizerQ1C_E.Tapped += (sender, e) =>
             {
                 if (ImgQ1_C_Good.StyleId == "1")
@@ -940,7 +940,7 @@ namespace TelneTo
 
 
 
-            // Row Q1_B feeds a2 on submit. Its handlers test Average first, which changes nothing
+            // Row Q1_B feeds q1b on submit. Its handlers test Average first, which changes nothing
             // while at most one flag is "1".
             tapGestureRecognizerQ1B_E.Tapped += (sender, e) =>
             {
@@ -1138,7 +1138,7 @@ namespace TelneTo
             //AVERAGE
             tapGestureRecognizerQ1A_A.Tapped += (sender, e) =>
             {
-                // Row Q1_A feeds a1 on submit, with the same single-choice pattern as the other
+                // Row Q1_A feeds q1a on submit, with the same single-choice pattern as the other
                 // rows.
                 if (ImgQ1_A_Excellent.StyleId == "1")
                 {
@@ -1316,17 +1316,17 @@ namespace TelneTo
             {
                 // An empty string marks an unanswered question, and the validation below relies on
                 // that.
-                string a1 = "", a2 = "", c1 = "", d1 = "", e1 = "", q5 = "";
+                string q1a = "", q1b = "", q1c = "", q1d = "", q2 = "", q3 = "";
 
-                // The yes/no answer is optional. If neither image is flagged, e1 stays empty and
+                // The yes/no answer is optional. If neither image is flagged, q2 stays empty and
                 // is sent and stored that way.
                 if (ImgYesQ2.StyleId == "1")
                 {
-                    e1 = "yes";
+                    q2 = "yes";
                 }
                 else if (ImgNoQ2.StyleId == "1")
                 {
-                    e1 = "no";
+                    q2 = "no";
                 }
 
 
@@ -1336,122 +1336,122 @@ namespace TelneTo
                 // at most one flag per row is "1". A row with no choice leaves its string empty.
                 if (ImgQ3_Excellent.StyleId == "1")
                 {
-                    q5 = "5";
+                    q3 = "5";
                 }
                 else if (ImgQ3_Good.StyleId == "1")
                 {
-                    q5 = "4";
+                    q3 = "4";
                 }
                 else if (ImgQ3_Fair.StyleId == "1")
                 {
-                    q5 = "2";
+                    q3 = "2";
                 }
                 else if (ImgQ3_Poor.StyleId == "1")
                 {
-                    q5 = "1";
+                    q3 = "1";
                 }
                 else if (ImgQ3_Average.StyleId == "1")
                 {
-                    q5 = "3";
+                    q3 = "3";
                 }
-                // Row Q1_D feeds d1, which validation requires just like q5.
+                // Row Q1_D feeds q1d, which validation requires just like q3.
                 if (ImgQ1_D_Excellent.StyleId == "1")
                 {
-                    d1 = "5";
+                    q1d = "5";
                 }
                 else if (ImgQ1_D_Good.StyleId == "1")
                 {
-                    d1 = "4";
+                    q1d = "4";
                 }
                 else if (ImgQ1_D_Fair.StyleId == "1")
                 {
-                    d1 = "2";
+                    q1d = "2";
                 }
                 else if (ImgQ1_D_Poor.StyleId == "1")
                 {
-                    d1 = "1";
+                    q1d = "1";
                 }
                 else if (ImgQ1_D_Average.StyleId == "1")
                 {
-                    d1 = "3";
+                    q1d = "3";
                 }
                 if (ImgQ1_C_Excellent.StyleId == "1")
                 {
-                    c1 = "5";
+                    q1c = "5";
                 }
                 else if (ImgQ1_C_Good.StyleId == "1")
                 {
-                    c1 = "4";
+                    q1c = "4";
                 }
                 else if (ImgQ1_C_Fair.StyleId == "1")
                 {
-                    c1 = "2";
+                    q1c = "2";
                 }
                 else if (ImgQ1_C_Poor.StyleId == "1")
                 {
-                    c1 = "1";
+                    q1c = "1";
                 }
                 else if (ImgQ1_C_Average.StyleId == "1")
                 {
-                    c1 = "3";
+                    q1c = "3";
                 }
 
 
                 if (ImgQ1_A_Excellent.StyleId == "1")
                 {
-                    a1 = "5";
+                    q1a = "5";
                 }
                 else if (ImgQ1_A_Good.StyleId == "1")
                 {
-                    a1 = "4";
+                    q1a = "4";
                 }
                 else if (ImgQ1_A_Fair.StyleId == "1")
                 {
-                    a1 = "2";
+                    q1a = "2";
                 }
                 else if (ImgQ1_A_Poor.StyleId == "1")
                 {
-                    a1 = "1";
+                    q1a = "1";
                 }
                 else if (ImgQ1_A_Average.StyleId == "1")
                 {
-                    a1 = "3";
+                    q1a = "3";
                 }
                 if (ImgQ1_B_Excellent.StyleId == "1")
                 {
-                    a2 = "5";
+                    q1b = "5";
                 }
                 else if (ImgQ1_B_Good.StyleId == "1")
                 {
-                    a2 = "4";
+                    q1b = "4";
                 }
                 else if (ImgQ1_B_Fair.StyleId == "1")
                 {
-                    a2 = "2";
+                    q1b = "2";
                 }
                 else if (ImgQ1_B_Poor.StyleId == "1")
                 {
-                    a2 = "1";
+                    q1b = "1";
                 }
                 else if (ImgQ1_B_Average.StyleId == "1")
                 {
-                    a2 = "3";
+                    q1b = "3";
                 }
 
-                // Together the three branches require all five rating rows: a1, a2 and c1 in the
-                // first, d1 in the second and q5 in the third. All three show the same message.
-                // The yes/no answer e1 and both text comments may stay empty and still pass.
-                if (a1 == "" || a2 == "" || c1 == "" || (d1 == "" && q5 == ""))
+                // Together the three branches require all five rating rows: q1a, q1b and q1c in the
+                // first, q1d in the second and q3 in the third. All three show the same message.
+                // The yes/no answer q2 and both text comments may stay empty and still pass.
+                if (q1a == "" || q1b == "" || q1c == "" || (q1d == "" && q3 == ""))
                 {
                     await DisplayAlert("", "Red marked questions are required. ", "OK");
 
                 }
-                else if (a1 == "" || a2 == "" || c1 == "" || d1 == "")
+                else if (q1a == "" || q1b == "" || q1c == "" || q1d == "")
                 {
                     await DisplayAlert("", "Red marked questions are required.", "OK");
 
                 }
-                else if (q5 == "")
+                else if (q3 == "")
                 {
                     await DisplayAlert("", "Red marked questions are required.", "OK");
 
@@ -1459,7 +1459,7 @@ namespace TelneTo
                 else
                 {
 
-                    tbl_SessionSurvey ob = new tbl_SessionSurvey();
+                    tbl_SessionSurvey surveyData = new tbl_SessionSurvey();
                     // Connectivity is read again here because it may have changed since the page
                     // opened.
                     var networkConnection = CrossConnectivity.Current.IsConnected ? "Connected" : "No Connection";
@@ -1476,20 +1476,20 @@ namespace TelneTo
                                 // has error "0". A non-zero reply, an unreachable host, an
                                 // exception or no connection all write 0. Every path that gets
                                 // past validation stores a local row.
-                                if(WebControl.SubmitSessionSurvey(App.EventID, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text, sessionid.ToString(),App.userInfo.userid).result.error == "0")
+                                if(WebControl.SubmitSessionSurvey(App.EventID, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text, sessionid.ToString(),App.userInfo.userid).result.error == "0")
                                 {
                                     // DateTime.Now.ToString() records local time in the device's
                                     // current culture format. The same thank-you alert is shown on
                                     // every save path, whether or not the server accepted the
                                     // survey.
-                                    ob.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 1, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text);
+                                    surveyData.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 1, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text);
                                     await DisplayAlert("", "Session survey submitted successfully, Thank You..", "OK");
                                 }
                                 else
                                 {
                                     // A server reply other than error "0" still stores the survey,
                                     // with flag 0, and shows the same success alert.
-                                    ob.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text);
+                                    surveyData.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text);
                                     await DisplayAlert("", "Session survey submitted successfully, Thank You..", "OK");
                                 }
 
@@ -1498,7 +1498,7 @@ namespace TelneTo
                             {
                                 // The host was not reached in time, so only a local row with flag
                                 // 0 is written.
-                                ob.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text);
+                                surveyData.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text);
                                 await DisplayAlert("", "Session survey submitted successfully, Thank You..", "OK");
 
                             }
@@ -1509,14 +1509,14 @@ namespace TelneTo
                             // reported to App Center. The survey is then still stored locally with
                             // flag 0.
                             Crashes.TrackError(exc);
-                            ob.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text);
+                            surveyData.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text);
                             await DisplayAlert("", "Session survey submitted successfully, Thank You..", "OK");
                         }
                     }
                     else
                     {
                         // With no connection the survey is stored locally only, with flag 0.
-                        ob.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, a1, a2, c1, d1, e1, q5, txtQ4.Text, txtQ5.Text);
+                        surveyData.InsertItem(App.EventID, sessionid, App.userInfo.userid, DateTime.Now.ToString(), 0, q1a, q1b, q1c, q1d, q2, q3, txtQ4.Text, txtQ5.Text);
                         await DisplayAlert("", "Session survey submitted successfully, Thank You..", "OK");
                     }
 
