@@ -26,10 +26,10 @@ namespace TelneTo
         {
             App.PageName = "FeedBack_Forms";
             SessionID = sessionID;
-            SessionStatusHostArrivedData data = new SessionStatusHostArrivedData();
-            SessionStatusPresenterArrivedData data2 = new SessionStatusPresenterArrivedData();
-            SessionStatusTempratureData data4 = new SessionStatusTempratureData();
-            SessionStatusSessionFullData data3 = new SessionStatusSessionFullData();
+            SessionStatusHostArrivedData hostArrivedData = new SessionStatusHostArrivedData();
+            SessionStatusPresenterArrivedData presenterArrivedData = new SessionStatusPresenterArrivedData();
+            SessionStatusTempratureData temperatureData = new SessionStatusTempratureData();
+            SessionStatusSessionFullData sessionFullData = new SessionStatusSessionFullData();
             var arrived = ""; var presenter_arrived = ""; var temperature = ""; var isfull = "";
             HostStatusIsSubmitted_Data host = new HostStatusIsSubmitted_Data();
             // Answers for this session that came back as submitted. They are used only when the
@@ -55,10 +55,10 @@ namespace TelneTo
             }
             // Unused by the code shown below.
             GetAccountInfo getAccountInfo = new GetAccountInfo();
-            ThemeData data1 = new ThemeData();
+            ThemeData themeData = new ThemeData();
             // Theme logo for the navigation bar. It is set before InitializeComponent because it
             // applies to the page, not to a named control.
-            var OtherLogoData = ""; OtherLogoData = data1.GetOtherLogoImage();
+            var OtherLogoData = ""; OtherLogoData = themeData.GetOtherLogoImage();
             NavigationPage.SetTitleIcon(this, OtherLogoData);
             // Must run before any named control (lblhostname, stkQ1 and so on) is touched. Those
             // fields are null until it has run.
@@ -69,10 +69,10 @@ namespace TelneTo
             // Everyone else sees their own first and last name.
             if (App.userInfo.is_admin == "yes")
             {
-                var data11 = session_Main_Local_DB.GetHostName(SessionID);
-                if (!string.IsNullOrEmpty(data11))
+                var storedHostName = session_Main_Local_DB.GetHostName(SessionID);
+                if (!string.IsNullOrEmpty(storedHostName))
                 {
-                    RoomHost = data11;
+                    RoomHost = storedHostName;
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace TelneTo
 
             // A locally stored answer takes precedence over the submitted-status row. For this
             // question any stored answer or any non-empty `arrived` value is shown as Yes.
-            if (data.GetCount(SessionID) > 0)
+            if (hostArrivedData.GetCount(SessionID) > 0)
             {
 
                 stkQ1.HeightRequest = 0;
@@ -127,13 +127,13 @@ namespace TelneTo
 
                 lblQ1Label.IsVisible = false;
             }
-            if (data2.GetCount(SessionID) > 0)
+            if (presenterArrivedData.GetCount(SessionID) > 0)
             {
                 var result = "";
 
                 // Compared exactly with "yes". Any other value, including different casing, is
                 // shown as No.
-                result = data2.Getanswer(SessionID);
+                result = presenterArrivedData.Getanswer(SessionID);
                 stkQ2.HeightRequest = 0;
                 lblQ2Label.IsVisible = true;
                 if (result == "yes")
@@ -165,10 +165,10 @@ namespace TelneTo
 
                 lblQ2Label.IsVisible = false;
             }
-            if (data4.GetCount(SessionID) > 0)
+            if (temperatureData.GetCount(SessionID) > 0)
             {
                 var result = "";
-                result = data4.Getanswer(SessionID);
+                result = temperatureData.Getanswer(SessionID);
                 // Only "hot" shows Too Hot. Every other stored value shows Too Cool.
                 if (result == "hot")
                 {
@@ -207,11 +207,11 @@ namespace TelneTo
                 lblQ3Label.IsVisible = false;
             }
             // Only "yes" shows Yes; every other stored value shows No.
-            if (data3.GetCount(SessionID) > 0)
+            if (sessionFullData.GetCount(SessionID) > 0)
             {
                 var result = "";
 
-                result = data3.Getanswer(SessionID);
+                result = sessionFullData.Getanswer(SessionID);
                 if (result == "yes")
                 {
                     result = "Yes";
@@ -247,10 +247,10 @@ namespace TelneTo
             }
             lblQuestion2txt.Text = RoomHost;
             lblfedback.IsVisible = false;
-            FeedBackFormData data12 = new FeedBackFormData();
+            FeedBackFormData feedbackData = new FeedBackFormData();
             // A feedback row for this event, session and user, whether sent or pending, disables
             // saving, so the survey cannot be stored twice from this page.
-            if (data12.GetCount(App.EventID, SessionID, App.userInfo.userid) > 0)
+            if (feedbackData.GetCount(App.EventID, SessionID, App.userInfo.userid) > 0)
             {
                 lblfedback.IsVisible = true;
 
@@ -330,7 +330,7 @@ namespace TelneTo
             imguneng.Source = "uncheck.png";
             imguneng.StyleId = "0";
             var colorCode = "";
-            colorCode = data1.GetBackgroud_Color();
+            colorCode = themeData.GetBackgroud_Color();
             // Falls back to the default header colour when the theme stores none. An empty string
             // would make FromHex fail.
             if (string.IsNullOrEmpty(colorCode))
@@ -665,7 +665,7 @@ namespace TelneTo
         private async void Handle_Clicked(object sender, EventArgs e)
         {
             // Opened before the try so that the finally block always has a dialog to close.
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 var choice = "";
@@ -758,12 +758,12 @@ namespace TelneTo
                                 // The session name and host name are read back from the labels set
                                 // in the constructor. Changing those labels' text changes what is
                                 // sent.
-                                AddToMySchedule aa = WebControl.SendFeedBack(App.EventID, SessionID, lblQuestion1txt.Text, lblQuestion2txt.Text, choice, eng, txtQ5.Text, txtQ6.Text, App.userInfo.userid);
+                                AddToMySchedule reply = WebControl.SendFeedBack(App.EventID, SessionID, lblQuestion1txt.Text, lblQuestion2txt.Text, choice, eng, txtQ5.Text, txtQ6.Text, App.userInfo.userid);
                                 // A message of "0" counts as accepted, and the row is stored or
                                 // updated with status 1. Across this page, 1 is written only after
                                 // the server has taken the answer; every offline or error path
                                 // writes 0.
-                                if (aa.result.message == "0")
+                                if (reply.result.message == "0")
                                 {
                                    
                                     // The count is keyed on event, session and user, so each user
@@ -783,7 +783,7 @@ namespace TelneTo
                                     // The match is case-insensitive, so "Error", "ERROR" and
                                     // "error" all store the survey with status 0. Any other
                                     // non-"0" message is handled like an accepted send below.
-                                    if (aa.result.message.ToLower().Contains("error"))
+                                    if (reply.result.message.ToLower().Contains("error"))
                                     {
                                         data2.Insert_Item(App.EventID, SessionID, App.userInfo.userid, 0, lblQuestion1txt.Text, lblQuestion2txt.Text, choice, eng, txtQ5.Text, txtQ6.Text);
                                     }
@@ -859,12 +859,12 @@ namespace TelneTo
             {
                 // The loading dialog is closed here even if a call above throws. Without it the
                 // spinner would stay on screen.
-                data.Dispose();
+                loading.Dispose();
             }
         }
         private async void btnHostarrivedyes_Clicked(object sender, EventArgs e)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusHostArrivedData data2 = new SessionStatusHostArrivedData();
@@ -894,10 +894,10 @@ namespace TelneTo
                             // For this question the stored and sent answer is the timestamp
                             // string, not "yes". That is why the constructor only checks `arrived`
                             // for being non-empty.
-                            AddToMySchedule aa = WebControl.SendHostArrivedStatus(unixTimeStampInSeconds.ToString(), SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            AddToMySchedule reply = WebControl.SendHostArrivedStatus(unixTimeStampInSeconds.ToString(), SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
                             // An error reply stores a pending row only if none exists. An existing
                             // row for the session is left as it is.
-                            if (aa.result.message.ToLower().Contains("error"))
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
                                 if (data2.GetCount(SessionID) <= 0)
                                 {
@@ -955,7 +955,7 @@ namespace TelneTo
             }
             finally
             {
-                data.Dispose();
+                loading.Dispose();
             }
         }
         /// <summary>
@@ -970,7 +970,7 @@ namespace TelneTo
         // Both answers of the speaker question: "yes" or "no" is sent, stored and shown the same way.
         private async void SpeakersArrived(string answer)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusPresenterArrivedData data2 = new SessionStatusPresenterArrivedData();
@@ -994,8 +994,8 @@ namespace TelneTo
 
                             // "yes" or "no", the only values this page sends for the speaker
                             // question.
-                            AddToMySchedule aa = WebControl.SendPresenterArrivedStatus(answer, SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
-                            if (aa.result.message.ToLower().Contains("error"))
+                            AddToMySchedule reply = WebControl.SendPresenterArrivedStatus(answer, SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
                                 
                                 if (data2.GetCount(SessionID) <= 0)
@@ -1049,12 +1049,12 @@ namespace TelneTo
             }
             finally
             {
-                data.Dispose();
+                loading.Dispose();
             }
         }
         private async void btnroomtempTooHot_Clicked(object sender, EventArgs e)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusTempratureData data2 = new SessionStatusTempratureData();
@@ -1078,8 +1078,8 @@ namespace TelneTo
 
                             // "hot" is the stored form of Too Hot. The constructor shows any other
                             // stored value as Too Cool.
-                            AddToMySchedule aa = WebControl.SendTempratureStatus("hot", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
-                            if (aa.result.message.ToLower().Contains("error"))
+                            AddToMySchedule reply = WebControl.SendTempratureStatus("hot", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
                                 if (data2.GetCount(SessionID) <= 0)
                                 {
@@ -1131,11 +1131,11 @@ namespace TelneTo
                 // nothing changed.
                 await DisplayAlert("", "Session host report saved successfully", "OK");
             }
-            finally { data.Dispose(); }
+            finally { loading.Dispose(); }
         }
         private async void btnroomtempTooCool_Clicked(object sender, EventArgs e)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusTempratureData data2 = new SessionStatusTempratureData();
@@ -1157,8 +1157,8 @@ namespace TelneTo
                         if (IsConnected)
                         {
                             // "cool" is the stored form of Too Cool.
-                            AddToMySchedule aa = WebControl.SendTempratureStatus("cool", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
-                            if (aa.result.message.ToLower().Contains("error"))
+                            AddToMySchedule reply = WebControl.SendTempratureStatus("cool", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
 
                                 if (data2.GetCount(SessionID) <= 0)
@@ -1210,12 +1210,12 @@ namespace TelneTo
             }
             finally
             {
-                data.Dispose();
+                loading.Dispose();
             }
         }
         private async void btnsessionfullYes_Clicked(object sender, EventArgs e)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusSessionFullData data2 = new SessionStatusSessionFullData();
@@ -1237,8 +1237,8 @@ namespace TelneTo
                         if (IsConnected)
                         {
 
-                            AddToMySchedule aa = WebControl.SendsessionFullStatus("yes", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
-                            if (aa.result.message.ToLower().Contains("error"))
+                            AddToMySchedule reply = WebControl.SendsessionFullStatus("yes", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
 
                                 if (data2.GetCount(SessionID) <= 0)
@@ -1303,12 +1303,12 @@ namespace TelneTo
             }
             finally
             {
-                data.Dispose();
+                loading.Dispose();
             }
         }
         private async void btnsessionfullNo_Clicked(object sender, EventArgs e)
         {
-            var data = UserDialogs.Instance.Loading("Please wait....");
+            var loading = UserDialogs.Instance.Loading("Please wait....");
             try
             {
                 SessionStatusSessionFullData data2 = new SessionStatusSessionFullData();
@@ -1332,8 +1332,8 @@ namespace TelneTo
 
                             // "no" is the stored and sent form of the No answer. The constructor
                             // shows every value other than "yes" as No.
-                            AddToMySchedule aa = WebControl.SendsessionFullStatus("no", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
-                            if (aa.result.message.ToLower().Contains("error"))
+                            AddToMySchedule reply = WebControl.SendsessionFullStatus("no", SessionID, lblhostname.Text.Trim(), lblhostarrivedinRoom.Text.Trim());
+                            if (reply.result.message.ToLower().Contains("error"))
                             {
                                 if (data2.GetCount(SessionID) <= 0)
                                 {
@@ -1384,7 +1384,7 @@ namespace TelneTo
             }
             finally
             {
-                data.Dispose();
+                loading.Dispose();
             }
         }
     }
