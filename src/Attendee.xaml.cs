@@ -571,8 +571,8 @@ namespace TelneTo
                                         // stored local path with no network check.
                                         if (_database_Filedownload.GetCountForDownloadIntro(App.userInfo.userid, url) > 0)
                                         {
-                                            string cdata = _database_Filedownload.getlocalpathDownloadIntro(url, App.userInfo.userid);
-                                            DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), cdata);
+                                            string localPath = _database_Filedownload.getlocalpathDownloadIntro(url, App.userInfo.userid);
+                                            DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), localPath);
                                         }
                                         else
                                         {
@@ -608,8 +608,8 @@ namespace TelneTo
                                                                     lbldwml1.IsVisible = false;
                                                                     lblpercent1.IsVisible = false;
                                                                     lblispercent1.IsVisible = false;
-                                                                    string cdata = _database_Filedownload.getlocalpathDownloadIntro(url, App.userInfo.userid);
-                                                                    DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), cdata);
+                                                                    string localPath = _database_Filedownload.getlocalpathDownloadIntro(url, App.userInfo.userid);
+                                                                    DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), localPath);
                                                                 });
                                                             }
                                                             else
@@ -1177,10 +1177,10 @@ namespace TelneTo
                         // children are the progress label, the percent label and the percent sign
                         // label. If the XAML changes, these casts throw and fall through to the
                         // outer catch.
-                        StackLayout ss = (StackLayout)((StackLayout)entity.Parent).Children[1];
-                        Label downloader = (Label)ss.Children[0];
-                        Label downloderpercent = (Label)ss.Children[1];
-                        Label downloderpercentsign = (Label)ss.Children[2];
+                        StackLayout progressStack = (StackLayout)((StackLayout)entity.Parent).Children[1];
+                        Label downloader = (Label)progressStack.Children[0];
+                        Label downloderpercent = (Label)progressStack.Children[1];
+                        Label downloderpercentsign = (Label)progressStack.Children[2];
                         if (Device.OS == TargetPlatform.Android)
                         {
                             var netstat = CrossConnectivity.Current.IsConnected ? "Connected" : "No Connection";
@@ -1239,10 +1239,10 @@ namespace TelneTo
                             // so it is opened from disk without a network check.
                             if (_database_Filedownload.GetCount(entity.ClassId) > 0)
                             {
-                                string cdata = _database_Filedownload.getlocalpath(entity.ClassId);
-                                if (cdata != "" && cdata != null)
+                                string localPath = _database_Filedownload.getlocalpath(entity.ClassId);
+                                if (localPath != "" && localPath != null)
                                 {
-                                    DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), cdata);
+                                    DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), localPath);
                                 }
                                 entity.IsEnabled = true;
                             }
@@ -1270,10 +1270,10 @@ namespace TelneTo
                                                         downloader.IsVisible = false;
                                                         downloderpercent.IsVisible = false;
                                                         downloderpercentsign.IsVisible = false;
-                                                        string cdata = _database_Filedownload.getlocalpath(entity.ClassId);
-                                                        if (cdata != "" && cdata != null)
+                                                        string localPath = _database_Filedownload.getlocalpath(entity.ClassId);
+                                                        if (localPath != "" && localPath != null)
                                                         {
-                                                            DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), cdata);
+                                                            DependencyService.Get<FIleOpener>().DisplayFile(WebUtility.UrlEncode(Name), localPath);
                                                         }
                                                         entity.IsEnabled = true;
                                                     });

@@ -100,10 +100,10 @@ namespace TelneTo
 
         async void OnButtonClicked(object sender, System.EventArgs args)
         {
-            var t3 = DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel");
+            var alert = DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel");
             label.Text = "Alert is currently displayed";
             // The label keeps the "displayed" text until the first alert is answered.
-            bool optionOne = await t3;
+            bool optionOne = await alert;
             label.Text = $"Alert {(optionOne ? "OK" : "Cancel")} button was pressed";
 
             bool option = await DisplayAlert("Simple Alert", "Decide on an option", "yes or ok", "no or cancel");

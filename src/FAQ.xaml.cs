@@ -12,15 +12,15 @@ namespace TelneTo
         public FAQ()
         {
 			App.PageName = "FAQ";
-			ThemeData appdde = new ThemeData();
+			ThemeData themeData = new ThemeData();
 			string imgicon = "";
-			imgicon = appdde.GetOtherLogoImage();
+			imgicon = themeData.GetOtherLogoImage();
 			NavigationPage.SetTitleIcon(this, imgicon);
 			// FrmTitleLable and frmMain are only usable after InitializeComponent, so all styling
 			// follows it.
 			InitializeComponent();
             string BackgroundColor = "";
-			BackgroundColor = appdde.GetBackgroud_Color();
+			BackgroundColor = themeData.GetBackgroud_Color();
 			// An empty or null theme colour falls back to the fixed default.
 			if (BackgroundColor == "" || BackgroundColor == null)
 			{

@@ -9,15 +9,15 @@ namespace TelneTo
         {
 			// Sets App.PageName first, so it names this page while the page is being built.
 			App.PageName = "JoinUs";
-			ThemeData appdde = new ThemeData();
+			ThemeData themeData = new ThemeData();
 			string imgicon = "";
-			imgicon = appdde.GetOtherLogoImage();
+			imgicon = themeData.GetOtherLogoImage();
 			NavigationPage.SetTitleIcon(this, imgicon);
 			// FrmTitleLable, stkimage and imgjoinUS are only usable after InitializeComponent, so
 			// all styling follows it.
 			InitializeComponent();
             string BackgroundColor = "";
-			BackgroundColor = appdde.GetBackgroud_Color();
+			BackgroundColor = themeData.GetBackgroud_Color();
 			// An empty or null theme colour falls back to the fixed default.
 			if (BackgroundColor == "" || BackgroundColor == null)
 			{

@@ -27,11 +27,11 @@ namespace TelneTo.Pages
                 _databaseNotification = new master_notification_DB();
             }
 
-            ThemeData data = new ThemeData();
+            ThemeData themeData = new ThemeData();
 
             string LogoImage = "";
 
-            LogoImage = data.GetOtherLogoImage();
+            LogoImage = themeData.GetOtherLogoImage();
 
             NavigationPage.SetTitleIcon(this, LogoImage);
 
@@ -63,7 +63,7 @@ namespace TelneTo.Pages
 
             // Requests forty percent of the screen height, like the other sizes ("* n / 100").
             scrldescription.MinimumHeightRequest = App.ScreenHeight * 40 / 100;
-            bgcolor = data.GetBackgroud_Color();
+            bgcolor = themeData.GetBackgroud_Color();
             // Falls back to the default teal when the theme supplies no background colour.
             if (String.IsNullOrEmpty(bgcolor))
             {
@@ -115,13 +115,13 @@ namespace TelneTo.Pages
                 boxseperationBelowstatus.IsVisible = false;
                 stktitle.IsVisible = false;
                 btnImonit.IsVisible = false;
-                Models.Notification data1 = _databaseNotification.getnotification(id);
-                if (data1 != null)
+                Models.Notification notification = _databaseNotification.getnotification(id);
+                if (notification != null)
                 {
-                    lblfromtxt.Text = data1.sent_from;
-                    lbllocationtxt.Text = data1.location;
-                    lblsenttxt.Text = data1.start;
-                    lblsrtatus.Text = data1.status;
+                    lblfromtxt.Text = notification.sent_from;
+                    lbllocationtxt.Text = notification.location;
+                    lblsenttxt.Text = notification.start;
+                    lblsrtatus.Text = notification.status;
                 }
                 else
                 {
@@ -138,12 +138,12 @@ namespace TelneTo.Pages
                 boxseperationBelowstatus.IsVisible = false;
                 stkhostmessage.IsVisible = true;
                 btnImonit.IsVisible = true;
-                Models.Notification data1 = _databaseNotification.getnotification(id);
-                if (data1 != null)
+                Models.Notification notification = _databaseNotification.getnotification(id);
+                if (notification != null)
                 {
-                    lblfromtxt.Text = data1.sent_from;
-                    lbllocationtxt.Text = data1.location;
-                    lblsenttxt.Text = data1.start;
+                    lblfromtxt.Text = notification.sent_from;
+                    lbllocationtxt.Text = notification.location;
+                    lblsenttxt.Text = notification.start;
 
                 }
                 else
@@ -172,7 +172,7 @@ namespace TelneTo.Pages
         {
             // The loading dialog stays up until the attendee page push completes, then is
             // disposed.
-            using (var dialog2 = UserDialogs.Instance.Loading("Please wait...."))
+            using (var dialog = UserDialogs.Instance.Loading("Please wait...."))
             {
                 // Clears the title so the next page's back button shows no text.
                 this.Title = "";
@@ -186,7 +186,7 @@ namespace TelneTo.Pages
            
                 AdminreplytohostData pData = new AdminreplytohostData();
 
-                using (var dialog2 = UserDialogs.Instance.Loading("Please wait...."))
+                using (var dialog = UserDialogs.Instance.Loading("Please wait...."))
                 {
                 // A locally stored acceptance blocks a second accept on this device without
                 // contacting the server.
@@ -204,20 +204,20 @@ namespace TelneTo.Pages
                         {
                             if (await Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("www.eventnetwork.example", 80, 5000))
                             {
-                                Models.AddToMySchedule pScheduleData = WebControl.Staffreplymsg(App.EventID,App.userInfo.userid, notificationid);
+                                Models.AddToMySchedule reply = WebControl.Staffreplymsg(App.EventID,App.userInfo.userid, notificationid);
                                 // When the server says someone else took the task, the record is
                                 // stored with flag 1 as in the success case.
-                                if (pScheduleData.result.message.Trim() == "Another staff member already on it.")
+                                if (reply.result.message.Trim() == "Another staff member already on it.")
                                 {
                                     pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 1);
-                                    await DisplayAlert("", pScheduleData.result.message, "ok");
+                                    await DisplayAlert("", reply.result.message, "ok");
                                 }
-                                else if (pScheduleData.result.error == "0")
+                                else if (reply.result.error == "0")
                                 {
                                     pData.Insert_Item(App.userInfo.userid, App.EventID, notificationid, 1);
-                                    await DisplayAlert("", pScheduleData.result.message, "ok");
+                                    await DisplayAlert("", reply.result.message, "ok");
                                 }
-                                else if (string.IsNullOrEmpty(pScheduleData.result.error))
+                                else if (string.IsNullOrEmpty(reply.result.error))
                                 {
                                     // No reply (the request failed), no reachability, an exception
                                     // or being offline is stored with flag 0 for the upload queue
@@ -229,9 +229,9 @@ namespace TelneTo.Pages
                                 {
                                     // Any other server reply is a refusal: its message is shown and
                                     // nothing is stored.
-                                    await DisplayAlert("", pScheduleData.result.message, "ok");
+                                    await DisplayAlert("", reply.result.message, "ok");
                                 }
-                                pScheduleData = null;
+                                reply = null;
                             }
                             else
                             {

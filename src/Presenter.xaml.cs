@@ -115,8 +115,8 @@ namespace TelneTo
                         // Convert.ToDateTime uses the current culture. For 2018-03-07 this gives
                         // "03/07/2018" whatever the culture's date separator. A date that cannot
                         // be parsed throws and ends the rebuild through the catch below.
-                        var t = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", Convert.ToDateTime(item.Date));
-                        datedata.Date = t.Replace('-', '/');
+                        var date = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", Convert.ToDateTime(item.Date));
+                        datedata.Date = date.Replace('-', '/');
                         // Day keeps the raw date string exactly as it is stored on the event.
                         datedata.Day = item.Date;
                         datepage.SaveItem(datedata);

@@ -75,12 +75,12 @@ namespace TelneTo
 			SessionStatusPresenterArrivedData DataPresenterArrived = new SessionStatusPresenterArrivedData ();
 			SessionStatusTempratureData DataTemprature = new SessionStatusTempratureData ();
 			SessionStatusSessionFullData DataSessionFull = new SessionStatusSessionFullData ();
-			HostStatusIsSubmitted_Data x  = new HostStatusIsSubmitted_Data();
+			HostStatusIsSubmitted_Data submittedStatus  = new HostStatusIsSubmitted_Data();
 			// Black at 0.5 alpha dims the page beneath, so the frame reads as a popup.
 			this.BackgroundColor = new Color(0,0,0,0.5);
 
 			NavigationPage.SetHasNavigationBar (this, false);
-			var abc = new GetAccountInfo ();
+			var accountInfo = new GetAccountInfo ();
 			button = new Button
 			{
 				HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -168,7 +168,7 @@ namespace TelneTo
 
 			lblQ1Time.Text = DateTime.Now.ToString("hh:mm:ss tt ");
 			// When several account rows come back, the name of the last one is used.
-			foreach (var item in abc.getuserdetails().ToList ()) {
+			foreach (var item in accountInfo.getuserdetails().ToList ()) {
 				lblQ1hostName.Text = item.first_name + " " + item.last_name;
 			}
 			lblQ1Room.Text = Room;
@@ -327,10 +327,10 @@ namespace TelneTo
 				// question's own table has no row for this session.
 				string Q1 = "",Q2 = "",Q3 = "",Q4 = "";
 				List<HostStatusIsSubmitted> data  = new List<HostStatusIsSubmitted>();
-				data = x.GetItems (SessionID).ToList ();
+				data = submittedStatus.GetItems (SessionID).ToList ();
 				// With several rows for the session, the last row's fields win, because the loop
 				// overwrites Q1 to Q4 each time.
-				if (x.GetCountBysession (SessionID) > 0) {
+				if (submittedStatus.GetCountBysession (SessionID) > 0) {
 					foreach (var r in data) {
 						Q1 = r.arrived;
 						Q2 = r.presenter_arrived;

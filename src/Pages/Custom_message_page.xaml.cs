@@ -31,20 +31,20 @@ namespace TelneTo.Pages
             {
                 App.PageName = "Custom_message_page";
                 Sessionid = sessionid;
-                var objData = new ThemeData();
+                var themeData = new ThemeData();
                 var iconName = "";
-                iconName = objData.GetOtherLogoImage();
+                iconName = themeData.GetOtherLogoImage();
                 NavigationPage.SetTitleIcon(this, iconName);
                 InitializeComponent();
-                string bck = "";
-                bck = objData.GetBackgroud_Color();
-                if (string.IsNullOrEmpty(bck))
+                string background = "";
+                background = themeData.GetBackgroud_Color();
+                if (string.IsNullOrEmpty(background))
                 {
                     FrmTitleLable.BackgroundColor = Color.FromHex("#003336");
                 }
                 else
                 {
-                    FrmTitleLable.BackgroundColor = Color.FromHex(bck);
+                    FrmTitleLable.BackgroundColor = Color.FromHex(background);
                 }
                 // The field is always null here because this is the constructor, so the store is
                 // created once per page.
@@ -74,9 +74,9 @@ namespace TelneTo.Pages
                 txttitledesctxt.WidthRequest = App.ScreenWidth;
                 pkrLocation.WidthRequest = App.ScreenWidth;
 
-                session_Main_Local_DB objPick = new session_Main_Local_DB();
+                session_Main_Local_DB sessionData = new session_Main_Local_DB();
                 List<session_main_Local> rooms = new List<session_main_Local>();
-                rooms = objPick.selectDistinctRoom();
+                rooms = sessionData.selectDistinctRoom();
                 this.pkrLocation.Items.Clear();
                 // "Select" must stay at index 0 as the placeholder, because the send handler
                 // treats it as no room chosen.
@@ -97,13 +97,13 @@ namespace TelneTo.Pages
                     // Room falls back to the placeholder.
                     if (pkrLocation.Items.Contains(Room))
                     {
-                        var pickitem2 = pkrLocation.Items.IndexOf(Room);
-                        pkrLocation.SelectedIndex = pickitem2;
+                        var index = pkrLocation.Items.IndexOf(Room);
+                        pkrLocation.SelectedIndex = index;
                     }
                     else
                     {
-                        var pickitem2 = pkrLocation.Items.IndexOf("Select");
-                        pkrLocation.SelectedIndex = pickitem2;
+                        var index = pkrLocation.Items.IndexOf("Select");
+                        pkrLocation.SelectedIndex = index;
                     }
 
 
@@ -160,10 +160,10 @@ namespace TelneTo.Pages
                                 var isReachable = await CrossConnectivity.Current.IsRemoteReachable("www.eventhost.example", port: 80, msTimeout: 5000);
                                 if (isReachable)
                                 {
-                                    AddToMySchedule objcust = WebControl.sendcustommessagetostaff(App.EventID, pkrLocation.SelectedItem.ToString(), App.userInfo.userid, txttitledesctxt.Text.Trim(), Sessionid, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
+                                    AddToMySchedule reply = WebControl.sendcustommessagetostaff(App.EventID, pkrLocation.SelectedItem.ToString(), App.userInfo.userid, txttitledesctxt.Text.Trim(), Sessionid, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
                                     // Error "0" means the server accepted the message, so it is
                                     // stored with status 1 as sent.
-                                    if (objcust.result.error == "0")
+                                    if (reply.result.error == "0")
                                     {
                                         _databaseSendcustomemessage.Insert_Item(App.userInfo.userid, Sessionid, App.EventID, pkrLocation.SelectedItem.ToString(), txttitledesctxt.Text.Trim(), 1, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
                                         result = "Message sent successfully...";
@@ -172,15 +172,15 @@ namespace TelneTo.Pages
                                     {
                                         // A rejection whose message contains "error" is not stored
                                         // at all. Any other rejection is kept with status 0 as
-                                        // unsent. objcust.result.message must be non-null here, or
+                                        // unsent. reply.result.message must be non-null here, or
                                         // the catch below stores the message as unsent.
-                                        if (!objcust.result.message.ToLower().Contains("error"))
+                                        if (!reply.result.message.ToLower().Contains("error"))
                                         {
                                             _databaseSendcustomemessage.Insert_Item(App.userInfo.userid, Sessionid, App.EventID, pkrLocation.SelectedItem.ToString(), txttitledesctxt.Text.Trim(), 0, chkEmergency.StyleId, "1", pkrLocation.SelectedItem.ToString());
                                         }
                                         else
                                         {
-                                            result = objcust.result.message;
+                                            result = reply.result.message;
                                         }
 
                                     }

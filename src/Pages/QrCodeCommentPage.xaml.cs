@@ -170,16 +170,16 @@ namespace TelneTo.Pages
             }
             else
             {
-                tbl_Org_user dat = new tbl_Org_user();
-                ExhibitorID = dat.getexhibitorid();
+                tbl_Org_user orgUser = new tbl_Org_user();
+                ExhibitorID = orgUser.getexhibitorid();
             }
 
             // Organization users sign with the stored exhibitor name; everyone else signs with
             // their first and last name joined by a space.
             if (App.isORG_User == "1")
             {
-                tbl_Org_user dta = new tbl_Org_user();
-                ExhibitorName = dta.getexhibitorname();
+                tbl_Org_user orgUser = new tbl_Org_user();
+                ExhibitorName = orgUser.getexhibitorname();
             }
             else
             {
