@@ -369,9 +369,9 @@ namespace TelneTo
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 // On failure the caller gets a default-constructed object with no fields set, so
                 // it must be treated as an invalid login.
-                TelneTo.Models.ValidExhibitorLogin xyz = new TelneTo.Models.ValidExhibitorLogin();
+                TelneTo.Models.ValidExhibitorLogin invalidLogin = new TelneTo.Models.ValidExhibitorLogin();
                 App.IsActiveConnection = 1;
-                return xyz;
+                return invalidLogin;
             }
 
         }
@@ -851,9 +851,9 @@ namespace TelneTo
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 // On failure the caller gets a result with no error and no message set, unlike the
                 // host reports that set result.message to "error".
-                TelneTo.Models.AddToMySchedule m = new TelneTo.Models.AddToMySchedule { result = new TelneTo.Models.Errormsg() };
+                TelneTo.Models.AddToMySchedule emptyResult = new TelneTo.Models.AddToMySchedule { result = new TelneTo.Models.Errormsg() };
                 App.IsActiveConnection = 1; 
-                return m;
+                return emptyResult;
             }
         }
 
@@ -937,17 +937,17 @@ namespace TelneTo
                 var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.HostStatusIsSubmitted.RootObject>(httpclientStatic.GetAsync("session_status_details.json?event=" + WebUtility.UrlEncode(App.EventID) +
                        "&user=" + WebUtility.UrlEncode(App.userInfo.userid)).Result.Content.ReadAsStringAsync().Result);
 
-                var xx = new HostStatusIsSubmitted_Data();
+                var hostStatusData = new HostStatusIsSubmitted_Data();
                 // A freshly constructed object is never null, so this branch never runs.
-                if (xx == null)
+                if (hostStatusData == null)
                 {
-                    xx = new HostStatusIsSubmitted_Data();
+                    hostStatusData = new HostStatusIsSubmitted_Data();
                 }
-                if (dataObject.host_session_status != null && xx.GetCount() > 0)
+                if (dataObject.host_session_status != null && hostStatusData.GetCount() > 0)
                 {
                     // Local rows are deleted before the new list is saved, so if an exception
                     // happens during the save loop, the local table is left partly filled.
-                    xx.DeleteItem();
+                    hostStatusData.DeleteItem();
 
                 }
                 var MySchedule_List = dataObject.host_session_status;
@@ -973,7 +973,7 @@ namespace TelneTo
                         sch.presenter_arrived = item.presenter_arrived;
                         sch.temperature = item.temperature;
                         sch.isfull = item.isfull;
-                        xx.SaveItem(sch);
+                        hostStatusData.SaveItem(sch);
 
                     }
                 }

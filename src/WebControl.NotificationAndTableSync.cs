@@ -52,20 +52,20 @@ namespace TelneTo
                     // Blocking on Result surfaces a failed request as an AggregateException. The
                     // catch below handles it like any other error.
                     string resultString1 = responseresults.Result.Content.ReadAsStringAsync().Result;
-                    Notification.RootObject m2rddjj = JsonConvert.DeserializeObject<Notification.RootObject>(resultString1);
+                    Notification.RootObject notificationRoot = JsonConvert.DeserializeObject<Notification.RootObject>(resultString1);
 
                     if (notificationDB == null)
                         notificationDB = new master_notification_DB();
 
 
 
-                    var res2 = m2rddjj.master_notification;
-                    List<Notification> NewsTableDetail5 = new List<Notification>();
-                    NewsTableDetail5 = res2.ToList();
+                    var notificationList = notificationRoot.master_notification;
+                    List<Notification> notifications = new List<Notification>();
+                    notifications = notificationList.ToList();
                     // An empty list writes nothing and still reports success.
-                    if (NewsTableDetail5.Count > 0)
+                    if (notifications.Count > 0)
                     {
-                        foreach (var j in NewsTableDetail5)
+                        foreach (var j in notifications)
                         {
                             // An existing notification is deleted and re-inserted rather than
                             // updated. Its archived and previously-archived flags are read before
@@ -260,16 +260,16 @@ namespace TelneTo
                 }
 
 
-                var Exhibitors = res.session_theme_master;
-                List<Dummy_session_theme_master> ExhibitorDetail = new List<Dummy_session_theme_master>();
+                var themes = res.session_theme_master;
+                List<Dummy_session_theme_master> themeList = new List<Dummy_session_theme_master>();
                 // This method alone tolerates a missing list. A null session_theme_master leaves
                 // the cleared table empty and still returns 1.
-                if (Exhibitors != null)
-                    ExhibitorDetail = Exhibitors.ToList();
+                if (themes != null)
+                    themeList = themes.ToList();
 
-                if (ExhibitorDetail.Count > 0)
+                if (themeList.Count > 0)
                 {
-                    foreach (var j in ExhibitorDetail)
+                    foreach (var j in themeList)
                     {
                         Dummy_session_theme_master obj = new Dummy_session_theme_master();
                         obj.id = j.id;
@@ -399,15 +399,15 @@ namespace TelneTo
                 {
                     objDB.DeleteItem();
                 }
-                var Exhibitors = res.materials_handouts_master;
-                List<Dummy_materials_handouts_master> ExhibitorDetail = new List<Dummy_materials_handouts_master>();
-                ExhibitorDetail = Exhibitors.ToList();
+                var handouts = res.materials_handouts_master;
+                List<Dummy_materials_handouts_master> handoutList = new List<Dummy_materials_handouts_master>();
+                handoutList = handouts.ToList();
 
                 // The count is read before the null test. An empty list simply skips the loop and
                 // returns 1.
-                if (ExhibitorDetail.Count > 0 && ExhibitorDetail != null)
+                if (handoutList.Count > 0 && handoutList != null)
                 {
-                    foreach (var j in ExhibitorDetail)
+                    foreach (var j in handoutList)
                     {
                         Dummy_materials_handouts_master obj = new Dummy_materials_handouts_master();
                         obj.doc_id = j.doc_id;
@@ -464,13 +464,13 @@ namespace TelneTo
                 {
                     objDB.DeleteItem();
                 }
-                var Exhibitors = res.materials_handouts_master;
-                List<Dummy_materials_handouts_master> ExhibitorDetail = new List<Dummy_materials_handouts_master>();
-                ExhibitorDetail = Exhibitors.ToList();
+                var handouts = res.materials_handouts_master;
+                List<Dummy_materials_handouts_master> handoutList = new List<Dummy_materials_handouts_master>();
+                handoutList = handouts.ToList();
 
-                if (ExhibitorDetail.Count > 0)
+                if (handoutList.Count > 0)
                 {
-                    foreach (var j in ExhibitorDetail)
+                    foreach (var j in handoutList)
                     {
                         Dummy_materials_handouts_master obj = new Dummy_materials_handouts_master();
                         obj.doc_id = j.doc_id;
@@ -528,13 +528,13 @@ namespace TelneTo
                 {
                     objDB.DeleteItem();
                 }
-                var Exhibitors = res.presenter_main;
-                List<Dummy_presenter_main> ExhibitorDetail = new List<Dummy_presenter_main>();
-                ExhibitorDetail = Exhibitors.ToList();
+                var presenters = res.presenter_main;
+                List<Dummy_presenter_main> presenterList = new List<Dummy_presenter_main>();
+                presenterList = presenters.ToList();
 
-                if (ExhibitorDetail.Count > 0)
+                if (presenterList.Count > 0)
                 {
-                    foreach (var j in ExhibitorDetail)
+                    foreach (var j in presenterList)
                     {
                         Dummy_presenter_main obj = new Dummy_presenter_main();
                         obj.id = j.id;

@@ -25,10 +25,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulateParticularUserMySchedule(string EventID, string userGuid)
         {
-            var collectDateTime = new Dummy_Myscheduledata_DB();
+            var localDB = new Dummy_Myscheduledata_DB();
             try
             {
-                Dummy_MyScheduleData.RootObject presenterItems;
+                Dummy_MyScheduleData.RootObject downloaded;
 
                 // Setting BaseAddress on a client that has already sent a request throws, so the
                 // base address goes to a new client below.
@@ -48,22 +48,22 @@ namespace TelneTo
                 // The GetAsync task is read with .Result and is not awaited, and only the body
                 // read is awaited. The HTTP status is never checked, so an error body reaches the
                 // deserializer and any resulting exception lands in the catch below.
-                presenterItems = JsonConvert.DeserializeObject<Dummy_MyScheduleData.RootObject>(await httpclientStatic.GetAsync("myschedule.json?event=" + WebUtility.UrlEncode(EventID) + "&user=" + WebUtility.UrlEncode(userGuid)).Result.Content.ReadAsStringAsync());
+                downloaded = JsonConvert.DeserializeObject<Dummy_MyScheduleData.RootObject>(await httpclientStatic.GetAsync("myschedule.json?event=" + WebUtility.UrlEncode(EventID) + "&user=" + WebUtility.UrlEncode(userGuid)).Result.Content.ReadAsStringAsync());
                 httpclientStatic = null;
-                if (collectDateTime == null)
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_Myscheduledata_DB();
+                    localDB = new Dummy_Myscheduledata_DB();
                 }
 
-                List<Dummy_MyScheduleData> listBeginTimeEndTimeCal;
+                List<Dummy_MyScheduleData> listData;
                 // A response without "schedule" leaves this null, and the ToList below then throws
                 // into the catch.
-                listBeginTimeEndTimeCal = presenterItems.schedule;
-                List<Dummy_MyScheduleData> bytesFile = new List<Dummy_MyScheduleData>();
-                bytesFile = listBeginTimeEndTimeCal.ToList();
-                if (bytesFile.Count > 0)
+                listData = downloaded.schedule;
+                List<Dummy_MyScheduleData> rows = new List<Dummy_MyScheduleData>();
+                rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_MyScheduleData();
                         obj.sessionid = item.sessionid;
@@ -74,7 +74,7 @@ namespace TelneTo
                         obj.isSynced = 1;
                         obj.Eventid = EventID;
                         obj.userid = userGuid;
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -93,10 +93,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulateMyExhibitorWithstatic(string EventID, string userGuid)
         {
-            var collectDateTime = new Dummy_MyExhibitordata_DB();
+            var localDB = new Dummy_MyExhibitordata_DB();
             try
             {
-                Dummy_MyExhibitorData.RootObject presenterItems;
+                Dummy_MyExhibitorData.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -111,21 +111,21 @@ namespace TelneTo
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
 
-                presenterItems = JsonConvert.DeserializeObject<Dummy_MyExhibitorData.RootObject>(await httpclientStatic.GetAsync("userexhibitorlist.json?event=" + WebUtility.UrlEncode(EventID) + "&user=" + WebUtility.UrlEncode(userGuid)).Result.Content.ReadAsStringAsync());
+                downloaded = JsonConvert.DeserializeObject<Dummy_MyExhibitorData.RootObject>(await httpclientStatic.GetAsync("userexhibitorlist.json?event=" + WebUtility.UrlEncode(EventID) + "&user=" + WebUtility.UrlEncode(userGuid)).Result.Content.ReadAsStringAsync());
                 // Nulled so the next download can set a different BaseAddress on a new client.
                 httpclientStatic = null;
-                if (collectDateTime == null)
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_MyExhibitordata_DB();
+                    localDB = new Dummy_MyExhibitordata_DB();
                 }
 
-                List<Dummy_MyExhibitorData> listBeginTimeEndTimeCal;
-                listBeginTimeEndTimeCal = presenterItems.exhibitorlist;
-                List<Dummy_MyExhibitorData> bytesFile = new List<Dummy_MyExhibitorData>();
-                bytesFile = listBeginTimeEndTimeCal.ToList();
-                if (bytesFile.Count > 0)
+                List<Dummy_MyExhibitorData> listData;
+                listData = downloaded.exhibitorlist;
+                List<Dummy_MyExhibitorData> rows = new List<Dummy_MyExhibitorData>();
+                rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_MyExhibitorData();
                         obj.exhibitor_id = item.exhibitor_id;
@@ -134,7 +134,7 @@ namespace TelneTo
                         obj.isSynced = 1;
                         obj.Eventid = EventID;
                         obj.userid = userGuid;
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -154,10 +154,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulatefilterWithstatic(string character)
         {
-            var collectDateTime = new Dummy_FilterData();
+            var localDB = new Dummy_FilterData();
             try
             {
-                Dummy_FilterDataFromWeb.RootObject presenterItems;
+                Dummy_FilterDataFromWeb.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -172,25 +172,25 @@ namespace TelneTo
 
                 // Unlike the other methods, this one never nulls the shared client; the next
                 // method makes its own client for its base address.
-                presenterItems = JsonConvert.DeserializeObject<Dummy_FilterDataFromWeb.RootObject>(await httpclientStatic.GetAsync("taxomany.json?event=" + WebUtility.UrlEncode(character) + "").Result.Content.ReadAsStringAsync());
+                downloaded = JsonConvert.DeserializeObject<Dummy_FilterDataFromWeb.RootObject>(await httpclientStatic.GetAsync("taxomany.json?event=" + WebUtility.UrlEncode(character) + "").Result.Content.ReadAsStringAsync());
 
-                if (collectDateTime == null)
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_FilterData();
+                    localDB = new Dummy_FilterData();
                 }
                 // Local rows are deleted before the download's contents are known. If the response
                 // has no list, or an item fails later, the table is left empty or partly filled.
-                if (collectDateTime.GetCount() > 0)
-                    collectDateTime.DeleteItem();
-                if (presenterItems.schedule != null)
+                if (localDB.GetCount() > 0)
+                    localDB.DeleteItem();
+                if (downloaded.schedule != null)
                 {
-                    List<Dummy_FilterDataFromWeb> listBeginTimeEndTimeCal;
-                    listBeginTimeEndTimeCal = presenterItems.schedule;
-                    List<Dummy_FilterDataFromWeb> bytesFile = new List<Dummy_FilterDataFromWeb>();
-                    bytesFile = listBeginTimeEndTimeCal.ToList();
-                    if (bytesFile.Count > 0)
+                    List<Dummy_FilterDataFromWeb> listData;
+                    listData = downloaded.schedule;
+                    List<Dummy_FilterDataFromWeb> rows = new List<Dummy_FilterDataFromWeb>();
+                    rows = listData.ToList();
+                    if (rows.Count > 0)
                     {
-                        foreach (var item in bytesFile)
+                        foreach (var item in rows)
                         {
                             var obj = new Dummy_FilterDataFromWeb();
                             obj.ID = item.ID;
@@ -206,7 +206,7 @@ namespace TelneTo
                             // carries the user's earlier filter choices over.
                             obj.Ischecked = 0;
                             obj.IsdownloadedAndMoved = 0;
-                            var save = await collectDateTime.SaveItem(obj);
+                            var save = await localDB.SaveItem(obj);
 
                         }
                     }
@@ -227,10 +227,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulatedataWithstaticSessionTypeMaster(string EventId,string date)
         {
-            var collectDateTime = new Dummy_session_type_master_Db();
+            var localDB = new Dummy_session_type_master_Db();
             try
             {
-                Dummy_session_type_master.RootObject presenterItems;
+                Dummy_session_type_master.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -248,22 +248,22 @@ namespace TelneTo
                 // The date is appended without URL encoding, unlike the event id, so it must
                 // already be safe to put in a query string. The shared client is not nulled
                 // afterwards.
-                presenterItems = JsonConvert.DeserializeObject<Dummy_session_type_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionTypeMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + date).Result.Content.ReadAsStringAsync());
+                downloaded = JsonConvert.DeserializeObject<Dummy_session_type_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionTypeMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + date).Result.Content.ReadAsStringAsync());
                 
-                if (collectDateTime == null)
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_session_type_master_Db();
+                    localDB = new Dummy_session_type_master_Db();
                 }
-                if (collectDateTime.GetCount() > 0)
-                    collectDateTime.DeleteItem();
+                if (localDB.GetCount() > 0)
+                    localDB.DeleteItem();
                 // Unlike the audience and theme downloads, there is no null check on this list, so
                 // a missing list throws after the local rows have already been deleted.
-                List<Dummy_session_type_master> listData = presenterItems.session_type_master;
-                List<Dummy_session_type_master> bytesFile = new List<Dummy_session_type_master>();
-                bytesFile = listData.ToList();
-                if (bytesFile.Count > 0)
+                List<Dummy_session_type_master> listData = downloaded.session_type_master;
+                List<Dummy_session_type_master> rows = new List<Dummy_session_type_master>();
+                rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_session_type_master();
                         obj.id = item.id;
@@ -272,7 +272,7 @@ namespace TelneTo
                         obj.IsSelected = 0;
                         // A null session_theme throws here, which leaves the table partly filled.
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -291,10 +291,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulatedataWithstaticSessionAudMaster(string EventId, string Date)
         {
-            var collectDateTime = new Dummy_session_audience_master_DB();
+            var localDB = new Dummy_session_audience_master_DB();
             try
             {
-                Dummy_session_audience_master.RootObject presenterItems;
+                Dummy_session_audience_master.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -309,20 +309,20 @@ namespace TelneTo
 
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
-                presenterItems = JsonConvert.DeserializeObject<Dummy_session_audience_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionAudienceMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
-                if (collectDateTime == null)
+                downloaded = JsonConvert.DeserializeObject<Dummy_session_audience_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionAudienceMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_session_audience_master_DB();
+                    localDB = new Dummy_session_audience_master_DB();
                 }
-                if (collectDateTime.GetCount() > 0)
-                    collectDateTime.DeleteItem();
-                List<Dummy_session_audience_master> listData = presenterItems.session_audience_master;
-                List<Dummy_session_audience_master> bytesFile = new List<Dummy_session_audience_master>();
+                if (localDB.GetCount() > 0)
+                    localDB.DeleteItem();
+                List<Dummy_session_audience_master> listData = downloaded.session_audience_master;
+                List<Dummy_session_audience_master> rows = new List<Dummy_session_audience_master>();
                 if (listData != null)
-                    bytesFile = listData.ToList();
-                if (bytesFile.Count > 0)
+                    rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_session_audience_master();
                         obj.id = item.id;
@@ -330,7 +330,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -348,10 +348,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulatedataWithstaticSessionThemeMaster(string EventId, string Date)
         {
-            var collectDateTime = new Dummy_session_theme_master_DB();
+            var localDB = new Dummy_session_theme_master_DB();
             try
             {
-                Dummy_session_theme_master.RootObject presenterItems;
+                Dummy_session_theme_master.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -366,21 +366,21 @@ namespace TelneTo
 
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
-                presenterItems = JsonConvert.DeserializeObject<Dummy_session_theme_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionThemeMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
+                downloaded = JsonConvert.DeserializeObject<Dummy_session_theme_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionThemeMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
 
-                if (collectDateTime == null)
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_session_theme_master_DB();
+                    localDB = new Dummy_session_theme_master_DB();
                 }
-                if (collectDateTime.GetCount() > 0)
-                    collectDateTime.DeleteItem();
-                List<Dummy_session_theme_master> listData = presenterItems.session_theme_master;
-                List<Dummy_session_theme_master> bytesFile = new List<Dummy_session_theme_master>();
+                if (localDB.GetCount() > 0)
+                    localDB.DeleteItem();
+                List<Dummy_session_theme_master> listData = downloaded.session_theme_master;
+                List<Dummy_session_theme_master> rows = new List<Dummy_session_theme_master>();
                 if (listData != null)
-                    bytesFile = listData.ToList();
-                if (bytesFile.Count > 0)
+                    rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_session_theme_master();
                         obj.id = item.id;
@@ -388,7 +388,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -407,10 +407,10 @@ namespace TelneTo
         /// </summary>
         public async Task<int> DownloadAndPopulatedataWithstaticSessionTopicMaster(string EventId, string Date)
         {
-            var collectDateTime = new Dummy_session_topics_master_DB();
+            var localDB = new Dummy_session_topics_master_DB();
             try
             {
-                Dummy_session_topics_master.RootObject presenterItems;
+                Dummy_session_topics_master.RootObject downloaded;
 
                 if (httpclientStatic == null)
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -425,19 +425,19 @@ namespace TelneTo
 
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
 
-                presenterItems = JsonConvert.DeserializeObject<Dummy_session_topics_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionTopicsMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
-                if (collectDateTime == null)
+                downloaded = JsonConvert.DeserializeObject<Dummy_session_topics_master.RootObject>(await httpclientStatic.GetAsync("cache.json?table=SessionTopicsMaster_Synch&event=" + WebUtility.UrlEncode(EventId) + "&date=" + Date).Result.Content.ReadAsStringAsync());
+                if (localDB == null)
                 {
-                    collectDateTime = new Dummy_session_topics_master_DB();
+                    localDB = new Dummy_session_topics_master_DB();
                 }
-                if (collectDateTime.GetCount() > 0)
-                    collectDateTime.DeleteItem();
-                List<Dummy_session_topics_master> listData = presenterItems.session_topics_master;
-                List<Dummy_session_topics_master> bytesFile = new List<Dummy_session_topics_master>();
-                bytesFile = listData.ToList();
-                if (bytesFile.Count > 0)
+                if (localDB.GetCount() > 0)
+                    localDB.DeleteItem();
+                List<Dummy_session_topics_master> listData = downloaded.session_topics_master;
+                List<Dummy_session_topics_master> rows = new List<Dummy_session_topics_master>();
+                rows = listData.ToList();
+                if (rows.Count > 0)
                 {
-                    foreach (var item in bytesFile)
+                    foreach (var item in rows)
                     {
                         var obj = new Dummy_session_topics_master();
                         obj.id = item.id;
@@ -445,7 +445,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await collectDateTime.SaveItem(obj);
+                        var save = await localDB.SaveItem(obj);
 
                     }
                 }
@@ -504,7 +504,7 @@ namespace TelneTo
         {
             try
             {
-                DateStamp dynamicData;
+                DateStamp serverDateStamp;
                 if (httpclientStatic == null)
                 {
                     httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler());
@@ -519,15 +519,15 @@ namespace TelneTo
                 // makes a new client for it.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
                 // Awaited, so the calling thread is not held while the response and body arrive.
-                dynamicData = JsonConvert.DeserializeObject<DateStamp>(await (await httpclientStatic.GetAsync("servertime.json")).Content.ReadAsStringAsync());
+                serverDateStamp = JsonConvert.DeserializeObject<DateStamp>(await (await httpclientStatic.GetAsync("servertime.json")).Content.ReadAsStringAsync());
                 // Drops the shared client so the next caller creates a new one and is free to set
                 // its own BaseAddress. If the request throws, this line is skipped and the old
                 // client stays assigned.
                 httpclientStatic = null;
-                string removeMyScheduleData = dynamicData.time;
+                string serverTime = serverDateStamp.time;
 
                 App.IsActiveConnection = 0;
-                return removeMyScheduleData;
+                return serverTime;
                 
             }
             catch (Exception ex)

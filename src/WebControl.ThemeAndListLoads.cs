@@ -40,11 +40,11 @@ namespace TelneTo
                 // A new client takes the base address, since HttpClient refuses a BaseAddress
                 // change once a client has sent its first request.
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
-                string x = WebUtility.UrlEncode(App.EventID);
+                string encodedEventId = WebUtility.UrlEncode(App.EventID);
                 // Blocks on .Result inside an async method, so the request runs synchronously on
                 // the calling thread. The HTTP status is not checked, so an error body goes to the
                 // deserializer, and any failure there lands in the catch.
-                var result = httpclientStatic.GetAsync("fullsessionslist?event=" + x).Result.Content.ReadAsStringAsync().Result;
+                var result = httpclientStatic.GetAsync("fullsessionslist?event=" + encodedEventId).Result.Content.ReadAsStringAsync().Result;
                 Session_Full_List.RootObject jsonData = JsonConvert.DeserializeObject<Session_Full_List.RootObject>(result);
                 {
 
@@ -110,8 +110,8 @@ namespace TelneTo
 
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
-                string x = WebUtility.UrlEncode(EventId);
-                var result = httpclientStatic.GetAsync("cache.json?table=master_notification&event=" + x).Result.Content.ReadAsStringAsync().Result;
+                string encodedEventId = WebUtility.UrlEncode(EventId);
+                var result = httpclientStatic.GetAsync("cache.json?table=master_notification&event=" + encodedEventId).Result.Content.ReadAsStringAsync().Result;
                 Dummy_Notification.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_Notification.RootObject>(result);
 
                 if (Notification == null)
@@ -195,12 +195,12 @@ namespace TelneTo
 
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_EventAllBaseUrl) };
-                string u = WebUtility.UrlEncode(UserID);
-                string e = WebUtility.UrlEncode(EventID);
-                string d = WebUtility.UrlEncode(date);
+                string encodedUser = WebUtility.UrlEncode(UserID);
+                string encodedEvent = WebUtility.UrlEncode(EventID);
+                string encodedDate = WebUtility.UrlEncode(date);
                 // Each parameter is URL-encoded separately, so characters such as '&' or spaces in
                 // the date do not break the query string.
-                var result = httpclientStatic.GetAsync("fullsessions.json?user=" + u + "&event=" + e + "&date=" + d).Result.Content.ReadAsStringAsync().Result;
+                var result = httpclientStatic.GetAsync("fullsessions.json?user=" + encodedUser + "&event=" + encodedEvent + "&date=" + encodedDate).Result.Content.ReadAsStringAsync().Result;
                 SessionFullNotification.RootObject jsonData = JsonConvert.DeserializeObject<SessionFullNotification.RootObject>(result);
 
                 if (sessionFullNotification == null)
@@ -283,8 +283,8 @@ namespace TelneTo
 
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
-                string x = WebUtility.UrlEncode(EventId);
-                var result = httpclientStatic.GetAsync("cache.json?table=session_topics_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
+                string encodedEventId = WebUtility.UrlEncode(EventId);
+                var result = httpclientStatic.GetAsync("cache.json?table=session_topics_master&event=" + encodedEventId).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_topics_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_topics_master.RootObject>(result);
 
                 if (session_Topics_Master == null)
@@ -350,8 +350,8 @@ namespace TelneTo
 
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
-                string x = WebUtility.UrlEncode(EventId);
-                var result = httpclientStatic.GetAsync("cache.json?table=session_type_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
+                string encodedEventId = WebUtility.UrlEncode(EventId);
+                var result = httpclientStatic.GetAsync("cache.json?table=session_type_master&event=" + encodedEventId).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_type_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_type_master.RootObject>(result);
 
                 if (session_type_Master == null)
@@ -415,8 +415,8 @@ namespace TelneTo
 
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_CommonWebserviceURLtoAll) };
-                string x = WebUtility.UrlEncode(EventId);
-                var result = httpclientStatic.GetAsync("cache.json?table=session_audience_master&event=" + x).Result.Content.ReadAsStringAsync().Result;
+                string encodedEventId = WebUtility.UrlEncode(EventId);
+                var result = httpclientStatic.GetAsync("cache.json?table=session_audience_master&event=" + encodedEventId).Result.Content.ReadAsStringAsync().Result;
                 Dummy_session_audience_master.RootObject jsonData = JsonConvert.DeserializeObject<Dummy_session_audience_master.RootObject>(result);
 
                 if (session_audience_Master == null)

@@ -1278,13 +1278,13 @@ namespace TelneTo
 
             datafeed_thememaster = request_thememaster.Content.ReadAsStringAsync();
             json_thememaster = datafeed_thememaster.Result;
-            var json_thememaster1 = JsonConvert.DeserializeObject<HighlighMaster.RootObject>(json_thememaster).data;
-            List<Dummy_Highlits_main_title_tableonlymodel> Themejson_thememaster1 = new List<Dummy_Highlits_main_title_tableonlymodel>();
-            if (json_thememaster1 != null)
+            var highlights = JsonConvert.DeserializeObject<HighlighMaster.RootObject>(json_thememaster).data;
+            List<Dummy_Highlits_main_title_tableonlymodel> highlightList = new List<Dummy_Highlits_main_title_tableonlymodel>();
+            if (highlights != null)
             {
-                Themejson_thememaster1 = json_thememaster1.ToList();
+                highlightList = highlights.ToList();
 
-                foreach (var item in Themejson_thememaster1)
+                foreach (var item in highlightList)
                 {
                     DacCommonMaster.InsertSession_Highlits_MasterLocal(item);
                 }
