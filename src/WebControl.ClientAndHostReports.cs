@@ -329,9 +329,7 @@ namespace TelneTo
             networkconection.CheckNetworkConnection();
             // Returns the text "Connected" or "Not Connected", not a bool; callers compare against
             // these exact strings.
-            var connectionResults = networkconection.IsConnected ? "Connected" : "Not Connected";
-            bool isconnected = DependencyService.Get<INetworkConnection>().IsConnected;
-            return connectionResults;
+            return networkconection.IsConnected ? "Connected" : "Not Connected";
         }
 
 
@@ -387,9 +385,7 @@ namespace TelneTo
         public static async Task<string> Getserverdatestamp()
         {
             // Task.Run starts DownloadServerDatestamp off the caller's thread.
-            var task = Task.Run(() => DownloadServerDatestamp());
-
-            return await task;
+            return await Task.Run(() => DownloadServerDatestamp());
         }
 
 

@@ -74,7 +74,7 @@ namespace TelneTo
                         obj.isSynced = 1;
                         obj.Eventid = EventID;
                         obj.userid = userGuid;
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }
@@ -134,7 +134,7 @@ namespace TelneTo
                         obj.isSynced = 1;
                         obj.Eventid = EventID;
                         obj.userid = userGuid;
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }
@@ -206,7 +206,7 @@ namespace TelneTo
                             // carries the user's earlier filter choices over.
                             obj.Ischecked = 0;
                             obj.IsdownloadedAndMoved = 0;
-                            var save = await localDB.SaveItem(obj);
+                            await localDB.SaveItem(obj);
 
                         }
                     }
@@ -272,7 +272,7 @@ namespace TelneTo
                         obj.IsSelected = 0;
                         // A null session_theme throws here, which leaves the table partly filled.
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }
@@ -330,7 +330,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }
@@ -388,7 +388,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }
@@ -445,7 +445,7 @@ namespace TelneTo
                         obj.session_theme = item.session_theme;
                         obj.IsSelected = 0;
                         obj.session_themeToLower = item.session_theme.ToLower();
-                        var save = await localDB.SaveItem(obj);
+                        await localDB.SaveItem(obj);
 
                     }
                 }

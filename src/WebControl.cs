@@ -217,7 +217,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var response = await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
+                            await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
                         }
                     }
                     else
@@ -740,7 +740,7 @@ namespace TelneTo
                 {
                     foreach (var items in presenter_sessionsjson)
                     {
-                        var response = DacDisplaymessage.InsertpresenterSessionFullListData(items);
+                        DacDisplaymessage.InsertpresenterSessionFullListData(items);
                     }
                 }
 
@@ -1040,7 +1040,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var res = DacNotificationdataBaseforNotifiction.Inserteventfile308_notification_wel_me(items);
+                            DacNotificationdataBaseforNotifiction.Inserteventfile308_notification_wel_me(items);
 
 
                         }
@@ -1109,7 +1109,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var response = await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
+                            await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
                         }
                     }
                     else
