@@ -414,7 +414,7 @@ namespace TelneTo
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_presenterddURl) };
 
-                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Presenter_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Presenter_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + WebUtility.UrlEncode((Datestamp)))
+                var dataObject = JsonConvert.DeserializeObject<TelneTo.Models.Presenter_Delete_List.RootObject>(httpclientStatic.GetAsync("cache.json?table=Presenter_Del&event=" + WebUtility.UrlEncode(App.EventID) + "&date=" + WebUtility.UrlEncode(Datestamp))
                     .Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 // A null body makes dataObject null and this line throws into the catch, which

@@ -354,7 +354,7 @@ namespace TelneTo
                 data.Delete_Item(PresenterID);
 
                 // The unparsed response text is saved, so readers must deserialize it again.
-                data.Insert_Item(PresenterID, responsedata.ToString());
+                data.Insert_Item(PresenterID, responsedata);
 
                 return 1;
             }
