@@ -44,14 +44,14 @@ namespace TelneTo
                 // Blocks on .Result until the response body is read, so the caller's thread waits
                 // for the whole round trip. A body that is not valid JSON throws and falls into
                 // the catch.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<CheckEventSurveyCount>(httpclientStatic.GetAsync("exhibitorsurvey_check.json?event=" + WebUtility.UrlEncode(EventID) + "&userid=" + WebUtility.UrlEncode(userid)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<CheckEventSurveyCount>(httpclientStatic.GetAsync("exhibitorsurvey_check.json?event=" + WebUtility.UrlEncode(EventID) + "&userid=" + WebUtility.UrlEncode(userid)).Result.Content.ReadAsStringAsync().Result);
                 // Clearing the field makes the next call build a new client, so that call can
                 // assign its own BaseAddress without the client refusing the change.
                 httpclientStatic = null;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
@@ -85,18 +85,18 @@ namespace TelneTo
 
                 // Query keys are lower-case forms of the parameter names, for example Q3B becomes
                 // q3b. Every value is URL-encoded, so answers may hold spaces or ampersands.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<EventSurveyStatus>(httpclientStatic.GetAsync("schedulesurvey_add.json?event=" + WebUtility.UrlEncode(EventID) + "&q1a=" + WebUtility.UrlEncode(Q1A) + "&q1b=" + WebUtility.UrlEncode(Q1B) + "&q1c=" + WebUtility.UrlEncode(Q1C) + "&q1d=" + WebUtility.UrlEncode(Q1D) + "&q1e=" + WebUtility.UrlEncode(Q1E) + "&q1f=" + WebUtility.UrlEncode(Q1F) + "&q1g=" + WebUtility.UrlEncode(Q1G) + "&q1h=" + WebUtility.UrlEncode(Q1H) + "&q1i=" + WebUtility.UrlEncode(Q1I) + "&q1j=" + WebUtility.UrlEncode(Q1J) + "&q2=" + WebUtility.UrlEncode(Q2) + "&q3a=" + WebUtility.UrlEncode(Q3A) + "&q3b=" + WebUtility.UrlEncode(Q3B) + "&q3c=" + WebUtility.UrlEncode(Q3C) + "&q3d=" + WebUtility.UrlEncode(Q3D) + "&q4=" + WebUtility.UrlEncode(Q4) + "&q5=" + WebUtility.UrlEncode(Q5) + "&userid=" + WebUtility.UrlEncode(USERID)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<EventSurveyStatus>(httpclientStatic.GetAsync("schedulesurvey_add.json?event=" + WebUtility.UrlEncode(EventID) + "&q1a=" + WebUtility.UrlEncode(Q1A) + "&q1b=" + WebUtility.UrlEncode(Q1B) + "&q1c=" + WebUtility.UrlEncode(Q1C) + "&q1d=" + WebUtility.UrlEncode(Q1D) + "&q1e=" + WebUtility.UrlEncode(Q1E) + "&q1f=" + WebUtility.UrlEncode(Q1F) + "&q1g=" + WebUtility.UrlEncode(Q1G) + "&q1h=" + WebUtility.UrlEncode(Q1H) + "&q1i=" + WebUtility.UrlEncode(Q1I) + "&q1j=" + WebUtility.UrlEncode(Q1J) + "&q2=" + WebUtility.UrlEncode(Q2) + "&q3a=" + WebUtility.UrlEncode(Q3A) + "&q3b=" + WebUtility.UrlEncode(Q3B) + "&q3c=" + WebUtility.UrlEncode(Q3C) + "&q3d=" + WebUtility.UrlEncode(Q3D) + "&q4=" + WebUtility.UrlEncode(Q4) + "&q5=" + WebUtility.UrlEncode(Q5) + "&userid=" + WebUtility.UrlEncode(USERID)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                EventSurveyStatus _AddRemoveMyScheduleData = new EventSurveyStatus();
+                EventSurveyStatus response = new EventSurveyStatus();
 
                 // Marks the connection as lost on failure. A successful survey submit leaves this
                 // flag unchanged, unlike UploadUser and the schedule calls, which reset it to 0.
@@ -104,7 +104,7 @@ namespace TelneTo
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
@@ -132,24 +132,24 @@ namespace TelneTo
                 // qa1..qa11, Q2A..Q2G to qb1..qb7, Q3A..Q3C to qc1..qc3, Q4A..Q4C to qd1..qd3, and
                 // Q5 to qe. For example, Q1J is sent as qa10. Keep this mapping when adding
                 // questions.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<EventSurveyStatus>(httpclientStatic.GetAsync("exhibitorsurvey_add.json?qa1=" + WebUtility.UrlEncode(Q1A) + "&qa2=" + WebUtility.UrlEncode(Q1B) + "&qa3=" + WebUtility.UrlEncode(Q1C) + "&qa4=" + WebUtility.UrlEncode(Q1D) + "&qa5=" + WebUtility.UrlEncode(Q1E) + "&qa6=" + WebUtility.UrlEncode(Q1F) + "&qa7=" + WebUtility.UrlEncode(Q1G) + "&qa8=" + WebUtility.UrlEncode(Q1H) + "&qa9=" + WebUtility.UrlEncode(Q1I)
+                var response = JsonConvert.DeserializeObject<EventSurveyStatus>(httpclientStatic.GetAsync("exhibitorsurvey_add.json?qa1=" + WebUtility.UrlEncode(Q1A) + "&qa2=" + WebUtility.UrlEncode(Q1B) + "&qa3=" + WebUtility.UrlEncode(Q1C) + "&qa4=" + WebUtility.UrlEncode(Q1D) + "&qa5=" + WebUtility.UrlEncode(Q1E) + "&qa6=" + WebUtility.UrlEncode(Q1F) + "&qa7=" + WebUtility.UrlEncode(Q1G) + "&qa8=" + WebUtility.UrlEncode(Q1H) + "&qa9=" + WebUtility.UrlEncode(Q1I)
                                                                                  + "&qa10=" + WebUtility.UrlEncode(Q1J) + "&qa11=" + WebUtility.UrlEncode(Q1K) + "&qb1=" + WebUtility.UrlEncode(Q2A) + "&qb2=" + WebUtility.UrlEncode(Q2B) + "&qb3=" + WebUtility.UrlEncode(Q2C) + "&qb4=" + WebUtility.UrlEncode(Q2D) + "&qb5=" + WebUtility.UrlEncode(Q2E) + "&qb6=" + WebUtility.UrlEncode(Q2F) + "&qb7=" + WebUtility.UrlEncode(Q2G) + "&qc1=" + WebUtility.UrlEncode(Q3A) + "&qc2=" + WebUtility.UrlEncode(Q3B) + "&qc3=" + WebUtility.UrlEncode(Q3C) + "&qd1=" + WebUtility.UrlEncode(Q4A) + "&qd2=" + WebUtility.UrlEncode(Q4B) + "&qd3=" + WebUtility.UrlEncode(Q4C) + "&qe=" + WebUtility.UrlEncode(Q5) + "&event=" + WebUtility.UrlEncode(EventID) + "&userid=" + WebUtility.UrlEncode(USERID)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                EventSurveyStatus _AddRemoveMyScheduleData = new EventSurveyStatus();
+                EventSurveyStatus response = new EventSurveyStatus();
 
                 App.IsActiveConnection = 1;
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
@@ -175,26 +175,26 @@ namespace TelneTo
 
                 // The query starts with "?&", which gives an empty first pair before q1a. The
                 // session id and user are sent alongside the event id.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<sessionSurveyStatus>(httpclientStatic.GetAsync("sessionsurvey_add.json?&q1a=" + WebUtility.UrlEncode(Q1A) + "&q1b=" + WebUtility.UrlEncode(Q1B) + "&q1c=" + WebUtility.UrlEncode(Q1C) + "&q1d=" + WebUtility.UrlEncode(Q1D) + "&q2=" + WebUtility.UrlEncode(Q2) + "&q3=" + WebUtility.UrlEncode(Q3) + "&q4=" + WebUtility.UrlEncode(Q4) + "&q5=" + WebUtility.UrlEncode(Q5)
+                var response = JsonConvert.DeserializeObject<sessionSurveyStatus>(httpclientStatic.GetAsync("sessionsurvey_add.json?&q1a=" + WebUtility.UrlEncode(Q1A) + "&q1b=" + WebUtility.UrlEncode(Q1B) + "&q1c=" + WebUtility.UrlEncode(Q1C) + "&q1d=" + WebUtility.UrlEncode(Q1D) + "&q2=" + WebUtility.UrlEncode(Q2) + "&q3=" + WebUtility.UrlEncode(Q3) + "&q4=" + WebUtility.UrlEncode(Q4) + "&q5=" + WebUtility.UrlEncode(Q5)
                                                                                  + "&sessionid=" + WebUtility.UrlEncode(sessionid) + "&userid=" + WebUtility.UrlEncode(User) + "&event=" + WebUtility.UrlEncode(EventID)).Result.Content.ReadAsStringAsync().Result);
 
                 httpclientStatic = null;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                sessionSurveyStatus _AddRemoveMyScheduleData = new sessionSurveyStatus();
+                sessionSurveyStatus response = new sessionSurveyStatus();
 
                 App.IsActiveConnection = 1;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
@@ -221,7 +221,7 @@ namespace TelneTo
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
 
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<AddToMySchedule>(httpclientStatic.GetAsync("SaveSynchFunction.json?user=" + WebUtility.UrlEncode(User)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<AddToMySchedule>(httpclientStatic.GetAsync("SaveSynchFunction.json?user=" + WebUtility.UrlEncode(User)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
 
                 // A successful request sets the connection flag back to 0. The catch sets it to 1,
@@ -229,17 +229,17 @@ namespace TelneTo
                 App.IsActiveConnection = 0;
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                AddToMySchedule _AddRemoveMyScheduleData = new AddToMySchedule();
+                AddToMySchedule response = new AddToMySchedule();
 
                 App.IsActiveConnection = 1;
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
@@ -269,26 +269,26 @@ namespace TelneTo
 
 
                 // The date is URL-encoded because timestamps can hold spaces and colons.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<CheckFullRefresh>(httpclientStatic.GetAsync("forcedatarefresh.json?date=" + WebUtility.UrlEncode(Date)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<CheckFullRefresh>(httpclientStatic.GetAsync("forcedatarefresh.json?date=" + WebUtility.UrlEncode(Date)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
 
                 App.IsActiveConnection = 0;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                CheckFullRefresh _AddRemoveMyScheduleData = new CheckFullRefresh();
+                CheckFullRefresh response = new CheckFullRefresh();
 
                 App.IsActiveConnection = 1;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
@@ -487,9 +487,9 @@ namespace TelneTo
                     _PresentersURl = "http://dev.conference-host.example/presentersservice/";
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_PresentersURl) };
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<PresenterDetails_Data>(httpclientStatic.GetAsync("presenter.json?event=" + WebUtility.UrlEncode(EventID) + "&id=" + WebUtility.UrlEncode(ID)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<PresenterDetails_Data>(httpclientStatic.GetAsync("presenter.json?event=" + WebUtility.UrlEncode(EventID) + "&id=" + WebUtility.UrlEncode(ID)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
-                return _AddRemoveMyScheduleData;
+                return response;
             }
             catch (Exception ex)
             {
@@ -578,9 +578,9 @@ namespace TelneTo
                     _AddRemoveMySchedule = "http://dev.conference-host.example/schedservice/";
                 }
                 httpclientStatic = new HttpClient(new ModernHttpClient.NativeMessageHandler()) { BaseAddress = new Uri(_AddRemoveMySchedule) };
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<PresenterData>(httpclientStatic.GetAsync("myschedule_detail.json?event=" + WebUtility.UrlEncode(EventID) + "&sessionid=" + sessionID).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<PresenterData>(httpclientStatic.GetAsync("myschedule_detail.json?event=" + WebUtility.UrlEncode(EventID) + "&sessionid=" + sessionID).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
-                return _AddRemoveMyScheduleData;
+                return response;
             }
             catch (Exception ex)
             {
@@ -839,10 +839,10 @@ namespace TelneTo
 
                 // This path has no .json suffix, unlike the other endpoints. The session id is
                 // appended without encoding.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<TelneTo.AvailableCount>(httpclientStatic.GetAsync("availableseats?sessionid=" + sessionid).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<TelneTo.AvailableCount>(httpclientStatic.GetAsync("availableseats?sessionid=" + sessionid).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
                 // The available count is passed on exactly as the service sends it, as a string.
-                AvailableCount = _AddRemoveMyScheduleData.available;
+                AvailableCount = response.available;
                 return AvailableCount;
             }
             catch (Exception ex)
@@ -913,28 +913,28 @@ namespace TelneTo
 
                 // Unlike the other calls, no event or user id is sent. The host report is keyed by
                 // session, host name, room and arrival stamp.
-                var _AddRemoveMyScheduleData = JsonConvert.DeserializeObject<AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?arrived=" + WebUtility.UrlEncode(DateStamp) + "&session=" + WebUtility.UrlEncode(session) + "&host=" + WebUtility.UrlEncode(HostName) + "&room=" + WebUtility.UrlEncode(Room)).Result.Content.ReadAsStringAsync().Result);
+                var response = JsonConvert.DeserializeObject<AddToMySchedule>(httpclientStatic.GetAsync("hostreport_add.json?arrived=" + WebUtility.UrlEncode(DateStamp) + "&session=" + WebUtility.UrlEncode(session) + "&host=" + WebUtility.UrlEncode(HostName) + "&room=" + WebUtility.UrlEncode(Room)).Result.Content.ReadAsStringAsync().Result);
                 httpclientStatic = null;
 
                 App.IsActiveConnection = 0;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
 
             }
             catch (Exception ex)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
-                AddToMySchedule _AddRemoveMyScheduleData = new AddToMySchedule();
+                AddToMySchedule response = new AddToMySchedule();
                 // Unlike the other fallbacks, this one fills in an error message, so callers can
                 // check result.message for "error" to detect failure.
-                _AddRemoveMyScheduleData.result = new Errormsg() { message = "error" };
+                response.result = new Errormsg() { message = "error" };
                 App.IsActiveConnection = 1;
 
 
 
-                return _AddRemoveMyScheduleData;
+                return response;
             }
 
         }
