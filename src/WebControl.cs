@@ -1696,14 +1696,14 @@ namespace TelneTo
 
         public static QRCodeConactName GetContactName(string User)
         {
-            string _ContactName;
+            string _ContactBaseUrl;
             if (App.Liveordev == "Live")
             {
-                _ContactName = " https://www.conference-portal.example/schedservice/";
+                _ContactBaseUrl = " https://www.conference-portal.example/schedservice/";
             }
             else
             {
-                _ContactName = "http://dev.conference-portal.example/schedservice/";
+                _ContactBaseUrl = "http://dev.conference-portal.example/schedservice/";
             }
 
 
@@ -1718,11 +1718,11 @@ namespace TelneTo
 
                 if (App.Liveordev == "Live")
                 {
-                    _AddRemoveMySchedule = _ContactName;
+                    _AddRemoveMySchedule = _ContactBaseUrl;
                 }
                 else
                 {
-                    _AddRemoveMySchedule = _ContactName;
+                    _AddRemoveMySchedule = _ContactBaseUrl;
 
 
                 }
