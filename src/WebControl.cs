@@ -217,7 +217,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var response = await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
+                            await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
                         }
                     }
                     else
@@ -740,7 +740,7 @@ namespace TelneTo
                 {
                     foreach (var items in presenter_sessionsjson)
                     {
-                        var response = DacDisplaymessage.InsertDisplaymessage(items);
+                        DacDisplaymessage.InsertDisplaymessage(items);
                     }
                 }
 
@@ -1040,7 +1040,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var res = DacNotificationdataBaseforNotifiction.Inserteventfile308_notification_wel_me(items);
+                            DacNotificationdataBaseforNotifiction.Inserteventfile308_notification_wel_me(items);
 
 
                         }
@@ -1109,7 +1109,7 @@ namespace TelneTo
                     {
                         foreach (var items in notificationdata)
                         {
-                            var response = await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
+                            await DacNotificationdataBaseforNotifiction.InserNotificationData(items);
                         }
                     }
                     else
@@ -1278,13 +1278,13 @@ namespace TelneTo
 
             datafeed_thememaster = request_thememaster.Content.ReadAsStringAsync();
             json_thememaster = datafeed_thememaster.Result;
-            var json_thememaster1 = JsonConvert.DeserializeObject<HighlighMaster.RootObject>(json_thememaster).data;
-            List<Dummy_Highlits_main_title_tableonlymodel> Themejson_thememaster1 = new List<Dummy_Highlits_main_title_tableonlymodel>();
-            if (json_thememaster1 != null)
+            var highlights = JsonConvert.DeserializeObject<HighlighMaster.RootObject>(json_thememaster).data;
+            List<Dummy_Highlits_main_title_tableonlymodel> highlightList = new List<Dummy_Highlits_main_title_tableonlymodel>();
+            if (highlights != null)
             {
-                Themejson_thememaster1 = json_thememaster1.ToList();
+                highlightList = highlights.ToList();
 
-                foreach (var item in Themejson_thememaster1)
+                foreach (var item in highlightList)
                 {
                     DacCommonMaster.InsertSession_Highlits_MasterLocal(item);
                 }
@@ -1696,14 +1696,14 @@ namespace TelneTo
 
         public static QRCodeConactName GetContactName(string User)
         {
-            string _ContactName;
+            string _ContactBaseUrl;
             if (App.Liveordev == "Live")
             {
-                _ContactName = " https://www.conference-portal.example/schedservice/";
+                _ContactBaseUrl = " https://www.conference-portal.example/schedservice/";
             }
             else
             {
-                _ContactName = "http://dev.conference-portal.example/schedservice/";
+                _ContactBaseUrl = "http://dev.conference-portal.example/schedservice/";
             }
 
 
@@ -1718,11 +1718,11 @@ namespace TelneTo
 
                 if (App.Liveordev == "Live")
                 {
-                    _AddRemoveMySchedule = _ContactName;
+                    _AddRemoveMySchedule = _ContactBaseUrl;
                 }
                 else
                 {
-                    _AddRemoveMySchedule = _ContactName;
+                    _AddRemoveMySchedule = _ContactBaseUrl;
 
 
                 }
