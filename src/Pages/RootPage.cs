@@ -402,7 +402,7 @@ namespace TelneTo.Pages
                                     // the Detail change are marshalled to the main thread.
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        string[] speaker = null; string lastName = "", firstname = ""; string firstName = "", UUidnumber = "";
+                                        string[] badgeFields = null; string lastName = "", firstname = ""; string fullName = "", UUidnumber = "";
 
 
                                         try
@@ -413,23 +413,23 @@ namespace TelneTo.Pages
                                             // uuid, field 2 the first name and field 3 the last
                                             // name. For example
                                             // "id:42*uuid:ab*first:\"Ann\"*last:\"Lee\"" gives
-                                            // UUidnumber "42" and firstName "Ann Lee".
+                                            // UUidnumber "42" and fullName "Ann Lee".
                                             // Split(':')[1] keeps only the text between the first
                                             // and second colon.
-                                            speaker = Scanresult.Split('*');
+                                            badgeFields = Scanresult.Split('*');
 
 
 
                                             // A text with fewer than four fields, or a field
                                             // without a colon, throws here. The catch below turns
                                             // that into "Invalid Barcode".
-                                            UUidnumber = speaker[0].Split(':')[1];
+                                            UUidnumber = badgeFields[0].Split(':')[1];
 
-                                            var UUid = speaker[1].Split(':')[1];
+                                            var UUid = badgeFields[1].Split(':')[1];
 
-                                            lastName = speaker[3].Split(':')[1].Replace("\"", "").Trim();
-                                            firstname = speaker[2].Split(':')[1].Replace("\"", "").Trim();
-                                            firstName = firstname + " " + lastName;
+                                            lastName = badgeFields[3].Split(':')[1].Replace("\"", "").Trim();
+                                            firstname = badgeFields[2].Split(':')[1].Replace("\"", "").Trim();
+                                            fullName = firstname + " " + lastName;
 
 
                                         }
@@ -448,8 +448,8 @@ namespace TelneTo.Pages
                                         // The key names are checked only after parsing succeeds.
                                         // The match is a case-insensitive substring test, so "ID"
                                         // or "user_id" also pass for field 0.
-                                        if (speaker[0].Split(':')[0].ToString().ToLower().Contains("id")
-                                            && speaker[1].Split(':')[0].ToString().ToLower().Contains("uuid"))
+                                        if (badgeFields[0].Split(':')[0].ToString().ToLower().Contains("id")
+                                            && badgeFields[1].Split(':')[0].ToString().ToLower().Contains("uuid"))
                                         {
                                             try
                                             {
@@ -488,14 +488,14 @@ namespace TelneTo.Pages
                                                     // 1700000000. The local DateTime is stored alongside
                                                     // it.
                                                     DateTime localtimestamp = DateTime.Now; long timestamvalue = (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
-                                                    var new1 = new ExhibitorsContactData();
+                                                    var contactData = new ExhibitorsContactData();
                                                     // The returned local row id is passed to the comment
                                                     // page so a comment can be attached to this same
                                                     // contact row.
-                                                    int localrowid = new1.insertintoExhibitorsContact(App.EventID, UUidnumber, firstName, "", "", "", "", ExhibitorID, "", 0, localtimestamp, timestamvalue, ExhibitorName);
+                                                    int localrowid = contactData.insertintoExhibitorsContact(App.EventID, UUidnumber, fullName, "", "", "", "", ExhibitorID, "", 0, localtimestamp, timestamvalue, ExhibitorName);
 
                                                     await DisplayAlert("", "Scan Successful", "Ok");
-                                                    Detail = new NavigationPage(new QrCodeCommentPage(UUidnumber, firstName, "", "0", localrowid));
+                                                    Detail = new NavigationPage(new QrCodeCommentPage(UUidnumber, fullName, "", "0", localrowid));
 
 
                                                 }
@@ -648,8 +648,8 @@ namespace TelneTo.Pages
             int res = 0;
             if (menu == null)
                 return res;
-            var var = menu.TargetType;
-            if (var == "logout")
+            var targetType = menu.TargetType;
+            if (targetType == "logout")
             {
                 try
                 {
@@ -716,7 +716,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "EventSurvey")
+            else if (targetType == "EventSurvey")
             {
                 try
                 {
@@ -734,7 +734,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "Home")
+            else if (targetType == "Home")
             {
                 try
                 {
@@ -752,7 +752,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "joinus")
+            else if (targetType == "joinus")
             {
                 IProgressDialog dialog = null;
                 try
@@ -773,7 +773,7 @@ namespace TelneTo.Pages
 
                 }
             }
-            else if (var == "Session")
+            else if (targetType == "Session")
             {
                 try
                 {
@@ -791,7 +791,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "Exhibitors")
+            else if (targetType == "Exhibitors")
             {
                 try
                 {
@@ -810,7 +810,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "Presenters")
+            else if (targetType == "Presenters")
             {
                 try
                 {
@@ -829,7 +829,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "Schedule")
+            else if (targetType == "Schedule")
             {
                 try
                 {
@@ -847,7 +847,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "myinfo")
+            else if (targetType == "myinfo")
             {
                 try
                 {
@@ -865,7 +865,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "mycontact")
+            else if (targetType == "mycontact")
             {
                 try
                 {
@@ -883,7 +883,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "ExhibitorSurvey")
+            else if (targetType == "ExhibitorSurvey")
             {
                 try
                 {
@@ -902,7 +902,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "SessionEvaluationsReports")
+            else if (targetType == "SessionEvaluationsReports")
             {
                 try
                 {
@@ -920,7 +920,7 @@ namespace TelneTo.Pages
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                 }
             }
-            else if (var == "refresh")
+            else if (targetType == "refresh")
             {
                 // The dialog is created outside try so that finally can always dispose it, even
                 // when an early await throws.
@@ -942,16 +942,16 @@ namespace TelneTo.Pages
                     int DataIsActiveValueCheckviewcontact = 0;
                     int DataIsActiveValueCheckViewContactExhibitor = 0;
 
-                    bool flag = false;
+                    bool reachable = false;
                     var connectionStatus = CrossConnectivity.Current.IsConnected ? "Connected" : "NoConnection";
                     if (connectionStatus == "Connected")
                     {
                         try
                         {
                             // A live connection alone is not enough; the server host must answer
-                            // on port 80 within 5000 ms. If that check throws, flag stays false
+                            // on port 80 within 5000 ms. If that check throws, reachable stays false
                             // and the "unable to connect" alert is shown.
-                            flag = await CrossConnectivity.Current.IsRemoteReachable("www.conference-portal.example", 80, 5000);
+                            reachable = await CrossConnectivity.Current.IsRemoteReachable("www.conference-portal.example", 80, 5000);
                         }
                         catch (Exception ex)
                         {
@@ -962,7 +962,7 @@ namespace TelneTo.Pages
                         // Each upload block below runs only while IsActiveConnection is 0. It is
                         // set to 0 here and also in each block's empty-data branch.
                         App.IsActiveConnection = 0;
-                        if (flag)
+                        if (reachable)
                         {
                             #region   according to queue id download automaticaly new added data 
 
@@ -2307,7 +2307,7 @@ namespace TelneTo.Pages
                                     tbl_Org_user objdata = new tbl_Org_user();
                                     exhibitorid = objdata.getexhibitorid();
                                 }
-                                var _Database_presenter_Dummy = new Dummy_ExhibitorsContactData();
+                                var _Database_ExhibitorContacts_Dummy = new Dummy_ExhibitorsContactData();
 
                                 int count = _databaseSync.GetCountByTableIsNotSync("ExhibitorViewContact");
                                 if (count > 0)
@@ -2332,7 +2332,7 @@ namespace TelneTo.Pages
                                         // refresh already hold server ids by this point.
                                         contactdatalocal.DeleteItem(exhibitorid);
                                         contactdatalocal.Move_Exhibitorconatcts_Data();
-                                        _Database_presenter_Dummy.DeleteItem();
+                                        _Database_ExhibitorContacts_Dummy.DeleteItem();
                                         _databaseSync.UpdateDataToSync("ExhibitorViewContact", measvalue.ToString());
                                     }
                                     else
@@ -2352,7 +2352,7 @@ namespace TelneTo.Pages
                                 App.Exhibitor_view_contact = 0;
 
                                 exhibitorid = null;
-                                _Database_presenter_Dummy = null;
+                                _Database_ExhibitorContacts_Dummy = null;
                             }
 
 
@@ -2388,7 +2388,7 @@ namespace TelneTo.Pages
                     dialog = null;
                 }
             }
-            else if (var == "scan")
+            else if (targetType == "scan")
             {
                 using (var userDialogs = UserDialogs.Instance.Loading("Please wait....", null, null, true, MaskType.Clear))
                 {
@@ -2414,24 +2414,24 @@ namespace TelneTo.Pages
                                  scanPage.IsScanning = false;
                                  Device.BeginInvokeOnMainThread(async () =>
                                  {
-                                     string[] speaker = null; string lastName = "", firstname = ""; string firstName = "", UUidnumber = "";
+                                     string[] badgeFields = null; string lastName = "", firstname = ""; string fullName = "", UUidnumber = "";
 
 
 
                                      try
                                      {
                                          string Scanresult = result.Text;
-                                         speaker = Scanresult.Split('*');
+                                         badgeFields = Scanresult.Split('*');
 
 
 
-                                         UUidnumber = speaker[0].Split(':')[1];
+                                         UUidnumber = badgeFields[0].Split(':')[1];
 
-                                         var UUid = speaker[1].Split(':')[1];
+                                         var UUid = badgeFields[1].Split(':')[1];
 
-                                         lastName = speaker[3].Split(':')[1].Replace("\"", "").Trim();
-                                         firstname = speaker[2].Split(':')[1].Replace("\"", "").Trim();
-                                         firstName = firstname + " " + lastName;
+                                         lastName = badgeFields[3].Split(':')[1].Replace("\"", "").Trim();
+                                         firstname = badgeFields[2].Split(':')[1].Replace("\"", "").Trim();
+                                         fullName = firstname + " " + lastName;
 
 
                                      }
@@ -2447,8 +2447,8 @@ namespace TelneTo.Pages
 
 
 
-                                     if (speaker[0].Split(':')[0].ToString().ToLower().Contains("id")
-                                         && speaker[1].Split(':')[0].ToString().ToLower().Contains("uuid"))
+                                     if (badgeFields[0].Split(':')[0].ToString().ToLower().Contains("id")
+                                         && badgeFields[1].Split(':')[0].ToString().ToLower().Contains("uuid"))
                                      {
                                          try
                                          {
@@ -2476,11 +2476,11 @@ namespace TelneTo.Pages
                                              {
 
                                                  DateTime localtimestamp = DateTime.Now; long timestamvalue = (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
-                                                 var new1 = new ExhibitorsContactData();
-                                                 int localrowid = new1.insertintoExhibitorsContact(App.EventID, UUidnumber, firstName, "", "", "", "", ExhibitorID, "", 0, localtimestamp, timestamvalue, ExhibitorName);
+                                                 var contactData = new ExhibitorsContactData();
+                                                 int localrowid = contactData.insertintoExhibitorsContact(App.EventID, UUidnumber, fullName, "", "", "", "", ExhibitorID, "", 0, localtimestamp, timestamvalue, ExhibitorName);
 
                                                  await DisplayAlert("", "Scan Successful", "Ok");
-                                                 Detail = new NavigationPage(new QrCodeCommentPage(UUidnumber, firstName, "", "0", localrowid));
+                                                 Detail = new NavigationPage(new QrCodeCommentPage(UUidnumber, fullName, "", "0", localrowid));
 
 
                                              }
@@ -2518,7 +2518,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "sharedcontactdetail")
+            else if (targetType == "sharedcontactdetail")
             {
                 try
                 {
@@ -2536,7 +2536,7 @@ namespace TelneTo.Pages
                 }
 
             }
-            else if (var == "MyExhibitor")
+            else if (targetType == "MyExhibitor")
             {
                 try
                 {
@@ -2562,7 +2562,7 @@ namespace TelneTo.Pages
             // Singleclick is static and is reset after every handled item. The reachability
             // failure above also resets it.
             Singleclick = 0;
-            var = null;
+            targetType = null;
             return res;
         }
 
