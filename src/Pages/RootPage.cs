@@ -1158,7 +1158,7 @@ namespace TelneTo.Pages
                                 {
                                     var data = _databaseSendcustomemessage.getUnsendallmsg();
 
-                                    var SendMessagelist = data.ToList() as List<Sendmessage>;
+                                    var SendMessagelist = data.ToList();
                                     if (SendMessagelist != null)
                                     {
                                         if (SendMessagelist.Count() > 0)
@@ -1191,7 +1191,7 @@ namespace TelneTo.Pages
                                 {
                                     var _feedbackFormData = new FeedBackFormData();
                                     var feedbackdata = _feedbackFormData.GetData();
-                                    _lstFeedback = feedbackdata.ToList() as List<FeedBack>;
+                                    _lstFeedback = feedbackdata.ToList();
                                     if (_lstFeedback != null)
                                     {
                                         if (_lstFeedback.Count > 0)
@@ -1321,7 +1321,7 @@ namespace TelneTo.Pages
                                     var _SessionFullData = new SessionStatusSessionFullData();
 
                                     var feedbackdata = _SessionFullData.GetData();
-                                    _lstsessionfullstatus = feedbackdata.ToList() as List<SessionIsSessionFullStatus>;
+                                    _lstsessionfullstatus = feedbackdata.ToList();
                                     if (_lstsessionfullstatus != null)
                                     {
                                         if (_lstsessionfullstatus.Count > 0)
@@ -1372,7 +1372,7 @@ namespace TelneTo.Pages
                                     var _SessionFullData = new SessionStatusTempratureData();
 
                                     var feedbackdata = _SessionFullData.GetData();
-                                    _lstsessiontempstatus = feedbackdata.ToList() as List<SessionTempratureStatus>;
+                                    _lstsessiontempstatus = feedbackdata.ToList();
                                     if (_lstsessiontempstatus != null)
                                     {
 
@@ -1418,7 +1418,7 @@ namespace TelneTo.Pages
                                 {
                                     var _SessionFullData = new SessionStatusPresenterArrivedData();
                                     var feedbackdata = _SessionFullData.GetData();
-                                    _lstsessionpresenterstatus = feedbackdata.ToList() as List<SessionPresenterarrivedStatus>;
+                                    _lstsessionpresenterstatus = feedbackdata.ToList();
                                     if (_lstsessionpresenterstatus != null)
                                     {
                                         if (_lstsessionpresenterstatus.Count > 0)
@@ -1463,7 +1463,7 @@ namespace TelneTo.Pages
                                     var _SessionFullData = new SessionStatusHostArrivedData();
 
                                     var feedbackdata = _SessionFullData.GetData();
-                                    _lstsessionhoststatus = feedbackdata.ToList() as List<SessionHostarrivedStatus>;
+                                    _lstsessionhoststatus = feedbackdata.ToList();
                                     if (_lstsessionhoststatus != null)
                                     {
                                         if (_lstsessionhoststatus.Count > 0)
@@ -1506,7 +1506,7 @@ namespace TelneTo.Pages
                                 {
 
                                     var data = _DatabaseSessionSurveyApp.GetDataForSynch();
-                                    _lstSessionsurveyApp = data.ToList() as List<SessionSurvey>;
+                                    _lstSessionsurveyApp = data.ToList();
                                     if (_lstSessionsurveyApp != null)
                                     {
                                         if (_lstSessionsurveyApp.Count > 0)
@@ -1547,7 +1547,7 @@ namespace TelneTo.Pages
                                 {
 
                                     var data = _dataabaseSharemyInfoApp.GetItemsForSynch();
-                                    lstShareMyInfoApp = data.ToList() as List<ShareMyInfoModel>;
+                                    lstShareMyInfoApp = data.ToList();
                                     if (lstShareMyInfoApp != null)
                                     {
                                         if (lstShareMyInfoApp.Count > 0)
@@ -1582,7 +1582,7 @@ namespace TelneTo.Pages
                                 if (App.IsActiveConnection == 0)
                                 {
                                     var data = _DatabaseExhibitorSurveyApp.GetDataforSync();
-                                    lstExhibitorsurveyApp = data.ToList() as List<ExhibitorSurvey_model>;
+                                    lstExhibitorsurveyApp = data.ToList();
                                     if (lstExhibitorsurveyApp != null)
                                     {
                                         if (lstExhibitorsurveyApp.Count > 0)
@@ -1634,7 +1634,7 @@ namespace TelneTo.Pages
                                 if (App.IsActiveConnection == 0)
                                 {
                                     var data = _DatabaseEveentSurveyApp.GetDataforSync();
-                                    lstEventsurveyApp = data.ToList() as List<EventSurvey>;
+                                    lstEventsurveyApp = data.ToList();
                                     if (lstEventsurveyApp != null)
                                     {
                                         if (lstEventsurveyApp.Count > 0)
