@@ -24,9 +24,9 @@ namespace TelneTo
 			//Permission Services
 			public static async Task AppPermissionsServices()
 			{
-				var GetPermissions = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
+				var cameraStatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
 				// The camera permission is requested only when it is not already granted.
-				if (GetPermissions != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+				if (cameraStatus != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
 				{
 					await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Camera);
 					var camera = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera);
@@ -168,7 +168,7 @@ namespace TelneTo
 		private sealed class NotificationCounter
 		{
 			public int iCount;
-			public int i;
+			public int anyShown;
 			public App app;
 
 			public NotificationCounter()
@@ -181,10 +181,10 @@ namespace TelneTo
 				{
 					// The event is copied to a local first so the null check and the call see the
 					// same handler list, even if a subscriber is removed in between.
-					var Notifications = UpdateNotifications;
-					if (Notifications != null)
+					var handlers = UpdateNotifications;
+					if (handlers != null)
 					{
-						Notifications(this.app, null);
+						handlers(this.app, null);
 					}
 				}
 				catch (Exception ex)
@@ -193,13 +193,13 @@ namespace TelneTo
 				}
 				// The counter is reset after the event is raised, whether or not a handler threw,
 				// because the catch above reports and swallows all exceptions.
-				this.i = 0;
+				this.anyShown = 0;
 			}
 		}
 
 		private sealed class FirstNotificationContext
 		{
-			public Models.Notification AI;
+			public Models.Notification notification;
 
 			public NotificationCounter counter;
 
@@ -211,7 +211,7 @@ namespace TelneTo
 			{
 				try
 				{
-					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+					DependencyService.Get<INotification>().CreateNotification(this.notification.title, this.notification.description, this.counter.iCount);
 				}
 				catch (Exception ex)
 				{
@@ -222,7 +222,7 @@ namespace TelneTo
 
 		private sealed class SecondNotificationContext
 		{
-			public Models.Notification AI;
+			public Models.Notification notification;
 
 			public NotificationCounter counter;
 
@@ -234,7 +234,7 @@ namespace TelneTo
 			{
 				try
 				{
-					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+					DependencyService.Get<INotification>().CreateNotification(this.notification.title, this.notification.description, this.counter.iCount);
 				}
 				catch (Exception ex)
 				{
@@ -245,7 +245,7 @@ namespace TelneTo
 
 		private sealed class ThirdNotificationContext
 		{
-			public Models.Notification AI;
+			public Models.Notification notification;
 
 			public NotificationCounter counter;
 
@@ -257,7 +257,7 @@ namespace TelneTo
 			{
 				try
 				{
-					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+					DependencyService.Get<INotification>().CreateNotification(this.notification.title, this.notification.description, this.counter.iCount);
 				}
 				catch (Exception ex)
 				{
@@ -268,7 +268,7 @@ namespace TelneTo
 
 		private sealed class SessionFullNotificationContext
 		{
-			public Models.SessionFullNotification AI;
+			public Models.SessionFullNotification notification;
 
 			public NotificationCounter counter;
 
@@ -280,7 +280,7 @@ namespace TelneTo
 			{
 				try
 				{
-					DependencyService.Get<INotification>().CreateNotification(this.AI.title, this.AI.description, this.counter.iCount);
+					DependencyService.Get<INotification>().CreateNotification(this.notification.title, this.notification.description, this.counter.iCount);
 				}
 				catch (Exception ex)
 				{
@@ -291,7 +291,6 @@ namespace TelneTo
 
 		private async void StartNotificationTimer()
 		{
-			App app = this;
 			// Falls back to 60 seconds while no interval is set: notifications_interval stays 0
 			// until a theme is loaded.
 			if (notifications_interval <= 0)
@@ -304,7 +303,7 @@ namespace TelneTo
 			{
 				// StartNew with an async Func<Task> yields a task that wraps the check's own task.
 				// Nothing here waits on the check, so the timer callback returns at once.
-				Task.Factory.StartNew(new Func<Task>(async () => await app.CheckNotificationIfAny()));
+				Task.Factory.StartNew(new Func<Task>(async () => await this.CheckNotificationIfAny()));
 				return false;
 			});
 		}
@@ -328,8 +327,8 @@ namespace TelneTo
 						item.IsfiredNotification = 1;
 						_Database_Notification.SaveItem(item);
 						counter.iCount++;
-						counter.i = 1;
-						Device.BeginInvokeOnMainThread(new FirstNotificationContext { AI = item, counter = counter }.ShowNotification);
+						counter.anyShown = 1;
+						Device.BeginInvokeOnMainThread(new FirstNotificationContext { notification = item, counter = counter }.ShowNotification);
 					}
 					// Session-full alerts arrive from fullsessions.json for user accounts only.
 					SessionFullNotificationData sessionFull = new SessionFullNotificationData();
@@ -344,14 +343,14 @@ namespace TelneTo
 							if (item.IsfiredNotification == 0)
 							{
 								counter.iCount++;
-								counter.i = 1;
-								Device.BeginInvokeOnMainThread(new SessionFullNotificationContext { AI = item, counter = counter }.ShowNotification);
+								counter.anyShown = 1;
+								Device.BeginInvokeOnMainThread(new SessionFullNotificationContext { notification = item, counter = counter }.ShowNotification);
 							}
 							item.IsfiredNotification = 1;
 							sessionFull.SaveItem(item);
 						}
 					}
-					if (counter.i == 1)
+					if (counter.anyShown == 1)
 						Device.BeginInvokeOnMainThread(counter.RaiseUpdateNotifications);
 				}
 			}
