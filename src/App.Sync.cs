@@ -219,9 +219,9 @@ namespace TelneTo
 						// and "0" mean the user is not a presenter.
 						if (!String.IsNullOrEmpty(EventID) && !String.IsNullOrEmpty(userInfo.presenter_id) && userInfo.presenter_id != "0")
 						{
-							var rt = await WebControl.Download_evaluation_report(EventID, userInfo.presenter_id);
+							var reportResult = await WebControl.Download_evaluation_report(EventID, userInfo.presenter_id);
 
-							if (rt == 1)
+							if (reportResult == 1)
 							{
 								Allsessionevaluations = 1;
 							}
@@ -288,10 +288,10 @@ namespace TelneTo
 
 										if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 										{
-											var mydcTheme = db.GetData(App.userInfo.presenter_id).ToList();
-											if (mydcTheme != null && mydcTheme.Count > 0)
+											var dummyRows = db.GetData(App.userInfo.presenter_id).ToList();
+											if (dummyRows != null && dummyRows.Count > 0)
 											{
-												foreach (var dc in mydcTheme)
+												foreach (var dc in dummyRows)
 												{
 												    // Incremental contacts are inserted, not upserted,
 												    // for the current presenter.
@@ -363,7 +363,7 @@ namespace TelneTo
 						#endregion
 
 						# region syncexhibitorscannedconact
-						var dba = new ExhibitorsContactData();
+						var contactData = new ExhibitorsContactData();
 						if (syncexhibitorscannedconact == 0)
 						{
 							syncexhibitorscannedconact = 1;
@@ -372,10 +372,10 @@ namespace TelneTo
 								if (IsActiveConnection == 0)
 								{
 
-									var pesultdata = dba.GetDataNotSynched().ToList();
-									if (pesultdata != null && pesultdata.Count > 0)
+									var unsynced = contactData.GetDataNotSynched().ToList();
+									if (unsynced != null && unsynced.Count > 0)
 									{
-										foreach (var data in pesultdata)
+										foreach (var data in unsynced)
 										{
 											// An empty or "0" id means the server has not assigned
 											// this contact an id yet. "0" is sent, and the
@@ -385,7 +385,7 @@ namespace TelneTo
 												var resultdt = WebControl.shareMyinfowebWithExhibitor(data.Eventid, data.Exhibitorid.ToString(), data.user_id, data.comment, "0", data.created_at, data.staff_name);
 												if (resultdt != null && resultdt.return_OrgID.result == "true" && !String.IsNullOrEmpty(resultdt.return_OrgID.id))
 												{
-													dba.updateRecordIsArchived(resultdt.return_OrgID.id, data.local_id, data.staff_name);
+													contactData.updateRecordIsArchived(resultdt.return_OrgID.id, data.local_id, data.staff_name);
 												}
 											}
 											else
@@ -393,7 +393,7 @@ namespace TelneTo
 												var resultdt = WebControl.shareMyinfowebWithExhibitor(data.Eventid, data.Exhibitorid.ToString(), data.user_id, data.comment, data.id, data.created_at, data.staff_name);
 												if (resultdt != null && resultdt.return_OrgID.result == "true" && !String.IsNullOrEmpty(resultdt.return_OrgID.id))
 												{
-													dba.updaterecordandsetsynched(resultdt.return_OrgID.id);
+													contactData.updaterecordandsetsynched(resultdt.return_OrgID.id);
 												}
 											}
 										}
@@ -453,18 +453,18 @@ namespace TelneTo
 
 						if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 						{
-							var mydcTheme = db.GetItems().ToList();
-							if (mydcTheme != null && mydcTheme.Count > 0)
+							var dummyRows = db.GetItems().ToList();
+							if (dummyRows != null && dummyRows.Count > 0)
 							{
-								foreach (var dc in mydcTheme)
+								foreach (var dc in dummyRows)
 								{
 									// Scanned contacts are matched on exhibitor, user and server
 									// id. A match is updated in place; otherwise the contact is
 									// inserted as already synced.
-									if (dba.GetCountByuseridandid(dc.Exhibitorid, dc.user_id, dc.id) > 0)
-										dba.updateRecordIsArchived(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, dc.staff_name);
+									if (contactData.GetCountByuseridandid(dc.Exhibitorid, dc.user_id, dc.id) > 0)
+										contactData.updateRecordIsArchived(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, dc.staff_name);
 									else
-                    dba.insertintoExhibitorsContact(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, 1, dc.Date, dc.created_at, dc.staff_name);
+                    contactData.insertintoExhibitorsContact(dc.Eventid, dc.user_id, dc.name, dc.company, dc.email, dc.phone, dc.comment, dc.Exhibitorid, dc.id, 1, dc.Date, dc.created_at, dc.staff_name);
                 }
                 Exhibitorviewcontact = 1;
 
@@ -496,9 +496,9 @@ namespace TelneTo
 						{
 
               // Only this exhibitor's contacts are cleared before the staged copy replaces them.
-              dba.DeleteItem(exhibidorId);
+              contactData.DeleteItem(exhibidorId);
 
-              dba.Move_Exhibitorconatcts_Data();
+              contactData.Move_Exhibitorconatcts_Data();
               db.DeleteItem();
               _databaseSync.UpdateDataToSync("ExhibitorViewContact", datestampResult.ToString());
 
@@ -704,13 +704,13 @@ namespace TelneTo
 
 										if (DS != 0 && !String.IsNullOrEmpty(datestampResult) && datestampResult != "")
 										{
-											var mydcTheme = _Database_sessionMain_Dummy.GetItems().ToList();
+											var dummyRows = _Database_sessionMain_Dummy.GetItems().ToList();
 
-											if (mydcTheme != null)
+											if (dummyRows != null)
 											{
-												if (mydcTheme.Count > 0)
+												if (dummyRows.Count > 0)
 												{
-													foreach (var dc in mydcTheme)
+													foreach (var dc in dummyRows)
 													{
 														// This is an upsert by session id. Existing rows get
 														// every field overwritten from the dummy row, and
@@ -876,12 +876,12 @@ namespace TelneTo
 
 									if (!String.IsNullOrEmpty(datestampResult) && datestampResult != "" && PM != 0)
 									{
-										var mydcTheme = _Database_PresenterMain_Dummy.GetItems().ToList();
+										var dummyRows = _Database_PresenterMain_Dummy.GetItems().ToList();
 
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
 
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 
 												if (_Database_PresenterMain.GetCountById(dc.id) > 0)
@@ -1004,13 +1004,13 @@ namespace TelneTo
 
 									if ((!String.IsNullOrEmpty(datestampResult)) && ES != 0)
 									{
-										var mydcTheme = _Database_Exhibitor_sponsors_Dummy.GetItems().ToList();
-										if (mydcTheme != null)
+										var dummyRows = _Database_Exhibitor_sponsors_Dummy.GetItems().ToList();
+										if (dummyRows != null)
 										{
-											if (mydcTheme.Count > 0)
+											if (dummyRows.Count > 0)
 											{
 
-												foreach (var dc in mydcTheme)
+												foreach (var dc in dummyRows)
 												{
 
 													if (_Database_Exhibitor_sponsors.GetCountByID(dc.id) > 0)
@@ -1118,8 +1118,8 @@ namespace TelneTo
 		{
 							if (IsActiveConnection == 0)
 							{
-								var dbsea = new FeedBackFormData();
-								var mydc = dbsea.GetData();
+								var outbox = new FeedBackFormData();
+								var mydc = outbox.GetData();
 								_lstFeedback = mydc.ToList();
 								if (_lstFeedback != null)
 								{
@@ -1132,11 +1132,11 @@ namespace TelneTo
 
 											if (result.result.error == "0")
 											{
-												dbsea.Update_Item(dc.Event_ID, dc.session_ID, dc.User_ID);
+												outbox.Update_Item(dc.Event_ID, dc.session_ID, dc.User_ID);
 											}
 											else if (!result.result.message.ToLower().Contains("error"))
 											{
-												dbsea.Update_Item(dc.Event_ID, dc.session_ID, dc.User_ID);
+												outbox.Update_Item(dc.Event_ID, dc.session_ID, dc.User_ID);
 											}
 										}
 									}
@@ -1156,8 +1156,8 @@ namespace TelneTo
 		{
 							if (IsActiveConnection == 0)
 							{
-								var dbsea = new SessionStatusSessionFullData();
-								var mydc = dbsea.GetData();
+								var outbox = new SessionStatusSessionFullData();
+								var mydc = outbox.GetData();
 								_lstsessionfullstatus = mydc.ToList();
 								if (_lstsessionfullstatus != null)
 								{
@@ -1170,11 +1170,11 @@ namespace TelneTo
 
 											if (result.result.error == "0")
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 											else if (!result.result.message.ToLower().Contains("error"))
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 										}
 									}
@@ -1194,8 +1194,8 @@ namespace TelneTo
 		{
 							if (IsActiveConnection == 0)
 							{
-								var dbsea = new SessionStatusTempratureData();
-								var mydc = dbsea.GetData();
+								var outbox = new SessionStatusTempratureData();
+								var mydc = outbox.GetData();
 								_lstsessiontempstatus = mydc.ToList();
 								if (_lstsessiontempstatus != null)
 								{
@@ -1208,11 +1208,11 @@ namespace TelneTo
 
 											if (result.result.error == "0")
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 											else if (!result.result.message.ToLower().Contains("error"))
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 										}
 									}
@@ -1232,8 +1232,8 @@ namespace TelneTo
 		{
 							if (IsActiveConnection == 0)
 							{
-								var dbsea = new SessionStatusPresenterArrivedData();
-								var mydc = dbsea.GetData();
+								var outbox = new SessionStatusPresenterArrivedData();
+								var mydc = outbox.GetData();
 								_lstsessionpresenterstatus = mydc.ToList();
 								if (_lstsessionpresenterstatus != null)
 								{
@@ -1246,11 +1246,11 @@ namespace TelneTo
 
 											if (result.result.error == "0")
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 											else if (!result.result.message.ToLower().Contains("error"))
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 										}
 									}
@@ -1270,8 +1270,8 @@ namespace TelneTo
 		{
 							if (IsActiveConnection == 0)
 							{
-								var dbsea = new SessionStatusHostArrivedData();
-								var mydc = dbsea.GetData();
+								var outbox = new SessionStatusHostArrivedData();
+								var mydc = outbox.GetData();
 								_lstsessionhoststatus = mydc.ToList();
 								if (_lstsessionhoststatus != null)
 								{
@@ -1284,11 +1284,11 @@ namespace TelneTo
 
 											if (result.result.error == "0")
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 											else if (!result.result.message.ToLower().Contains("error"))
 											{
-												dbsea.Update_Item(dc.session);
+												outbox.Update_Item(dc.session);
 											}
 										}
 									}
@@ -1377,12 +1377,12 @@ namespace TelneTo
 
 								var mydc = _databaseSendcustomemessage.getUnsendallmsg();
 
-								var dbtt = mydc.ToList();
-								if (dbtt != null)
+								var messages = mydc.ToList();
+								if (messages != null)
 								{
-									if (dbtt.Count > 0)
+									if (messages.Count > 0)
 									{
-										foreach (var dc in dbtt)
+										foreach (var dc in messages)
 										{
 
 											var error = WebControl.sendcustommessagetostaff(dc.Event, dc.Title, dc.Userid, dc.Description, dc.session, dc.emergency.ToString(), dc.type, dc.location);
@@ -1565,10 +1565,10 @@ namespace TelneTo
 
                   if (!String.IsNullOrEmpty(datestampResult) && MH != 0)
                   {
-                    var mydcTheme = _Database_Material_Dummy.GetItems().ToList();
-                    if (mydcTheme != null && mydcTheme.Count > 0)
+                    var dummyRows = _Database_Material_Dummy.GetItems().ToList();
+                    if (dummyRows != null && dummyRows.Count > 0)
                     {
-                      foreach (var dc in mydcTheme)
+                      foreach (var dc in dummyRows)
                       {
                         if (_Database_Material.GetCountById(dc.doc_id) > 0)
                           _Database_Material.UpdateRecord(dc.doc_id, dc.sessionid, dc.url, dc.name, dc.type, dc.doctype, dc.size);
@@ -1643,11 +1643,11 @@ namespace TelneTo
 									// stamp write below uses whatever the stamp read returned.
 									if (PS != 0)
 									{
-										var mydcTheme = _Database_P_S_relative_Dummy.GetItems().ToList();
+										var dummyRows = _Database_P_S_relative_Dummy.GetItems().ToList();
 
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 
 												if (_Database_P_S_relative.GetCountById(dc.id) > 0)
@@ -1727,10 +1727,10 @@ namespace TelneTo
 										// written back; entries changed locally and not uploaded
 										// yet are kept as they are.
 										_Database_myschedule.DeleteItem();
-										var mydcTheme = _Database_myschedule_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_myschedule_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 												_Database_myschedule.insertintomyschedule(dc.sessionid, 1, 0, 1, dc.Eventid, dc.userid);
 
@@ -1777,10 +1777,10 @@ namespace TelneTo
 									if (My != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
 										_DatabaseMyExhibitorApp.DeleteItem();
-										var mydcTheme = _Database_MyExhibitor_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_MyExhibitor_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 												_DatabaseMyExhibitorApp.insertintomyexhibitor(dc.exhibitor_id.ToString(), 1, 0, 1, dc.Eventid, dc.userid);
 											}
@@ -1874,10 +1874,10 @@ namespace TelneTo
 									if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
 
-										var mydcTheme = _Database_Topic_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_Topic_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 
 												if (_Database_Topic.GetCountByID(dc.id) > 0)
@@ -1956,10 +1956,10 @@ namespace TelneTo
 									if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
 
-										var mydcTheme = _Database_type_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_type_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 
 												if (_Database_type.GetCountByID(dc.id.ToString()) > 0)
@@ -2033,10 +2033,10 @@ namespace TelneTo
 
 									if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
-										var mydcTheme = _Database_audience_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_audience_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 												if (_Database_audience.GetCountByID(dc.id.ToString()) > 0)
 													_Database_audience.UpdateRecord(dc.sessionsid, dc.session_theme, dc.session_themeToLower, dc.id.ToString());
@@ -2109,10 +2109,10 @@ namespace TelneTo
 
 									if (PS != 0 && !String.IsNullOrEmpty(datestampResult))
 									{
-										var mydcTheme = _Database_theme_Dummy.GetItems().ToList();
-										if (mydcTheme != null && mydcTheme.Count > 0)
+										var dummyRows = _Database_theme_Dummy.GetItems().ToList();
+										if (dummyRows != null && dummyRows.Count > 0)
 										{
-											foreach (var dc in mydcTheme)
+											foreach (var dc in dummyRows)
 											{
 												if (_Database_theme.GetCountByID(dc.id.ToString()) > 0)
 													_Database_theme.UpdateRecord(dc.sessionsid, dc.session_theme, dc.session_themeToLower, dc.id.ToString());
