@@ -15,11 +15,9 @@ namespace TelneTo
         /// </summary>
         async void Start_Periodic_Sync()
         {
-            int FE = 0, TE = 0, STH = 0, SA = 0, ddd = 0, STheme = 0, PS = 0, DS = 0, ES = 0, PM = 0, MH = 0, My = 0;
             // The in-progress flags are shared by every tick, so a refresh still running from an
             // earlier tick is not started again.
             int sessionchanged = 0, presenterchanged = 0, exhibitorchanged = 0, Allsessionevaluations = 0, presenterviewcontactupdate = 0, Exhibitorviewcontact = 0, myexhibitor = 0;
-            bool Reachable = false;
             IsActiveConnection = 0;
             // Falls back to 300 seconds (five minutes) while no interval is set: synch_interval
             // stays 0 until a stored theme is loaded, and a 0 s timer would fire without pause.

@@ -1502,14 +1502,12 @@ namespace TelneTo
 		/// </summary>
 		private async Task Download_HostData()
 		{
-			var ddd = 0;
 
               // This needs a signed-in user and an event. IsSubmittedEvent records whether the
               // server already holds this user's event survey (1) or not (0).
               if (IsActiveConnection == 0 && !string.IsNullOrEmpty(userInfo.userid) && !string.IsNullOrEmpty(EventID))
               {
                 var result = await WebControl.Download_HostData();
-                ddd = result;
                 var resultCheck = WebControl.CheckEventSurveyCount(EventID, userInfo.userid);
                 if (resultCheck != null)
                 {
@@ -1531,11 +1529,9 @@ namespace TelneTo
 		/// </summary>
 		private async Task Download_sessionFullList()
 		{
-			var ddd = 0;
               if (IsActiveConnection == 0 && !string.IsNullOrEmpty(EventID))
               {
                 var result = await WebControl.Download_sessionFullList();
-                ddd = result;
               }
               Download_sessionFullListVariable = 0;
 		}

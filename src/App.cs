@@ -410,7 +410,6 @@ namespace TelneTo
 					Datestamnp = Application.Current.Properties["Datestamnp"] as string;
 				}
 				DisplayMessage_Data _Database_Display = new DisplayMessage_Data();
-                List<DisplayMessageModel> _lstDisplaymessage = new List<DisplayMessageModel>();
                 if (_Database_Display.GetCount() > 0)
 				{
                     // Null-checking userInfo is not needed here: the NoThemeData branch returns
