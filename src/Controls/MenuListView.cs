@@ -45,15 +45,15 @@ namespace TelneTo.Controls
                 // Binding paths must match the MenuItem property names; a rename there leaves rows
                 // blank with no error.
                 nameLabel.SetBinding(Label.TextProperty, "Title");
-                var favoritesImage = new Image
+                var iconImage = new Image
                 {
                     HorizontalOptions = LayoutOptions.Start,
                     VerticalOptions = LayoutOptions.Center
                 };
 
-                favoritesImage.WidthRequest = 30;
-                favoritesImage.HeightRequest = 30;
-                favoritesImage.SetBinding(Image.SourceProperty, "IconSource");
+                iconImage.WidthRequest = 30;
+                iconImage.HeightRequest = 30;
+                iconImage.SetBinding(Image.SourceProperty, "IconSource");
                 StackLayout cellWrapper = new StackLayout()
                 {
                     Orientation = StackOrientation.Horizontal
@@ -63,7 +63,7 @@ namespace TelneTo.Controls
                 // Only left padding is set, so rows have no vertical spacing beyond the controls'
                 // own size.
                 cellWrapper.Padding = new Thickness(20, 0, 0, 0);
-                cellWrapper.Children.Add(favoritesImage);
+                cellWrapper.Children.Add(iconImage);
                 cellWrapper.Children.Add(nameLabel);
                
                 View = cellWrapper;

@@ -14,9 +14,9 @@ namespace TelneTo.Data
         /// each entry is the navigation key, matched as an exact, case-sensitive string, so "Home"
         /// and "home" would be different targets.
         /// </summary>
-        public MenuListData(int Type)
+        public MenuListData(int type)
         {
-            switch (Type)
+            switch (type)
             {
                 // Type 5 is the shortest menu: it has no schedule, no contacts view, no survey and
                 // no reports.
