@@ -534,10 +534,10 @@ namespace TelneTo
                     if (resultuid_link.Count() > 0)
                     {
                         App.Liveordev = resultuid_link[0].Link.ToString();
-                        GetAccountInfo someData = new GetAccountInfo();
+                        GetAccountInfo accountData = new GetAccountInfo();
                         // When no account row exists, userInfo keeps the empty userid and
                         // GetMainPage shows the login page.
-                        List<AccountInfo> lstusers = someData.getuserdetails();
+                        List<AccountInfo> lstusers = accountData.getuserdetails();
                         if (lstusers.Count() > 0)
                         {
                             userInfo = lstusers[0];
