@@ -554,11 +554,11 @@ namespace TelneTo
                 View = BuildRow(item);
             }
 
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 // Casting null succeeds and yields null, so this branch is skipped only when there
                 // is no item.
-                if ((exhibitors_sponsors_manster_Local)scrapbokdata != null)
+                if ((exhibitors_sponsors_manster_Local)rowData != null)
                 {
                     cellLayout = new StackLayout();
                     // Sizes are percentages of the screen. On a 400-wide screen the margin is 8
@@ -806,10 +806,10 @@ namespace TelneTo
                 View = BuildRow(item);
             }
 
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 // A null item returns a null View and no row content.
-                if ((exhibitors_sponsors_manster_Local)scrapbokdata != null)
+                if ((exhibitors_sponsors_manster_Local)rowData != null)
                 {
                     cellLayout = new StackLayout();
                     var horizontalmargin = App.ScreenWidth * 2 / 100;

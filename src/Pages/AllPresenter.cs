@@ -328,11 +328,11 @@ namespace TelneTo.Pages
                 dynamic data = BindingContext;
                 View = BuildRow(data);
             }
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 // The cast lets a null pass through, so a null context returns null. Any other
                 // type throws here.
-                if ((presenter_main_Local)scrapbokdata != null)
+                if ((presenter_main_Local)rowData != null)
                 {
                     cellLayout = new StackLayout();
 

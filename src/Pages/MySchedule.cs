@@ -53,9 +53,9 @@ namespace TelneTo.Pages
             /// Casts the binding context to EventData. A null context returns a null view. A
             /// context of any other type throws at the cast.
             /// </summary>
-            public View BuildRow1(object scrapbokdata)
+            public View BuildRow1(object rowData)
             {
-                EventData currentdata = (EventData)scrapbokdata;
+                EventData currentdata = (EventData)rowData;
 
                 if (currentdata != null)
                 {
@@ -233,9 +233,9 @@ namespace TelneTo.Pages
             /// Same layout as MyCelll.BuildRow1, but it writes the non-suffixed static fields. Keep
             /// the two in step when changing the row design.
             /// </summary>
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
-                EventData currentdata = (EventData)scrapbokdata;
+                EventData currentdata = (EventData)rowData;
 
                 if (currentdata != null)
                 {

@@ -1235,9 +1235,9 @@ namespace TelneTo.Pages
                 base.View = this.BuildRow1(bindingContext);
             }
 
-            public View BuildRow1(object scrapbokdata)
+            public View BuildRow1(object rowData)
             {
-                EventData eventData = (EventData)scrapbokdata;
+                EventData eventData = (EventData)rowData;
                 
                 // A session counts as full when the full-session table has at least one row for
                 // its id.
@@ -1480,13 +1480,13 @@ namespace TelneTo.Pages
                 base.View = this.BuildRow(bindingContext);
             }
 
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 if (TIhomepage._Eventlocaldb == null)
                 {
                     TIhomepage._Eventlocaldb = new EventDatafromLocal();
                 }
-                EventData eventData = (EventData)scrapbokdata;
+                EventData eventData = (EventData)rowData;
                 Session_Full_List_Data sessiondb = new Session_Full_List_Data();
                 if (eventData != null)
                 {
