@@ -412,20 +412,19 @@ namespace TelneTo
 
 
 
-                StackLayout sd = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand ,WidthRequest= App.ScreenWidth,Margin=new Thickness(2,0,2,0)};
+                stackUpper = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand ,WidthRequest= App.ScreenWidth,Margin=new Thickness(2,0,2,0)};
 
 
             
-                sd.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand,Spacing=0 ,
+                stackUpper.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand,Spacing=0 ,
 
                     Children = { frmexhibitors,frmsponsors }});
 
 
 
-                sd.Children.Add(frmsearch);
+                stackUpper.Children.Add(frmsearch);
 
 
-                stackUpper = sd;
 
 
                 // The header holds the two tab buttons side by side above the search frame, on a
@@ -434,17 +433,15 @@ namespace TelneTo
 
                 search.Children.Add(new StackLayout { Spacing = 1, Padding = new Thickness(2, 2, 2, 2), Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Children = { btnexhibitos, btnSponsors } });
                 search.Children.Add(frmsearch);
-                StackLayout stackheader = search;
 
 
 
                 StackLayout stack = new StackLayout { Orientation = StackOrientation.Vertical , HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
                 stack.Children.Add(listView);
-                StackLayout stackmiddle = stack;
 
 
-                StackLayout stackbottum = new StackLayout { Spacing = 0,Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Children = { stackmiddle } };
+                StackLayout stackbottum = new StackLayout { Spacing = 0,Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Children = { stack } };
 
                 Frame frame = new Frame { CornerRadius = 0, Padding = 0, Margin = new Thickness(10, 5, 10, 5), OutlineColor = Color.Silver, IsClippedToBounds = true, Content = stackbottum };
 
@@ -469,7 +466,7 @@ namespace TelneTo
 					Spacing = 0,
 					Orientation = StackOrientation.Vertical,
 
-					Children = { stackheader ,
+					Children = { search ,
                         frame}
 				};
 

@@ -122,9 +122,8 @@ namespace TelneTo.Pages
                 };
                 // The height set here is replaced by a platform-specific value just below: 38 on
                 // Android and 35 on iOS. Other platforms keep 35.
-                Frame Txtsearchframe1 = new Frame { HeightRequest = 35, Margin = 3, CornerRadius = 0, IsClippedToBounds = true, Content = txtsearch };
+                Frame Txtsearchframe = new Frame { HeightRequest = 35, Margin = 3, CornerRadius = 0, IsClippedToBounds = true, Content = txtsearch };
 
-                Frame Txtsearchframe = Txtsearchframe1;
                 if (Device.OS == TargetPlatform.Android)
                 {
                     Txtsearchframe.HeightRequest = 38;

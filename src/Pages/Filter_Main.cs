@@ -144,9 +144,7 @@ namespace TelneTo.Pages
                 tapGestureCheckBox = new TapGestureRecognizer();
                 tapGestureimgPlusMinus = new TapGestureRecognizer();
 
-                var ar = _databaseMain.GetTypeItems();
-
-                this.FilterData = (ar).ToList();
+                this.FilterData = _databaseMain.GetTypeItems().ToList();
 
 
                 if (this.FilterData != null)
@@ -220,9 +218,7 @@ namespace TelneTo.Pages
                                 Orientation = StackOrientation.Vertical,
                             };
 
-                            var id = _databaseMain.GetItemsbyType(dt.Type);
-
-                            FilterrrData = (id).ToList();
+                            FilterrrData = _databaseMain.GetItemsbyType(dt.Type).ToList();
                             if (FilterrrData.Count > 0)
                             {
                                 foreach (var list in FilterrrData)

@@ -1030,8 +1030,7 @@ namespace TelneTo.Pages
 
 			try
 			{
-				Notification datatobearchived = new Notification();
-				datatobearchived = (sender as Xamarin.Forms.MenuItem).CommandParameter as Notification;
+				Notification datatobearchived = (sender as Xamarin.Forms.MenuItem).CommandParameter as Notification;
 				if(datatobearchived.IsFromNotification == 1){
 					_DatabaseNotification.uprecordisarchived(datatobearchived.id);
 				}

@@ -286,8 +286,7 @@ namespace TelneTo.Pages
                 // "Time" and "Room" checks must change together.
                 this.tpicker.Items.Add("Time");
                 this.tpicker.Items.Add("Room");
-                int num = this.tpicker.Items.IndexOf("Time");
-                this.tpicker.SelectedIndex = num;
+                this.tpicker.SelectedIndex = this.tpicker.Items.IndexOf("Time");
                 TIhomepage.lblNorecord = new Label
                 {
                     Text = "No Records Found..",
@@ -317,8 +316,7 @@ namespace TelneTo.Pages
                 this.cpicker.Items.Add("All");
                 try
                 {
-                    List<EventData> dateItems = this._database.GetDateItems();
-                    this.EventSheduledData = dateItems.ToList<EventData>();
+                    this.EventSheduledData = this._database.GetDateItems().ToList<EventData>();
                     if (this.EventSheduledData != null && EventSheduledData.Count > 0)
                     {
                         foreach (EventData eventData in this.EventSheduledData)
@@ -373,15 +371,12 @@ namespace TelneTo.Pages
                         this.lblNote
                     }
                 };
-                List<DistinctDate> items = this._databasedate.GetItems();
-                this.DistinctDAte = items.ToList<DistinctDate>();
+                this.DistinctDAte = this._databasedate.GetItems().ToList<DistinctDate>();
                 if (this.DistinctDAte != null && DistinctDAte.Count > 0)
                 {
-                    int num2 = 0;
                     foreach (DistinctDate distinctDate2 in this.DistinctDAte)
                     {
                         this.cpicker.Items.Add(distinctDate2.Date.ToString());
-                        num2++;
                     }
                 }
                 // Today in the same MM/dd/yyyy form as the picker items. If it matches one of
@@ -400,13 +395,11 @@ namespace TelneTo.Pages
                 string startTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 if (this.cpicker.Items.Contains(text))
                 {
-                    int num3 = this.cpicker.Items.IndexOf(text);
-                    this.cpicker.SelectedIndex = num3;
+                    this.cpicker.SelectedIndex = this.cpicker.Items.IndexOf(text);
                 }
                 else
                 {
-                    int num4 = this.cpicker.Items.IndexOf("All");
-                    this.cpicker.SelectedIndex = num4;
+                    this.cpicker.SelectedIndex = this.cpicker.Items.IndexOf("All");
                 }
                 // These by-date and by-room lists are cached on App and loaded only while they are
                 // empty. Later pages reuse them instead of querying again.
@@ -1265,7 +1258,7 @@ namespace TelneTo.Pages
                     TIhomepage.cellImage = new CachedImage
                     {
                         LoadingPlaceholder = "loadingIcon.jpg",
-                        CacheDuration = TimeSpan.FromDays((double)30f),
+                        CacheDuration = TimeSpan.FromDays(30),
                         RetryCount = 3,
                         RetryDelay = 500,
                         WidthRequest = App.ScreenWidth * 17.0 / 100.0,
@@ -1452,7 +1445,7 @@ namespace TelneTo.Pages
                     child2.Children.Add(TIhomepage.layoutDateArea);
                     child2.Children.Add(TIhomepage.LayoutTitleTimeandImagearea);
                     TIhomepage.stkFinalMainCell = child2;
-                    StackLayout stackLayout3 = new StackLayout
+                    TIhomepage.cellLayout = new StackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.Start,
@@ -1461,7 +1454,6 @@ namespace TelneTo.Pages
                         TIhomepage.stkFinalMainCell
                     }
                     };
-                    TIhomepage.cellLayout = stackLayout3;
                     return TIhomepage.cellLayout;
                 }
                 return null;
@@ -1503,7 +1495,7 @@ namespace TelneTo.Pages
                     TIhomepage.cellImage = new CachedImage
                     {
                         LoadingPlaceholder = "loadingIcon.jpg",
-                        CacheDuration = TimeSpan.FromDays((double)30f),
+                        CacheDuration = TimeSpan.FromDays(30),
                         RetryCount = 3,
                         RetryDelay = 500,
                         WidthRequest = App.ScreenWidth * 17.0 / 100.0,
@@ -1668,7 +1660,7 @@ namespace TelneTo.Pages
                     child2.Children.Add(TIhomepage.layouttextArea);
                     child2.Children.Add(TIhomepage.LayoutTitleTimeandImagearea);
                     TIhomepage.stkFinalMainCell = child2;
-                    StackLayout stackLayout3 = new StackLayout
+                    TIhomepage.cellLayout = new StackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.Start,
@@ -1677,7 +1669,6 @@ namespace TelneTo.Pages
                         TIhomepage.stkFinalMainCell
                     }
                     };
-                    TIhomepage.cellLayout = stackLayout3;
                     return TIhomepage.cellLayout;
                 }
                 return null;
