@@ -473,7 +473,7 @@ namespace TelneTo.Pages
                 FontSize = 15,
                 FontFamily = "Helvetica-Normal",
             };
-            Label label1 = new Label
+            Label lblSessions = new Label
             {
                 Text = "Sessions:",
                 TextColor = Color.Black,
@@ -483,7 +483,7 @@ namespace TelneTo.Pages
                 FontSize = 15,
                 FontFamily = "Helvetica-Normal",
             };
-            Label label2 = new Label
+            Label lblHostedSessions = new Label
             {
                 Text = "Hosted Sessions:",
                 TextColor = Color.Black,
@@ -507,7 +507,7 @@ namespace TelneTo.Pages
             lblNote1.Text = _Datasetheme.getmyscheduletext();
             // The same theme schedule text is also assigned to lblNote1 above. Here it is rendered
             // as HTML, with a height of 65% of the screen.
-            rrr = new MyWebview
+            scheduleWebView = new MyWebview
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 WidthRequest = App.ScreenWidth,
@@ -673,7 +673,7 @@ namespace TelneTo.Pages
                 Padding = 5,
                 Orientation = StackOrientation.Vertical,
                 Children = {
-                        rrr
+                        scheduleWebView
                     },
                 Spacing = 0,
             };
@@ -686,7 +686,7 @@ namespace TelneTo.Pages
                 Orientation = StackOrientation.Vertical,
                 Margin = 5,
                 Children = {
-                        label1
+                        lblSessions
                     },
             };
 
@@ -698,7 +698,7 @@ namespace TelneTo.Pages
                 Orientation = StackOrientation.Vertical,
                 Margin = 5,
                 Children = {
-                        label2
+                        lblHostedSessions
                     },
             };
 
@@ -749,9 +749,9 @@ namespace TelneTo.Pages
                 Margin = new Thickness(10, 0, 10, 5),
                 Content = listViewHost
             };
-            BoxView bxxx = new BoxView { HeightRequest = 0.5, Color = Color.Silver };
+            BoxView hostSeparator = new BoxView { HeightRequest = 0.5, Color = Color.Silver };
             // Order on screen: title, schedule HTML, hosted section, then booked sessions.
-            StackLayout stackmain = new StackLayout { BackgroundColor = Color.White, Spacing = 0, WidthRequest = App.ScreenWidth, Orientation = StackOrientation.Vertical, Children = { lblTitle, scrollviewMian, layout2title1, bxxx, framecardnewsHost, layout2title,
+            StackLayout stackmain = new StackLayout { BackgroundColor = Color.White, Spacing = 0, WidthRequest = App.ScreenWidth, Orientation = StackOrientation.Vertical, Children = { lblTitle, scrollviewMian, layout2title1, hostSeparator, framecardnewsHost, layout2title,
                 new BoxView { HeightRequest = 0.5, Color = Color.Silver }, framecardnews } };
 
             scrollviewMian.Content = layoutmain;
@@ -761,7 +761,7 @@ namespace TelneTo.Pages
             {
                 layout2title1.HeightRequest = 0;
                 framecardnewsHost.IsVisible = false;
-                bxxx.IsVisible = false;
+                hostSeparator.IsVisible = false;
             }
             this.Content = (stackmain);
 
@@ -810,6 +810,6 @@ namespace TelneTo.Pages
         static Label celltextdate1 = null;
         #endregion
         #endregion
-        static MyWebview rrr = null;
+        static MyWebview scheduleWebView = null;
     }
 }
