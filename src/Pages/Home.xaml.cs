@@ -58,7 +58,7 @@ namespace TelneTo.Pages
 
         static HttpClient httpclientStatic = null;
         public SessionFullNotificationData _Database_Notification_Session = null;
-        TapGestureRecognizer tapGestureForimgmenuicon;
+        TapGestureRecognizer tapGestureForNextSession;
         static IFolder rootFolder = FileSystem.Current.LocalStorage;
 
         public static void Authenticated(object source, EventArgs e)
@@ -74,7 +74,7 @@ namespace TelneTo.Pages
 
         private static int Singleclick = 0;
 
-        public Home(string Datestamnpasa)
+        public Home(string datestamp)
         { 
            
 			// Runs off the constructor's thread, so the session and notification queries below use
@@ -617,21 +617,21 @@ namespace TelneTo.Pages
 			}
 
 
-			tapGestureForimgmenuicon = new TapGestureRecognizer();
+			tapGestureForNextSession = new TapGestureRecognizer();
 
-			lblTitletag.GestureRecognizers.Add(tapGestureForimgmenuicon);
-			stkWelcometag.GestureRecognizers.Add(tapGestureForimgmenuicon);
+			lblTitletag.GestureRecognizers.Add(tapGestureForNextSession);
+			stkWelcometag.GestureRecognizers.Add(tapGestureForNextSession);
 
             // Both notification stores are updated before any list is built, so the first list
             // shown reflects their state after these calls.
             _DatabaseNotification.uprecordisarchivedReArchive();
             _Database_Notification_Session.uprecordisarchivedReArchive();
 
-            SessionFullNotificationData databss2 = new SessionFullNotificationData();
-            databss2.getAllItem();
+            SessionFullNotificationData sessionNotificationData = new SessionFullNotificationData();
+            sessionNotificationData.getAllItem();
 
-            master_notification_DB _taskDatabaseaaa = new master_notification_DB();
-            _taskDatabaseaaa.GetItemsForHomeTest();
+            master_notification_DB notificationDatabase = new master_notification_DB();
+            notificationDatabase.GetItemsForHomeTest();
 
 
             btnviewall.Text = "View Archived";
@@ -677,7 +677,7 @@ namespace TelneTo.Pages
 			// Singleclick is static, so one pending tap blocks taps on every Home instance. It
 			// returns to 0 when each tap handler ends.
 			// AcquireTapLock is a second guard on top of it.
-			tapGestureForimgmenuicon.Tapped += async (object sender, EventArgs e) =>
+			tapGestureForNextSession.Tapped += async (object sender, EventArgs e) =>
 			{
 				if (Singleclick == 0)
 				{
