@@ -32,10 +32,10 @@ namespace TelneTo.Pages
                 App.UpdateAllSessionEvaluationReport += UpdatingSessionEvaluations;
                 App.PageName = "SessionEvaluationsReports";
                 ThemeData themeData = new ThemeData();
-                var Image1 = "";
-                Image1 = themeData.GetOtherLogoImage();
+                var logoImage = "";
+                logoImage = themeData.GetOtherLogoImage();
                 InitializeComponent();
-                NavigationPage.SetTitleIcon(this, Image1);
+                NavigationPage.SetTitleIcon(this, logoImage);
                 var Backcolor = "";
                 Backcolor = themeData.GetBackgroud_Color();
                 if (string.IsNullOrEmpty(Backcolor))
@@ -59,8 +59,8 @@ namespace TelneTo.Pages
                 {
                     // Each SessionEval in session_eval becomes one row; tapping a row passes that
                     // object on.
-                    SessionEval.RootObject s = JsonConvert.DeserializeObject<SessionEval.RootObject>(obj_sedata.getPresenterReportData_string(App.userInfo.presenter_id));
-                    listsessionevaluatioscontact.ItemsSource = s.session_eval;
+                    SessionEval.RootObject report = JsonConvert.DeserializeObject<SessionEval.RootObject>(obj_sedata.getPresenterReportData_string(App.userInfo.presenter_id));
+                    listsessionevaluatioscontact.ItemsSource = report.session_eval;
                     listsessionevaluatioscontact.HeightRequest = App.ScreenHeight * 80 / 100;
                 }
                 else
@@ -102,8 +102,8 @@ namespace TelneTo.Pages
                 Sesion_Evaluation_Report_data obj_sedata = new Sesion_Evaluation_Report_data();
                 if (obj_sedata.GetCount(App.userInfo.presenter_id) > 0)
                 {
-                    SessionEval.RootObject s = JsonConvert.DeserializeObject<SessionEval.RootObject>(obj_sedata.getPresenterReportData_string(App.userInfo.presenter_id));
-                    listsessionevaluatioscontact.ItemsSource = s.session_eval;
+                    SessionEval.RootObject report = JsonConvert.DeserializeObject<SessionEval.RootObject>(obj_sedata.getPresenterReportData_string(App.userInfo.presenter_id));
+                    listsessionevaluatioscontact.ItemsSource = report.session_eval;
                     listsessionevaluatioscontact.HeightRequest = App.ScreenHeight * 80 / 100;
                     lblnosessionevaluation.IsVisible = false;
                 }
@@ -148,8 +148,8 @@ namespace TelneTo.Pages
                         {
                             // Clears the title, so the back button on the next page shows no text.
                             this.Title = "";
-                            var dt = e.Item as SessionEval;
-                            await Navigation.PushAsync(new session_Evaluation_Report(dt));
+                            var evaluation = e.Item as SessionEval;
+                            await Navigation.PushAsync(new session_Evaluation_Report(evaluation));
                             // Reset only after PushAsync finishes, so taps stay blocked while the
                             // page loads.
                             Singleclick = 0;
