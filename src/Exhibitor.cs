@@ -361,8 +361,8 @@ namespace TelneTo
                                     // The "as" cast gives null for an item of any other type, and
                                     // that null is passed on to the detail page.
                                     var myItem = e.SelectedItem as exhibitors_sponsors_manster_Local;
-                                    var buyer_details_Page = new Exhibitor_Details(myItem);
-                                    await Navigation.PushAsync(buyer_details_Page);
+                                    var detailsPage = new Exhibitor_Details(myItem);
+                                    await Navigation.PushAsync(detailsPage);
                                     ((ListView)sender).SelectedItem = null;
                                     Singleclick = 0;
                                 }
@@ -391,8 +391,8 @@ namespace TelneTo
                                         return;
                                     }
                                     var myItem = e.SelectedItem as exhibitors_sponsors_manster_Local;
-                                    var buyer_details_Page = new SponsorsData_details(myItem);
-                                    await Navigation.PushAsync(buyer_details_Page);
+                                    var detailsPage = new SponsorsData_details(myItem);
+                                    await Navigation.PushAsync(detailsPage);
                                     ((ListView)sender).SelectedItem = null;
                                     Singleclick = 0;
                                 }

@@ -337,13 +337,13 @@ namespace TelneTo.Pages
 
                     // Both values are percentages of the screen width: 2% for the side margins and
                     // 5% for the bottom margin. On a 400-wide screen that is 8 and 20.
-                    var LayoutWidth = App.ScreenWidth * 2 / 100;
-                    var LayoutMargin = App.ScreenWidth * 5 / 100;
+                    var horizontalMargin = App.ScreenWidth * 2 / 100;
+                    var bottomMargin = App.ScreenWidth * 5 / 100;
 
                     cellImages = new StackLayout
                     {
                         BackgroundColor = Color.Red,
-                        Margin = new Thickness(LayoutWidth, 0, LayoutWidth, LayoutMargin),
+                        Margin = new Thickness(horizontalMargin, 0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Center,
                         VerticalOptions = LayoutOptions.Center,
