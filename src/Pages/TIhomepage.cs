@@ -429,29 +429,29 @@ namespace TelneTo.Pages
                     List<EventData> source = new List<EventData>(this._database.GetFiltertemsFiltered(cpicker.SelectedItem.ToString(), "%" + txtsearch.Text + "%", Cnttype, Cntaudence, Cnttheme, Cnttopic));
                     // Finds the first session that starts after now, so the list can scroll to it.
                     // If none is found, no scroll happens.
-                    EventData eventData2 = (from X in source
+                    EventData nextSession = (from X in source
                     where Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                     select X).FirstOrDefault<EventData>();
                     this.listView.ItemsSource = source;
                     this.listView.ItemTemplate = template;
                     this.listView.HasUnevenRows = true;
-                    if (eventData2 != null)
+                    if (nextSession != null)
                     {
-                        this.listView.ScrollTo(eventData2, ScrollToPosition.Start, true);
+                        this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                     }
                 }
                 else if (this.HasFilterSelected != 0 && cpicker.SelectedItem.ToString() == "All")
                 {
                     List<EventData> list2 = new List<EventData>(this._database.GetAlltemsByDateFiltered("%" + txtsearch.Text + "%", Cnttype, Cntaudence, Cnttheme, Cnttopic));
-                    EventData eventData3 = (from X in list2
+                    EventData nextSession = (from X in list2
                     where Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                     select X).FirstOrDefault<EventData>();
                     this.listView.ItemsSource = list2;
                     this.listView.ItemTemplate = template;
                     this.listView.HasUnevenRows = true;
-                    if (eventData3 != null)
+                    if (nextSession != null)
                     {
-                        this.listView.ScrollTo(eventData3, ScrollToPosition.Start, true);
+                        this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                     }
                 }
                 else if (this.HasFilterSelected == 0 && cpicker.SelectedItem.ToString() != "All")
@@ -465,20 +465,20 @@ namespace TelneTo.Pages
                         where X.FormatedDate.ToLower().Contains(cpicker.SelectedItem.ToString())
                         select X;
                         this.listView.ItemsSource = source2.ToList<EventData>();
-                        EventData eventData4 = (from X in App._listAllEventDataByDate
+                        EventData nextSession = (from X in App._listAllEventDataByDate
                         where X.FormatedDate.ToLower().Contains(cpicker.SelectedItem.ToString())
                                 && Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                         select X).FirstOrDefault<EventData>();
                         this.listView.ItemTemplate = template;
                         this.listView.HasUnevenRows = true;
-                        if (eventData4 != null)
+                        if (nextSession != null)
                         {
-                            this.listView.ScrollTo(eventData4, ScrollToPosition.Start, true);
+                            this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                         }
                     }
-                    catch (Exception ex2)
+                    catch (Exception ex)
                     {
-                        Crashes.TrackError(ex2, null);
+                        Crashes.TrackError(ex, null);
                     }
                 }
                 else
@@ -572,10 +572,10 @@ namespace TelneTo.Pages
                                 }
                                 Singleclick = 0;
                             }
-                            catch (Exception ex5)
+                            catch (Exception ex)
                             {
                                 Singleclick = 0;
-                                Crashes.TrackError(ex5, null);
+                                Crashes.TrackError(ex, null);
                             }
                         }
                         else
@@ -1036,9 +1036,9 @@ namespace TelneTo.Pages
                     this.listView.HasUnevenRows = true;
                 };
             }
-            catch (Exception ex6)
+            catch (Exception ex)
             {
-                Crashes.TrackError(ex6, null);
+                Crashes.TrackError(ex, null);
             }
         }
 
@@ -1238,9 +1238,9 @@ namespace TelneTo.Pages
                 if (eventData != null)
                 {
                     TIhomepage.cellLayout = new StackLayout();
-                    double num = App.ScreenWidth * 2.0 / 100.0;
-                    double num2 = App.ScreenWidth * 5.0 / 100.0;
-                    double num3 = App.ScreenWidth * 100.0 / 100.0;
+                    double horizontalMargin = App.ScreenWidth * 2.0 / 100.0;
+                    double bottomMargin = App.ScreenWidth * 5.0 / 100.0;
+                    double textWidth = App.ScreenWidth * 100.0 / 100.0;
                     Label label = new Label
                     {
                         Text = "-",
@@ -1251,7 +1251,7 @@ namespace TelneTo.Pages
                     };
                     TIhomepage.cellImages = new StackLayout
                     {
-                        Margin = new Thickness(num, 0.0, num, num2),
+                        Margin = new Thickness(horizontalMargin, 0.0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Start
                     };
@@ -1483,12 +1483,12 @@ namespace TelneTo.Pages
                 if (eventData != null)
                 {
                     TIhomepage.cellLayout = new StackLayout();
-                    double num = App.ScreenWidth * 2.0 / 100.0;
-                    double num2 = App.ScreenWidth * 5.0 / 100.0;
-                    double num3 = App.ScreenWidth * 100.0 / 100.0;
+                    double horizontalMargin = App.ScreenWidth * 2.0 / 100.0;
+                    double bottomMargin = App.ScreenWidth * 5.0 / 100.0;
+                    double textWidth = App.ScreenWidth * 100.0 / 100.0;
                     TIhomepage.cellImages = new StackLayout
                     {
-                        Margin = new Thickness(num, 0.0, num, num2),
+                        Margin = new Thickness(horizontalMargin, 0.0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Start
                     };
