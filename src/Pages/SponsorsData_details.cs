@@ -48,18 +48,18 @@ namespace TelneTo.Pages
             // Records this page as the current one in the app-wide state before anything else is
             // built.
             App.PageName = "SponsorsData_details";
-            ThemeData dt = new ThemeData();
+            ThemeData theme = new ThemeData();
 
            
-            string Currnet = "";
-            Currnet = dt.GetOtherLogoImage();
+            string logoImage = "";
+            logoImage = theme.GetOtherLogoImage();
 
-            NavigationPage.SetTitleIcon(this, Currnet);
+            NavigationPage.SetTitleIcon(this, logoImage);
             NavigationPage.SetHasNavigationBar(this, true);
 
             // The data must be an exhibitors_sponsors_manster_Local; any other type gives null
-            // here and the first member access below (mr.image) throws during construction.
-            var mr = (Data as exhibitors_sponsors_manster_Local);
+            // here and the first member access below (sponsor.image) throws during construction.
+            var sponsor = (Data as exhibitors_sponsors_manster_Local);
 
             lblSponsorstitle = new Label
             {
@@ -72,7 +72,7 @@ namespace TelneTo.Pages
                 HorizontalTextAlignment = TextAlignment.Center
             };
 
-            Frame trainingFrame = new Frame
+            Frame titleFrame = new Frame
             {
                 HeightRequest = 35,
                 CornerRadius = 0,
@@ -83,17 +83,17 @@ namespace TelneTo.Pages
             };
 
             string currentcol = "";
-            currentcol = dt.GetBackgroud_Color();
+            currentcol = theme.GetBackgroud_Color();
 
             // An empty or missing theme colour falls back to the fixed dark teal, so the title bar
             // always has a background.
             if (string.IsNullOrEmpty(currentcol))
             {
-                trainingFrame.BackgroundColor = Color.FromHex("#003336");
+                titleFrame.BackgroundColor = Color.FromHex("#003336");
             }
             else
             {
-                trainingFrame.BackgroundColor = Color.FromHex(currentcol);
+                titleFrame.BackgroundColor = Color.FromHex(currentcol);
             }
 
             lblNameSponsors = new Label
@@ -116,7 +116,7 @@ namespace TelneTo.Pages
                 RetryDelay = 500,
                 WidthRequest = App.ScreenWidth * 20 / 100,
                 HeightRequest = App.ScreenHeight * 10 / 100,
-                Source = mr.image
+                Source = sponsor.image
             };
             StackLayout logoconimage = new StackLayout
             {
@@ -252,13 +252,13 @@ namespace TelneTo.Pages
             };
 
 
-            lblNameSponsors.Text = mr.name;
-            lblLink.Text = mr.link;
-            lblDescription.Text = mr.description;
-            lblCompany_categorytxt.Text = mr.company_category;
-            lblProduct_categorytxt.Text = mr.product_category;
+            lblNameSponsors.Text = sponsor.name;
+            lblLink.Text = sponsor.link;
+            lblDescription.Text = sponsor.description;
+            lblCompany_categorytxt.Text = sponsor.company_category;
+            lblProduct_categorytxt.Text = sponsor.product_category;
             // The "Booth #" prefix is always shown, even when booths is null or empty.
-            lblBooths.Text = "Booth #" + mr.booths;
+            lblBooths.Text = "Booth #" + sponsor.booths;
 
 
 
@@ -330,7 +330,7 @@ namespace TelneTo.Pages
                 VerticalOptions = LayoutOptions.Center,
                 Children =
                     {
-                        trainingFrame,
+                        titleFrame,
                         mainframe
                     }
             };
