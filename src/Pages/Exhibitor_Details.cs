@@ -14,7 +14,7 @@ namespace TelneTo.Pages
 {
 	/// <summary>
 	/// Detail page for one exhibitor. Data must be an exhibitors_sponsors_manster_Local; any other
-	/// type leaves P null and the first member access throws.
+	/// type leaves exhibitor null and the first member access throws.
 	/// </summary>
 	public class Exhibitor_Details : ContentPage, ITapLock
 	{
@@ -48,7 +48,7 @@ namespace TelneTo.Pages
             
 			NavigationPage.SetTitleIcon (this, OtherLogoimage);
 			NavigationPage.SetHasNavigationBar (this, true);
-            exhibitors_sponsors_manster_Local P = Data as TelneTo.Models.exhibitors_sponsors_manster_Local;
+            exhibitors_sponsors_manster_Local exhibitor = Data as TelneTo.Models.exhibitors_sponsors_manster_Local;
 			if(_database_myExhibitor == null)
 			{
                 _database_myExhibitor = new Myexhibitordata_Local_DB();
@@ -83,12 +83,12 @@ namespace TelneTo.Pages
 
             // Only entries with isExhibitor == 1 get the add/remove button. For any other value it
             // stays hidden, so a sponsor-only entry cannot be added.
-            if (P.isExhibitor == 1) 
+            if (exhibitor.isExhibitor == 1) 
 			{
                 
                 // The starting caption reflects whether a local row exists for this exhibitor,
                 // event and user, so reopening the page shows the saved choice.
-                if (_database_myExhibitor.GetCount(P.id.ToString(), App.EventID, App.userInfo.userid) > 0) 
+                if (_database_myExhibitor.GetCount(exhibitor.id.ToString(), App.EventID, App.userInfo.userid) > 0) 
 				{
 					button.Text = "Remove from My Exhibitor";
 				}
@@ -139,15 +139,15 @@ namespace TelneTo.Pages
 											// catch stores the row with the unsent flag (0) and
 											// shows the offline message, so the local list still
 											// changes.
-											AddToMySchedule md = WebControl.AddRemoveMyExhibitor(App.EventID, App.userInfo.userid, P.id.ToString());
-											await this.DisplayAlert("", md.result.message, "OK");
+											AddToMySchedule response = WebControl.AddRemoveMyExhibitor(App.EventID, App.userInfo.userid, exhibitor.id.ToString());
+											await this.DisplayAlert("", response.result.message, "OK");
 											// The fourth argument is 1 here, after the server
 											// accepted the add (a refusal stores nothing), and 0 on
 											// every offline path. That presumably marks which rows
 											// still need sending.
-											if (md.result.error == "0")
+											if (response.result.error == "0")
 											{
-												_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,1, App.EventID, App.userInfo.userid);
+												_database_myExhibitor.insertintomyexhibitor(exhibitor.id.ToString(), 1, 0,1, App.EventID, App.userInfo.userid);
 												button.Text = "Remove from My Exhibitor";
 											}
 										}
@@ -156,21 +156,21 @@ namespace TelneTo.Pages
 											// The unreachable, exception and no-connection paths
 											// all store the same row and show the same message, so
 											// the user sees the same result online or offline.
-											_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
+											_database_myExhibitor.insertintomyexhibitor(exhibitor.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
 											await this.DisplayAlert("", "This Exhibitor has been added to your schedule.", "OK");
 											button.Text = "Remove from My Exhibitor";
 										}
 
 							}
 							catch (Exception ex) {
-								_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
+								_database_myExhibitor.insertintomyexhibitor(exhibitor.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
 								await this.DisplayAlert("", "This Exhibitor has been added to your schedule.", "OK");
 								button.Text = "Remove from My Exhibitor";
 
                             }
 							}
 							else {
-								_database_myExhibitor.insertintomyexhibitor(P.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
+								_database_myExhibitor.insertintomyexhibitor(exhibitor.id.ToString(), 1, 0,0, App.EventID, App.userInfo.userid);
 								await this.DisplayAlert("", "This Exhibitor has been added to your schedule.", "OK");
 								button.Text = "Remove from My Exhibitor";
 							}
@@ -189,12 +189,12 @@ namespace TelneTo.Pages
 											// deleted. If the call throws, the catch below marks
 											// the row for deletion instead, so the local state
 											// still ends up removed.
-											var md = WebControl.RemoveFromMyExhibitor(App.EventID, App.userInfo.userid, P.id.ToString());
+											var response = WebControl.RemoveFromMyExhibitor(App.EventID, App.userInfo.userid, exhibitor.id.ToString());
 
-											_database_myExhibitor.removefrommyexhibitor (P.id.ToString(), App.EventID, App.userInfo.userid);
+											_database_myExhibitor.removefrommyexhibitor (exhibitor.id.ToString(), App.EventID, App.userInfo.userid);
 
 											button.Text = "Add to My Exhibitor";
-											await this.DisplayAlert("", md.result.message, "OK");
+											await this.DisplayAlert("", response.result.message, "OK");
 
 										}
 									else
@@ -202,7 +202,7 @@ namespace TelneTo.Pages
 											// Offline, the row is flagged with
 											// UpdateRecordToDelete rather than deleted, so a
 											// pending removal stays on record.
-											_database_myExhibitor.UpdateRecordToDelete(P.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
+											_database_myExhibitor.UpdateRecordToDelete(exhibitor.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
 											button.Text = "Add to My Exhibitor";
 											await this.DisplayAlert("", "Exhibitor removed from your shcedule", "OK");
 
@@ -211,7 +211,7 @@ namespace TelneTo.Pages
 
 							}
 							catch (Exception ex) {
-								_database_myExhibitor.UpdateRecordToDelete(P.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
+								_database_myExhibitor.UpdateRecordToDelete(exhibitor.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
 								button.Text = "Add to My Exhibitor";
 								await this.DisplayAlert("", "Exhibitor removed from your shcedule", "OK");
 
@@ -219,7 +219,7 @@ namespace TelneTo.Pages
 							}
 							else
 							{	
-								_database_myExhibitor.UpdateRecordToDelete(P.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
+								_database_myExhibitor.UpdateRecordToDelete(exhibitor.id.ToString(),0,1,0, App.EventID, App.userInfo.userid);
 								button.Text = "Add to My Exhibitor";
 								await this.DisplayAlert("", "session removed from your shcedule", "OK");
 							}
@@ -274,7 +274,7 @@ namespace TelneTo.Pages
                 CacheDuration = TimeSpan.FromDays(30),
                 RetryCount = 3,
                 RetryDelay = 500 ,
-                WidthRequest = App.ScreenWidth * 20 / 100,HeightRequest =App.ScreenHeight * 10 / 100,Source = P.image
+                WidthRequest = App.ScreenWidth * 20 / 100,HeightRequest =App.ScreenHeight * 10 / 100,Source = exhibitor.image
                 };
             StackLayout imagelayout = new StackLayout
             {
@@ -393,14 +393,14 @@ namespace TelneTo.Pages
 				FontFamily = "Helvetica-Normal"
 
 			};
-			lblNameExhibitor.Text = P.name;
-			lblLink.Text = P.link;
-			lblDescription.Text = P.description;
-			lblCompany_categorytxt.Text = P.company_category;
-			lblProduct_categorytxt.Text = P.product_category;
+			lblNameExhibitor.Text = exhibitor.name;
+			lblLink.Text = exhibitor.link;
+			lblDescription.Text = exhibitor.description;
+			lblCompany_categorytxt.Text = exhibitor.company_category;
+			lblProduct_categorytxt.Text = exhibitor.product_category;
 
 			// The label reads "Booth #" even when booths is empty.
-			lblBooths.Text = "Booth #" + P.booths;
+			lblBooths.Text = "Booth #" + exhibitor.booths;
 			scrollviewMian = new ScrollView
 			{
 				Orientation = ScrollOrientation.Vertical,
