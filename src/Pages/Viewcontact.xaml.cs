@@ -39,12 +39,12 @@ namespace TelneTo.Pages
             else { App.UpdateExhibitorviewcontact -= updatingExhibitoprcontact; App.UpdateExhibitorviewcontact += updatingExhibitoprcontact; }
             if (value == 2)
             {
-                Myexhibitordata_Local_DB martsppnsors = new Myexhibitordata_Local_DB();
+                Myexhibitordata_Local_DB myExhibitors = new Myexhibitordata_Local_DB();
 
-                if (martsppnsors.GetCountById(App.EventID, App.userInfo.userid) > 0)
+                if (myExhibitors.GetCountById(App.EventID, App.userInfo.userid) > 0)
                 {
                     listviewContacts.ItemsSource = null;
-                    listviewContacts.ItemsSource = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(martsppnsors.GetData(App.userInfo.userid, App.EventID));
+                    listviewContacts.ItemsSource = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(myExhibitors.GetData(App.userInfo.userid, App.EventID));
                     // The list takes 80% of the screen height, e.g. a ScreenHeight of 800 gives
                     // 640.
                     listviewContacts.HeightRequest = App.ScreenHeight * 80 / 100;
@@ -208,7 +208,7 @@ namespace TelneTo.Pages
             PresenterconatctsData conatacts = new PresenterconatctsData();
             ExhibitorsContactData contData = new ExhibitorsContactData();
             ShareMyInfoData share = new ShareMyInfoData();
-            Myexhibitordata_Local_DB martsppnsors = new Myexhibitordata_Local_DB();
+            Myexhibitordata_Local_DB myExhibitors = new Myexhibitordata_Local_DB();
             stkUpper.HeightRequest = App.ScreenHeight * 80 / 100;
             // The label starts hidden. Each branch below shows it only when there is nothing to
             // list.
@@ -243,9 +243,9 @@ namespace TelneTo.Pages
             }
             else if (Ispreenter == 2) //My Exhibitor
             {
-                if (martsppnsors.GetCountById(App.EventID, App.userInfo.userid) > 0)
+                if (myExhibitors.GetCountById(App.EventID, App.userInfo.userid) > 0)
                 {
-                    ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local> data = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(martsppnsors.GetData(App.userInfo.userid, App.EventID));
+                    ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local> data = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(myExhibitors.GetData(App.userInfo.userid, App.EventID));
                     if (data.Count > 0)
                     {
 
@@ -322,7 +322,7 @@ namespace TelneTo.Pages
                         if (await Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("www.event-server.example"))
                         {
                             ExhibitorsContactData conatacts = new ExhibitorsContactData();
-                            Dummy_ExhibitorsContactData dconatacts = new Dummy_ExhibitorsContactData();
+                            Dummy_ExhibitorsContactData stagedContacts = new Dummy_ExhibitorsContactData();
                             //TAKE ONLY NOT SYNCHED DATA
                             List<TelneTo.Models.ExhibitorsContact> exhibitorscontacts = conatacts.GetDataNotSynched().ToList();
 
@@ -404,7 +404,7 @@ namespace TelneTo.Pages
                                     conatacts.DeleteItem(exhibitoridexport);
                                     conatacts.Move_Exhibitorconatcts_Data();
                                 
-                                    dconatacts.DeleteItem();
+                                    stagedContacts.DeleteItem();
                                     // The server timestamp, not device time, is stored as the last
                                     // sync time for ExhibitorViewContact.
                                     syncTableForDownload.UpdateDataToSync("ExhibitorViewContact", ServerActualTimeStamp.ToString());
@@ -550,11 +550,11 @@ namespace TelneTo.Pages
         /// </summary>
         void updatingMyExhibitor(Object sender, EventArgs e)
         {
-            Myexhibitordata_Local_DB martsppnsors = new Myexhibitordata_Local_DB();
+            Myexhibitordata_Local_DB myExhibitors = new Myexhibitordata_Local_DB();
 
-            if (martsppnsors.GetCountById(App.EventID, App.userInfo.userid) > 0)
+            if (myExhibitors.GetCountById(App.EventID, App.userInfo.userid) > 0)
             {
-                ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local> data = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(martsppnsors.GetData(App.userInfo.userid, App.EventID));
+                ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local> data = new ObservableCollection<TelneTo.Models.exhibitors_sponsors_manster_Local>(myExhibitors.GetData(App.userInfo.userid, App.EventID));
                 if (data.Count > 0)
                 {
 
@@ -621,30 +621,30 @@ namespace TelneTo.Pages
             if (value != 2 && value != 1)
             {
                 ExhibitorsContactData cd = new ExhibitorsContactData();
-                TelneTo.Models.ExhibitorsContact itm = (TelneTo.Models.ExhibitorsContact)e.Item;
+                TelneTo.Models.ExhibitorsContact contact = (TelneTo.Models.ExhibitorsContact)e.Item;
                 var dlg = UserDialogs.Instance.Loading("Please wait....", null, null, true, MaskType.Black);
                     try
                     {
                         // Contacts without booths are ignored. A null comment or name is passed on
                         // as an empty string.
-                        if (this.AcquireTapLock() && (!string.IsNullOrEmpty(itm.booths)))
+                        if (this.AcquireTapLock() && (!string.IsNullOrEmpty(contact.booths)))
                         {
 
                             string comment = "";
-                            if (itm.comment != null)
+                            if (contact.comment != null)
                             {
-                                comment = itm.comment;
+                                comment = contact.comment;
                             }
                             string staff = "";
-                            if (itm.name != null)
+                            if (contact.name != null)
                             {
-                                staff = itm.name;
+                                staff = contact.name;
                             }
                             Title = "";
                             QrCodeCommentPage qrPage;
                             // Both the server id and the local_id are passed, so a note on a
                             // contact that has not synced yet can still find its local row.
-                            qrPage = new QrCodeCommentPage(itm.booths, staff, comment, itm.id, itm.local_id);
+                            qrPage = new QrCodeCommentPage(contact.booths, staff, comment, contact.id, contact.local_id);
                             Navigation.PushAsync(qrPage);
                             ((ListView)sender).SelectedItem = null;
                         }
