@@ -33,7 +33,7 @@ namespace TelneTo.Pages
         Frame mainframe;
         ScrollView scrollviewMian;
         List<FilterdataFrom_Web> FilterData { get; set; }
-        List<FilterdataFrom_Web> FilterrrData { get; set; }
+        List<FilterdataFrom_Web> TypeOptions { get; set; }
         private const int BUTTON_HEIGHT = 44;
 
         private const int BUTTON_HEIGHT_WP = 72;
@@ -218,10 +218,10 @@ namespace TelneTo.Pages
                                 Orientation = StackOrientation.Vertical,
                             };
 
-                            FilterrrData = _databaseMain.GetItemsbyType(dt.Type).ToList();
-                            if (FilterrrData.Count > 0)
+                            TypeOptions = _databaseMain.GetItemsbyType(dt.Type).ToList();
+                            if (TypeOptions.Count > 0)
                             {
-                                foreach (var list in FilterrrData)
+                                foreach (var list in TypeOptions)
                                 {
 
                                     imgchkFilter = new Image
@@ -351,7 +351,7 @@ namespace TelneTo.Pages
 
                 scrollviewMian.Content = Final;
 
-                var sa = new StackLayout
+                var panel = new StackLayout
                 {
                     Orientation = StackOrientation.Vertical,
                     Children =
@@ -380,10 +380,10 @@ namespace TelneTo.Pages
                     HasShadow = true,
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = LayoutOptions.Center,
-                    Content = sa,
+                    Content = panel,
                 };
 
-                var st = new StackLayout
+                var popup = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
                     BackgroundColor = Color.Transparent,
@@ -522,7 +522,7 @@ namespace TelneTo.Pages
                 tapGestureimgPlusMinus.Tapped += onTappedimgPlusMines;
                 // The popup content is the close button beside the framed panel, centred on the
                 // page.
-                Content = st;
+                Content = popup;
             }
             catch (Exception ex)
             {
