@@ -122,9 +122,8 @@ namespace TelneTo.Pages
                 };
                 // The height set here is replaced by a platform-specific value just below: 38 on
                 // Android and 35 on iOS. Other platforms keep 35.
-                Frame Txtsearchframe1 = new Frame { HeightRequest = 35, Margin = 3, CornerRadius = 0, IsClippedToBounds = true, Content = txtsearch };
+                Frame Txtsearchframe = new Frame { HeightRequest = 35, Margin = 3, CornerRadius = 0, IsClippedToBounds = true, Content = txtsearch };
 
-                Frame Txtsearchframe = Txtsearchframe1;
                 if (Device.OS == TargetPlatform.Android)
                 {
                     Txtsearchframe.HeightRequest = 38;
@@ -328,23 +327,23 @@ namespace TelneTo.Pages
                 dynamic data = BindingContext;
                 View = BuildRow(data);
             }
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 // The cast lets a null pass through, so a null context returns null. Any other
                 // type throws here.
-                if ((presenter_main_Local)scrapbokdata != null)
+                if ((presenter_main_Local)rowData != null)
                 {
                     cellLayout = new StackLayout();
 
                     // Both values are percentages of the screen width: 2% for the side margins and
                     // 5% for the bottom margin. On a 400-wide screen that is 8 and 20.
-                    var LayoutWidth = App.ScreenWidth * 2 / 100;
-                    var LayoutMargin = App.ScreenWidth * 5 / 100;
+                    var horizontalMargin = App.ScreenWidth * 2 / 100;
+                    var bottomMargin = App.ScreenWidth * 5 / 100;
 
                     cellImages = new StackLayout
                     {
                         BackgroundColor = Color.Red,
-                        Margin = new Thickness(LayoutWidth, 0, LayoutWidth, LayoutMargin),
+                        Margin = new Thickness(horizontalMargin, 0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Center,
                         VerticalOptions = LayoutOptions.Center,

@@ -286,8 +286,7 @@ namespace TelneTo.Pages
                 // "Time" and "Room" checks must change together.
                 this.tpicker.Items.Add("Time");
                 this.tpicker.Items.Add("Room");
-                int num = this.tpicker.Items.IndexOf("Time");
-                this.tpicker.SelectedIndex = num;
+                this.tpicker.SelectedIndex = this.tpicker.Items.IndexOf("Time");
                 TIhomepage.lblNorecord = new Label
                 {
                     Text = "No Records Found..",
@@ -317,8 +316,7 @@ namespace TelneTo.Pages
                 this.cpicker.Items.Add("All");
                 try
                 {
-                    List<EventData> dateItems = this._database.GetDateItems();
-                    this.EventSheduledData = dateItems.ToList<EventData>();
+                    this.EventSheduledData = this._database.GetDateItems().ToList<EventData>();
                     if (this.EventSheduledData != null && EventSheduledData.Count > 0)
                     {
                         foreach (EventData eventData in this.EventSheduledData)
@@ -373,15 +371,12 @@ namespace TelneTo.Pages
                         this.lblNote
                     }
                 };
-                List<DistinctDate> items = this._databasedate.GetItems();
-                this.DistinctDAte = items.ToList<DistinctDate>();
+                this.DistinctDAte = this._databasedate.GetItems().ToList<DistinctDate>();
                 if (this.DistinctDAte != null && DistinctDAte.Count > 0)
                 {
-                    int num2 = 0;
                     foreach (DistinctDate distinctDate2 in this.DistinctDAte)
                     {
                         this.cpicker.Items.Add(distinctDate2.Date.ToString());
-                        num2++;
                     }
                 }
                 // Today in the same MM/dd/yyyy form as the picker items. If it matches one of
@@ -400,13 +395,11 @@ namespace TelneTo.Pages
                 string startTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 if (this.cpicker.Items.Contains(text))
                 {
-                    int num3 = this.cpicker.Items.IndexOf(text);
-                    this.cpicker.SelectedIndex = num3;
+                    this.cpicker.SelectedIndex = this.cpicker.Items.IndexOf(text);
                 }
                 else
                 {
-                    int num4 = this.cpicker.Items.IndexOf("All");
-                    this.cpicker.SelectedIndex = num4;
+                    this.cpicker.SelectedIndex = this.cpicker.Items.IndexOf("All");
                 }
                 // These by-date and by-room lists are cached on App and loaded only while they are
                 // empty. Later pages reuse them instead of querying again.
@@ -436,29 +429,29 @@ namespace TelneTo.Pages
                     List<EventData> source = new List<EventData>(this._database.GetFiltertemsFiltered(cpicker.SelectedItem.ToString(), "%" + txtsearch.Text + "%", Cnttype, Cntaudence, Cnttheme, Cnttopic));
                     // Finds the first session that starts after now, so the list can scroll to it.
                     // If none is found, no scroll happens.
-                    EventData eventData2 = (from X in source
+                    EventData nextSession = (from X in source
                     where Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                     select X).FirstOrDefault<EventData>();
                     this.listView.ItemsSource = source;
                     this.listView.ItemTemplate = template;
                     this.listView.HasUnevenRows = true;
-                    if (eventData2 != null)
+                    if (nextSession != null)
                     {
-                        this.listView.ScrollTo(eventData2, ScrollToPosition.Start, true);
+                        this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                     }
                 }
                 else if (this.HasFilterSelected != 0 && cpicker.SelectedItem.ToString() == "All")
                 {
                     List<EventData> list2 = new List<EventData>(this._database.GetAlltemsByDateFiltered("%" + txtsearch.Text + "%", Cnttype, Cntaudence, Cnttheme, Cnttopic));
-                    EventData eventData3 = (from X in list2
+                    EventData nextSession = (from X in list2
                     where Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                     select X).FirstOrDefault<EventData>();
                     this.listView.ItemsSource = list2;
                     this.listView.ItemTemplate = template;
                     this.listView.HasUnevenRows = true;
-                    if (eventData3 != null)
+                    if (nextSession != null)
                     {
-                        this.listView.ScrollTo(eventData3, ScrollToPosition.Start, true);
+                        this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                     }
                 }
                 else if (this.HasFilterSelected == 0 && cpicker.SelectedItem.ToString() != "All")
@@ -472,20 +465,20 @@ namespace TelneTo.Pages
                         where X.FormatedDate.ToLower().Contains(cpicker.SelectedItem.ToString())
                         select X;
                         this.listView.ItemsSource = source2.ToList<EventData>();
-                        EventData eventData4 = (from X in App._listAllEventDataByDate
+                        EventData nextSession = (from X in App._listAllEventDataByDate
                         where X.FormatedDate.ToLower().Contains(cpicker.SelectedItem.ToString())
                                 && Convert.ToDateTime(X.start_full) > Convert.ToDateTime(startTime)
                         select X).FirstOrDefault<EventData>();
                         this.listView.ItemTemplate = template;
                         this.listView.HasUnevenRows = true;
-                        if (eventData4 != null)
+                        if (nextSession != null)
                         {
-                            this.listView.ScrollTo(eventData4, ScrollToPosition.Start, true);
+                            this.listView.ScrollTo(nextSession, ScrollToPosition.Start, true);
                         }
                     }
-                    catch (Exception ex2)
+                    catch (Exception ex)
                     {
-                        Crashes.TrackError(ex2, null);
+                        Crashes.TrackError(ex, null);
                     }
                 }
                 else
@@ -579,10 +572,10 @@ namespace TelneTo.Pages
                                 }
                                 Singleclick = 0;
                             }
-                            catch (Exception ex5)
+                            catch (Exception ex)
                             {
                                 Singleclick = 0;
-                                Crashes.TrackError(ex5, null);
+                                Crashes.TrackError(ex, null);
                             }
                         }
                         else
@@ -1043,9 +1036,9 @@ namespace TelneTo.Pages
                     this.listView.HasUnevenRows = true;
                 };
             }
-            catch (Exception ex6)
+            catch (Exception ex)
             {
-                Crashes.TrackError(ex6, null);
+                Crashes.TrackError(ex, null);
             }
         }
 
@@ -1235,9 +1228,9 @@ namespace TelneTo.Pages
                 base.View = this.BuildRow1(bindingContext);
             }
 
-            public View BuildRow1(object scrapbokdata)
+            public View BuildRow1(object rowData)
             {
-                EventData eventData = (EventData)scrapbokdata;
+                EventData eventData = (EventData)rowData;
                 
                 // A session counts as full when the full-session table has at least one row for
                 // its id.
@@ -1245,9 +1238,9 @@ namespace TelneTo.Pages
                 if (eventData != null)
                 {
                     TIhomepage.cellLayout = new StackLayout();
-                    double num = App.ScreenWidth * 2.0 / 100.0;
-                    double num2 = App.ScreenWidth * 5.0 / 100.0;
-                    double num3 = App.ScreenWidth * 100.0 / 100.0;
+                    double horizontalMargin = App.ScreenWidth * 2.0 / 100.0;
+                    double bottomMargin = App.ScreenWidth * 5.0 / 100.0;
+                    double textWidth = App.ScreenWidth * 100.0 / 100.0;
                     Label label = new Label
                     {
                         Text = "-",
@@ -1258,14 +1251,14 @@ namespace TelneTo.Pages
                     };
                     TIhomepage.cellImages = new StackLayout
                     {
-                        Margin = new Thickness(num, 0.0, num, num2),
+                        Margin = new Thickness(horizontalMargin, 0.0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Start
                     };
                     TIhomepage.cellImage = new CachedImage
                     {
                         LoadingPlaceholder = "loadingIcon.jpg",
-                        CacheDuration = TimeSpan.FromDays((double)30f),
+                        CacheDuration = TimeSpan.FromDays(30),
                         RetryCount = 3,
                         RetryDelay = 500,
                         WidthRequest = App.ScreenWidth * 17.0 / 100.0,
@@ -1452,7 +1445,7 @@ namespace TelneTo.Pages
                     child2.Children.Add(TIhomepage.layoutDateArea);
                     child2.Children.Add(TIhomepage.LayoutTitleTimeandImagearea);
                     TIhomepage.stkFinalMainCell = child2;
-                    StackLayout stackLayout3 = new StackLayout
+                    TIhomepage.cellLayout = new StackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.Start,
@@ -1461,7 +1454,6 @@ namespace TelneTo.Pages
                         TIhomepage.stkFinalMainCell
                     }
                     };
-                    TIhomepage.cellLayout = stackLayout3;
                     return TIhomepage.cellLayout;
                 }
                 return null;
@@ -1480,30 +1472,30 @@ namespace TelneTo.Pages
                 base.View = this.BuildRow(bindingContext);
             }
 
-            public View BuildRow(object scrapbokdata)
+            public View BuildRow(object rowData)
             {
                 if (TIhomepage._Eventlocaldb == null)
                 {
                     TIhomepage._Eventlocaldb = new EventDatafromLocal();
                 }
-                EventData eventData = (EventData)scrapbokdata;
+                EventData eventData = (EventData)rowData;
                 Session_Full_List_Data sessiondb = new Session_Full_List_Data();
                 if (eventData != null)
                 {
                     TIhomepage.cellLayout = new StackLayout();
-                    double num = App.ScreenWidth * 2.0 / 100.0;
-                    double num2 = App.ScreenWidth * 5.0 / 100.0;
-                    double num3 = App.ScreenWidth * 100.0 / 100.0;
+                    double horizontalMargin = App.ScreenWidth * 2.0 / 100.0;
+                    double bottomMargin = App.ScreenWidth * 5.0 / 100.0;
+                    double textWidth = App.ScreenWidth * 100.0 / 100.0;
                     TIhomepage.cellImages = new StackLayout
                     {
-                        Margin = new Thickness(num, 0.0, num, num2),
+                        Margin = new Thickness(horizontalMargin, 0.0, horizontalMargin, bottomMargin),
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.Start
                     };
                     TIhomepage.cellImage = new CachedImage
                     {
                         LoadingPlaceholder = "loadingIcon.jpg",
-                        CacheDuration = TimeSpan.FromDays((double)30f),
+                        CacheDuration = TimeSpan.FromDays(30),
                         RetryCount = 3,
                         RetryDelay = 500,
                         WidthRequest = App.ScreenWidth * 17.0 / 100.0,
@@ -1668,7 +1660,7 @@ namespace TelneTo.Pages
                     child2.Children.Add(TIhomepage.layouttextArea);
                     child2.Children.Add(TIhomepage.LayoutTitleTimeandImagearea);
                     TIhomepage.stkFinalMainCell = child2;
-                    StackLayout stackLayout3 = new StackLayout
+                    TIhomepage.cellLayout = new StackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.Start,
@@ -1677,7 +1669,6 @@ namespace TelneTo.Pages
                         TIhomepage.stkFinalMainCell
                     }
                     };
-                    TIhomepage.cellLayout = stackLayout3;
                     return TIhomepage.cellLayout;
                 }
                 return null;
