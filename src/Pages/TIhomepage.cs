@@ -196,7 +196,7 @@ namespace TelneTo.Pages
 
         private int HasFilterSelected = 0;
 
-        private ThemeData _databse;
+        private ThemeData _themeData;
 
         /// <summary>
         /// Builds the pickers, search box and list, then picks the first view. That view is today's
@@ -220,8 +220,8 @@ namespace TelneTo.Pages
                 // applyFilter. OnDisappearing removes the handler and OnAppearing adds it again.
                 App.Updatesessions += new EventHandler(this.updatingAllSessions);
                 App.PageName = "allsessionpage";
-                this._databse = new ThemeData();
-                this._databse.GetOtherLogoImage();
+                this._themeData = new ThemeData();
+                this._themeData.GetOtherLogoImage();
                 NavigationPage.SetTitleIcon(this, App.LogoPathOrig);
                 TIhomepage.date = "1";
                 TIhomepage.Room = "";
@@ -656,7 +656,7 @@ namespace TelneTo.Pages
                 // The header bar, search strip and filter box all use the theme colour. They fall
                 // back to #003336 when no colour is stored.
                 string backgroundColor = "";
-                backgroundColor = this._databse.GetBackgroud_Color();
+                backgroundColor = this._themeData.GetBackgroud_Color();
                 if (string.IsNullOrEmpty(backgroundColor))
                 {
                     this.stk.BackgroundColor = Color.FromHex("#003336");
